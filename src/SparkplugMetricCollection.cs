@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+using JetBrains.Annotations;
+
+using BriviNex.BaseLib.Annotations;
+using BriviNex.BaseLib.Collections.Generic;
+using BriviNex.BaseLib.Collections.Generic.Extensions;
+using BriviNex.BaseLib.Collections.ObjectModel;
+using BriviNex.BaseLib.Diagnostics;
+using BriviNex.BaseLib.Internal;
+
+namespace BriviNex.EasySparkplug
+{
+#if (!UA_AS_CLIENT || !UA_CLIENT_PSEUDO_COMPILATION) && !WORKAROUND_COMPILE_ERROR
+
+
+    ////////////////////////////////////////////////////////////////////////////////
+    /// <summary>
+    /// Represents a collection of Sparkplug metric definitions.
+    /// </summary>
+    ////////////////////////////////////////////////////////////////////////////////
+    [ExceptionContractAnnotation(true)]
+    public class SparkplugMetricCollection: SelectorDefinedKeyedCollection<string, SparkplugMetric>
+    {
+        #region Construction
+
+        //==============================================================================
+        /// <summary>
+        /// Creates a new instance of the <see cref="SparkplugMetricCollection"/> class.
+        /// </summary>
+        //==============================================================================
+        [ThrowsNothing]
+        public SparkplugMetricCollection()
+            : base(metric => metric.Name)
+        {
+        }
+
+
+        //==============================================================================
+        /// <summary>
+        /// Creates a new instance of the <see cref="SparkplugMetricCollection"/> class,
+        /// with a specified threshold for creating a lookup dictionary.
+        /// </summary>
+        /// <param name="dictionaryCreationThreshold">
+        /// Threshold requested (number of elements in the collection) for the dictionary to be created,
+        /// or -1 if the dictionary should never be created.
+        /// </param>
+        //==============================================================================
+        [Throws(typeof(ArgumentOutOfRangeException))]
+        public SparkplugMetricCollection(int dictionaryCreationThreshold)
+            : base(metric => metric.Name, EqualityComparer<string>.Default, dictionaryCreationThreshold)
+        {
+        }
+
+
+        //==============================================================================
+        /// <summary>
+        /// Creates a new instance of the <see cref="SelectorDefinedKeyedCollection{TKey,TItem}" /> class,
+        /// based on an existing instance
+        /// using the same key selector and key comparer.
+        /// </summary>
+        /// <param name="selectorKeyedCollection">
+        /// The existing instance used as source of the selector and comparer.
+        /// </param>
+        //==============================================================================
+        [Throws(typeof(ArgumentNullException))]
+        public SparkplugMetricCollection([NotNull, ItemNotNull] SelectorDefinedKeyedCollection<string, SparkplugMetric> selectorKeyedCollection)
+            : base(Always.PassThroughAllNonNull(selectorKeyedCollection, nameof(selectorKeyedCollection)))
+        {
+        }
+
+        #endregion
+
+        #region Additional instance methods
+
+        //==============================================================================
+        /// <summary>
+        /// Returns a <see cref="string"/> that represents the current <see cref="object"/>.
+        /// </summary>
+        /// <returns>A <see cref="string" /> that represents the current <see cref="object" />.</returns>
+        //==============================================================================
+        [MustUseReturnValue]
+        [ThrowsNothing]
+        public override string ToString()
+        {
+            return
+                this.ToStringWithCount(CultureInfo.CurrentCulture, ArrayFormattingParameters.FirstElement);
+        }
+
+        #endregion
+    }
+
+
+#endif
+}
