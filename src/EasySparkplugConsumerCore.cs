@@ -83,7 +83,7 @@ namespace BriviNex.EasySparkplug
         /// Default implicit host descriptor.
         /// </summary>
         //==============================================================================
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Design", "CA1065:Do not raise exceptions in unexpected locations", Justification = "Deferred static initialization")]
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Design", "CA1065:Do not raise exceptions in unexpected locations", Justification = "Deferred static initialization")]
         [NotNull]
         [ThrowsNothing]
         public static SparkplugHostDescriptor DefaultImplicitHostDescriptor =>

@@ -16,7 +16,7 @@ namespace BriviNex.EasySparkplug
 	/// </remarks>
 	/// <threadsafety static="true" instance="true"/>
 	[ExceptionContractAnnotation(true)]
-	public interface IEasySparkplugConsumer : System.IDisposable, BriviNex.EasySparkplug.IEasySparkplugNotificationEvents, System.IServiceProvider
+	public interface IEasySparkplugConsumer : global::System.IDisposable, BriviNex.EasySparkplug.IEasySparkplugNotificationEvents, global::System.IServiceProvider
 	{
 		/// <summary>
 		/// Publishes a Sparkplug payload.

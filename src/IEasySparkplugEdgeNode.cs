@@ -15,7 +15,7 @@ namespace BriviNex.EasySparkplug
 	/// </remarks>
 	/// <threadsafety static="true" instance="true"/>
 	[ExceptionContractAnnotation(true)]
-	public interface IEasySparkplugEdgeNode : BriviNex.EasySparkplug.ISparkplugProducer, System.IDisposable, System.IServiceProvider
+	public interface IEasySparkplugEdgeNode : BriviNex.EasySparkplug.ISparkplugProducer, global::System.IDisposable, global::System.IServiceProvider
 	{
 		/// <summary>
 		/// Gets or sets value indicating whether to automatically connect the Sparkplug system

@@ -39,7 +39,7 @@ public static class IEasySparkplugEdgeNodeExtension
     /// This facilitates <i>fluent style</i> of programming.
     /// </returns>
     [JetBrains.Annotations.NotNull]
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static IEasySparkplugEdgeNode AsStarted([JetBrains.Annotations.NotNull] this IEasySparkplugEdgeNode edgeNode)
     {
         Always.RequiresNotNull(edgeNode, nameof(edgeNode));
@@ -66,7 +66,7 @@ public static class IEasySparkplugEdgeNodeExtension
     /// This facilitates <i>fluent style</i> of programming.
     /// </returns>
     [JetBrains.Annotations.NotNull]
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static IEasySparkplugEdgeNode AsStopped([JetBrains.Annotations.NotNull] this IEasySparkplugEdgeNode edgeNode)
     {
         Always.RequiresNotNull(edgeNode, nameof(edgeNode));
@@ -96,7 +96,7 @@ public static class IEasySparkplugEdgeNodeExtension
     /// <paramref name="deviceName"/> could not be found.
     /// </exception>
     [JetBrains.Annotations.NotNull]
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static SparkplugDevice GetDevice([JetBrains.Annotations.NotNull] this IEasySparkplugEdgeNode edgeNode,
         [JetBrains.Annotations.NotNull] string deviceName)
     {

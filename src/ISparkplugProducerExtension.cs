@@ -49,7 +49,7 @@ public static class ISparkplugProducerExtension
     /// <paramref name="producer"/> is returned as the return value of this method.
     /// </returns>
     [JetBrains.Annotations.NotNull]
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static ISparkplugProducer ConnectDataSourceAction([JetBrains.Annotations.NotNull] this ISparkplugProducer producer,
         [JetBrains.Annotations.NotNull] Action<ISparkplugProducer> action)
     {
@@ -77,7 +77,7 @@ public static class ISparkplugProducerExtension
     /// <summary>
     /// Reports a failure to connect a data source, given by an exception.
     /// </summary>
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static void DataSourceConnectionFailure(
         [JetBrains.Annotations.NotNull] this ISparkplugProducer producer,
         [JetBrains.Annotations.NotNull] Exception exception)
@@ -91,7 +91,7 @@ public static class ISparkplugProducerExtension
     /// <summary>
     /// Reports a failure to connect a data source, given by a message.
     /// </summary>
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static void DataSourceConnectionFailure(
         [JetBrains.Annotations.NotNull] this ISparkplugProducer producer,
         [JetBrains.Annotations.NotNull] string message)
@@ -105,7 +105,7 @@ public static class ISparkplugProducerExtension
     /// <summary>
     /// Reports a failure to connect a data source.
     /// </summary>
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static void DataSourceConnectionFailure(
         [JetBrains.Annotations.NotNull] this ISparkplugProducer producer,
         [JetBrains.Annotations.NotNull] string message, int reconnectIntervalMilliseconds)
@@ -136,7 +136,7 @@ public static class ISparkplugProducerExtension
     /// <paramref name="producer"/> is returned as the return value of this method.
     /// </returns>
     [JetBrains.Annotations.NotNull]
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static ISparkplugProducer DisconnectDataSourceAction([JetBrains.Annotations.NotNull] this ISparkplugProducer producer,
         [JetBrains.Annotations.NotNull] Action<ISparkplugProducer> action)
     {
@@ -177,7 +177,7 @@ public static class ISparkplugProducerExtension
     /// cancellation.
     /// </remarks>
     [JetBrains.Annotations.NotNull]
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static IDisposable DisposableLockPublishing([JetBrains.Annotations.NotNull] this ISparkplugProducer producer)
     {
         // Validate
@@ -223,7 +223,7 @@ public static class ISparkplugProducerExtension
     /// </code>
     /// </example>
     [JetBrains.Annotations.NotNull]
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static SparkplugMetric GetMetric([JetBrains.Annotations.NotNull] this ISparkplugProducer producer,
         [JetBrains.Annotations.NotNull] string metricName)
     {
@@ -258,7 +258,7 @@ public static class ISparkplugProducerExtension
     /// <paramref name="producer"/> is returned as the return value of this method.
     /// </returns>
     [JetBrains.Annotations.NotNull]
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     public static ISparkplugProducer PollFunction([JetBrains.Annotations.NotNull] this ISparkplugProducer producer,
         [JetBrains.Annotations.NotNull] Func<SparkplugPayload> pollFunction)
     {
@@ -308,7 +308,7 @@ public static class ISparkplugProducerExtension
     /// collection.
     /// </remarks>
     [JetBrains.Annotations.NotNull]
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     [Throws(typeof(InvalidOperationException))]
     [Throws(typeof(SparkplugException))]
     public static SparkplugData ReadMetric(
@@ -362,7 +362,7 @@ public static class ISparkplugProducerExtension
     /// collection.
     /// </remarks>
     [CanBeNull]
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     [Throws(typeof(InvalidOperationException))]
     [Throws(typeof(SparkplugException))]
     public static object ReadMetricValue(
@@ -407,7 +407,7 @@ public static class ISparkplugProducerExtension
     /// the metric can be found in the <see cref="ISparkplugProducer.Metrics"/>
     /// collection.
     /// </remarks>
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     [Throws(typeof(InvalidOperationException))]
     [Throws(typeof(SparkplugException))]
     public static void WriteMetric(
@@ -459,7 +459,7 @@ public static class ISparkplugProducerExtension
     /// the metric can be found in the <see cref="ISparkplugProducer.Metrics"/>
     /// collection.
     /// </remarks>
-    [Throws(typeof(System.ArgumentNullException))]
+    [Throws(typeof(global::System.ArgumentNullException))]
     [Throws(typeof(InvalidOperationException))]
     [Throws(typeof(SparkplugException))]
     public static void WriteMetricValue(

@@ -1,5 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using BriviNex.BaseLib.Annotations;
 using BriviNex.BaseLib.ComponentModel;
 

@@ -137,7 +137,7 @@ namespace BriviNex.EasySparkplug
         /// <returns>New instance of <see cref="SparkplugBrokerDescriptor"/>.</returns>
         /// <remarks>Exactly equivalent to the <see cref="FromString"/> static method.</remarks>
         [global::BriviNex.BaseLib.Annotations.ThrowsNothing]
-        [return: global::JetBrains.Annotations.NotNull]
+        [global::JetBrains.Annotations.NotNull]
         public static implicit operator SparkplugBrokerDescriptor([global::JetBrains.Annotations.CanBeNull] string descriptorString)
         {
             // A null string does not throw. It becomes an empty descriptor through FromString.

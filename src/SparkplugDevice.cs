@@ -595,7 +595,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
 
     ////////////////////////////////////////
     [ThrowsNothing]
-    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+    global::System.Collections.IEnumerator global::System.Collections.IEnumerable.GetEnumerator()
     {
         // The non-generic enumerator reuses the generic one, so both forms always yield the same
         // sequence.

@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 using BriviNex.BaseLib.Annotations;
 using BriviNex.BaseLib;
 using BriviNex.BaseLib.Diagnostics;
@@ -35,7 +36,7 @@ namespace BriviNex.EasySparkplug
         /// <param name="metricData">The <see cref="MetricData"/>.</param>
         /// <param name="metadata">The <see cref="Metadata"/>.</param>
         /// <exception cref="ThrowsAttribute{ExceptionType}">ExceptionType == typeof(ArgumentNullException): <paramref name="metricData"/> is a null reference (<c>Nothing</c> in Visual Basic).</exception>
-        [Throws(typeof(System.ArgumentNullException))]
+        [Throws(typeof(global::System.ArgumentNullException))]
         public SparkplugMetricElement([NotNull] SparkplugMetricData metricData,
             [CanBeNull] SparkplugMetadata metadata)
         {
@@ -53,7 +54,7 @@ namespace BriviNex.EasySparkplug
         /// </summary>
         /// <param name="metricElement">The element to copy from.</param>
         /// <exception cref="ThrowsAttribute{ExceptionType}">ExceptionType == typeof(ArgumentNullException): <paramref name="metricElement"/> is a null reference (<c>Nothing</c> in Visual Basic).</exception>
-        [Throws(typeof(System.ArgumentNullException))]
+        [Throws(typeof(global::System.ArgumentNullException))]
         public SparkplugMetricElement([NotNull] SparkplugMetricElement metricElement)
         {
             Always.RequiresNotNull(metricElement, "metricElement");

@@ -9,7 +9,7 @@ namespace BriviNex.EasySparkplug
     /// Represents a Data message from a Sparkplug 3.0 Edge Node (Device), in a convenient manner.
     /// </summary>
     [global::BriviNex.BaseLib.Annotations.ExceptionContractAnnotation(true)]
-    public sealed class SparkplugPayload : global::BriviNex.BaseLib.Info, System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement>>
+    public sealed class SparkplugPayload : global::BriviNex.BaseLib.Info, global::System.Collections.Generic.IEnumerable<global::System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement>>
     {
         #region Public constructors
 
@@ -38,7 +38,7 @@ namespace BriviNex.EasySparkplug
             global::BriviNex.BaseLib.Diagnostics.Always.RequiresNotNull(payloadElementPairs, "payloadElementPairs");
             // Pairs are added in order, and repeated names are allowed. Every pair stays in
             // PayloadElementCollection, while the dictionaries keep the last data per name.
-            payloadElementPairs.ForAll(delegate (System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement> pair)
+            payloadElementPairs.ForAll(delegate (global::System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement> pair)
             {
                 Add(pair.Key, pair.Value);
             });
@@ -261,7 +261,7 @@ namespace BriviNex.EasySparkplug
 
             // The collection is appended first and keeps every addition, repeated names included.
             // For example, after Add("a", x1) and Add("a", x2) it holds two pairs for "a".
-            _payloadElementCollection.Add(new System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement>(metricName, metricElement));
+            _payloadElementCollection.Add(new global::System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement>(metricName, metricElement));
             // The data dictionary is overwritten, so the last addition per name wins. In the
             // example above, MetricDataDictionary["a"] is x2's data.
             _metricDataDictionary[metricName] = metricElement.MetricData;
@@ -289,7 +289,7 @@ namespace BriviNex.EasySparkplug
 
 
         [global::BriviNex.BaseLib.Annotations.ThrowsNothing]
-        public System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement>> GetEnumerator()
+        public global::System.Collections.Generic.IEnumerator<global::System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement>> GetEnumerator()
         {
             // This enumerates every added element in order, including repeated names. It does not
             // yield only the last data per name.
@@ -297,7 +297,7 @@ namespace BriviNex.EasySparkplug
         }
 
         [global::BriviNex.BaseLib.Annotations.ThrowsNothing]
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        global::System.Collections.IEnumerator global::System.Collections.IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
         }
@@ -310,7 +310,7 @@ namespace BriviNex.EasySparkplug
         /// </summary>
         [global::JetBrains.Annotations.NotNull]
         [global::BriviNex.BaseLib.Annotations.ThrowsNothing]
-        internal System.Collections.Generic.ICollection<string> MetricNames => _metricDataDictionary.Keys;
+        internal global::System.Collections.Generic.ICollection<string> MetricNames => _metricDataDictionary.Keys;
 
         /// <summary>
         /// Determines whether a metric name is present.
@@ -340,7 +340,7 @@ namespace BriviNex.EasySparkplug
                 // This yields one element per name, built from the last data and the last non-null
                 // metadata for that name. The Select is deferred, so the dictionaries are read
                 // when the result is enumerated, not when it is returned.
-                return _metricDataDictionary.Select(pair => new System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement>(pair.Key,
+                return _metricDataDictionary.Select(pair => new global::System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement>(pair.Key,
                     new SparkplugMetricElement(pair.Value, _metadataDictionary.FindOrDefault(pair.Key))));
             }
             else
@@ -408,7 +408,7 @@ namespace BriviNex.EasySparkplug
         {
             // Within one range, the first element for a name wins and later duplicates are
             // skipped. This is the opposite of Add, where the last one wins.
-            payloadElements.ForAll(delegate (System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement> pair)
+            payloadElements.ForAll(delegate (global::System.Collections.Generic.KeyValuePair<string, SparkplugMetricElement> pair)
             {
                 WeakAdd(pair.Key, pair.Value);
             });

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using BriviNex.BaseLib.Communication;
 using BriviNex.BaseLib.Diagnostics;
 using BriviNex.EasySparkplug.OperationModel;

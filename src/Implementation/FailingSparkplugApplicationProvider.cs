@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using BriviNex.BaseLib.Collections.Generic.Extensions;
 using BriviNex.BaseLib.Diagnostics;
 using BriviNex.BaseLib.Threading.Utilities;

@@ -45,7 +45,7 @@ namespace BriviNex.EasySparkplug.Implementation
         /// succeeded.
         /// </summary>
         [CanBeNull]
-        System.Exception PublishPayload([NotNull] SparkplugPayloadPublicationArguments payloadPublicationArguments);
+        global::System.Exception PublishPayload([NotNull] SparkplugPayloadPublicationArguments payloadPublicationArguments);
 
         /// <summary>
         /// The callbacks object is the key that UnsubscribeMetric later uses to remove this

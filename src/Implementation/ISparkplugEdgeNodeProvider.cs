@@ -27,26 +27,26 @@ namespace BriviNex.EasySparkplug.Implementation
         /// Publish methods return a failure exception instead of throwing; null means success.
         /// </summary>
         [CanBeNull, ThrowsNothing]
-        System.Exception PublishDeviceBirth([NotNull] string deviceId, [NotNull] SparkplugPayload payload);
+        global::System.Exception PublishDeviceBirth([NotNull] string deviceId, [NotNull] SparkplugPayload payload);
 
         /// <summary>
         /// A null deviceId publishes node data. lastDataOnly and the identification mode control
         /// how the metrics are encoded.
         /// </summary>
         [CanBeNull, ThrowsNothing]
-        System.Exception PublishData([CanBeNull] string deviceId, [NotNull] SparkplugPayload payload, bool lastDataOnly,
+        global::System.Exception PublishData([CanBeNull] string deviceId, [NotNull] SparkplugPayload payload, bool lastDataOnly,
             SparkplugMetricIdentificationMode metricIdentificationMode);
 
         /// <summary>
         /// The device must have been born before its death is published.
         /// </summary>
         [CanBeNull,ThrowsNothing]
-        System.Exception PublishDeviceDeath([NotNull] string deviceId);
+        global::System.Exception PublishDeviceDeath([NotNull] string deviceId);
 
         /// <summary>
         /// Node birth has to come before any device birth or data publication.
         /// </summary>
         [CanBeNull,ThrowsNothing]
-        System.Exception PublishNodeBirth([NotNull] SparkplugPayload payload);
+        global::System.Exception PublishNodeBirth([NotNull] SparkplugPayload payload);
     }
 }

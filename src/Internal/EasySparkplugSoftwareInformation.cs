@@ -11,8 +11,8 @@ namespace BriviNex.EasySparkplug.Internal
 	/// <summary>
 	/// Provides software information (overview, licenses, notices).
 	/// </summary>
-	[System.CLSCompliant(false)]
-	[System.Runtime.InteropServices.ComVisible(false)]
+	[global::System.CLSCompliant(false)]
+	[global::System.Runtime.InteropServices.ComVisible(false)]
 	public sealed class EasySparkplugSoftwareInformation : SoftwareInformation
 	{
 		/// <summary>

@@ -22,7 +22,7 @@ namespace BriviNex.EasySparkplug.OperationModel
 		/// Never null after construction; the constructor and the Data setter both reject null,
 		/// which keeps the invariant checked below.
 		/// </summary>
-		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 		[NotNull]
 		private SparkplugData _data;
 
@@ -102,12 +102,12 @@ namespace BriviNex.EasySparkplug.OperationModel
 
 #pragma warning disable 1591
 		[ThrowsNothing]
-		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+		[global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
 		[UsedImplicitly]
 		private void ObjectInvariant()
 		{
 			// States the rule that _data is never null, for code contracts tooling.
-			System.Diagnostics.Contracts.Contract.Invariant(_data != null);
+			global::System.Diagnostics.Contracts.Contract.Invariant(_data != null);
 		}
 #pragma warning restore 1591
 

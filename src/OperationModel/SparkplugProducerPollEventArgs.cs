@@ -22,7 +22,7 @@ namespace BriviNex.EasySparkplug.OperationModel
 		/// <summary>
 		/// Starts as an empty payload, so a poll nobody handles still returns a non-null result.
 		/// </summary>
-		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 		[NotNull]
 		private SparkplugPayload _result = new SparkplugPayload();
 

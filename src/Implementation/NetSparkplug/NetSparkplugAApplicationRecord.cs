@@ -5,7 +5,7 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug;
 /// </summary>
 internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
 {
-    [Annotations.NotNull] private readonly SparkplugNet.VersionA.SparkplugApplication _sdkSparkplugApplication;
+    [JetBrains.Annotations.NotNull] private readonly SparkplugNet.VersionA.SparkplugApplication _sdkSparkplugApplication;
     
     /// <summary>
     /// Initializes a new instance of the <see cref="NetSparkplugAApplicationRecord" /> class.
@@ -15,14 +15,14 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
     /// <param name="netSparkplugApplicationProvider">The NetSparkplugApplicationProvider.</param>
     /// <param name="sdkSparkplugApplication">The SDK Sparkplug application.</param>
     public NetSparkplugAApplicationRecord(
-        [Annotations.NotNull] SparkplugConnectionDescriptor connectionDescriptor,
-        [Annotations.NotNull] SparkplugConnectionParameters connectionParameters,
-        [Annotations.NotNull] NetSparkplugApplicationProvider netSparkplugApplicationProvider,
-        [Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication sdkSparkplugApplication)
+        [JetBrains.Annotations.NotNull] SparkplugConnectionDescriptor connectionDescriptor,
+        [JetBrains.Annotations.NotNull] SparkplugConnectionParameters connectionParameters,
+        [JetBrains.Annotations.NotNull] NetSparkplugApplicationProvider netSparkplugApplicationProvider,
+        [JetBrains.Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication sdkSparkplugApplication)
         : base(
-            Diagnostics.Check.PassThroughNonNull(connectionDescriptor),
-            Diagnostics.Check.PassThroughNonNull(connectionParameters),
-            Diagnostics.Check.PassThroughNonNull(netSparkplugApplicationProvider))
+            BriviNex.BaseLib.Diagnostics.Check.PassThroughNonNull(connectionDescriptor),
+            BriviNex.BaseLib.Diagnostics.Check.PassThroughNonNull(connectionParameters),
+            BriviNex.BaseLib.Diagnostics.Check.PassThroughNonNull(netSparkplugApplicationProvider))
     {
         _sdkSparkplugApplication = sdkSparkplugApplication;
     }
@@ -52,7 +52,7 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
     }
 
     /// <inheritdoc/>
-    public override System.Threading.Tasks.Task PublishDeviceCommand(IEnumerable<NetSparkplugMetricRecord> metricRecords, string groupId, string edgeNodeId, string deviceId,
+    public override global::System.Threading.Tasks.Task PublishDeviceCommand(IEnumerable<NetSparkplugMetricRecord> metricRecords, string groupId, string edgeNodeId, string deviceId,
         SparkplugMetricIdentificationMode metricIdentificationMode)
     {
         // Version A publishing has no alias handling, so the identification mode parameter is not
@@ -62,7 +62,7 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
     }
 
     /// <inheritdoc/>
-    public override System.Threading.Tasks.Task PublishNodeCommand(IEnumerable<NetSparkplugMetricRecord> metricRecords, string groupId, string edgeNodeId,
+    public override global::System.Threading.Tasks.Task PublishNodeCommand(IEnumerable<NetSparkplugMetricRecord> metricRecords, string groupId, string edgeNodeId,
         SparkplugMetricIdentificationMode metricIdentificationMode)
     {
         // As with device commands, the identification mode is not used for version A node
@@ -72,18 +72,18 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
     }
 
     /// <inheritdoc/>
-    public override System.Threading.Tasks.Task StartAsync()
+    public override global::System.Threading.Tasks.Task StartAsync()
     {
         // Option building reports failure as a returned exception rather than by throwing, so the
         // failure reaches the caller through the returned task and the SDK application is never
         // started with incomplete options.
         var exception = CreateSdkSparkplugApplicationOptions(out var sdkOptions);
-        return exception != null ? System.Threading.Tasks.Task.FromException(exception) :
+        return exception != null ? global::System.Threading.Tasks.Task.FromException(exception) :
             _sdkSparkplugApplication.Start(sdkOptions);
     }
 
     /// <inheritdoc/>
-    public override System.Threading.Tasks.Task StopAsync()
+    public override global::System.Threading.Tasks.Task StopAsync()
     {
         return _sdkSparkplugApplication.Stop();
     }
@@ -106,24 +106,24 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
 
     //// Event handlers
 
-    [Annotations.NotNull]
-    System.Threading.Tasks.Task OnApplicationVersionAConnected([Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.SparkplugEventArgs sdkSparkplugEventArgs)
+    [JetBrains.Annotations.NotNull]
+    global::System.Threading.Tasks.Task OnApplicationVersionAConnected([JetBrains.Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.SparkplugEventArgs sdkSparkplugEventArgs)
     {
         // Handlers finish their work synchronously and return a completed task, so the SDK never
         // waits on provider processing beyond the callback itself.
         NetSparkplugApplicationProvider.ProcessConnectedCallback();
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
-    [Annotations.NotNull]
-    System.Threading.Tasks.Task OnApplicationVersionAConnecting([Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.SparkplugEventArgs sdkSparkplugEventArgs)
+    [JetBrains.Annotations.NotNull]
+    global::System.Threading.Tasks.Task OnApplicationVersionAConnecting([JetBrains.Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.SparkplugEventArgs sdkSparkplugEventArgs)
     {
         NetSparkplugApplicationProvider.ProcessConnectingCallback();
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
-    [Annotations.NotNull]
-    System.Threading.Tasks.Task OnApplicationVersionADeviceBirthReceived([Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.DeviceBirthEventArgs sdkDeviceBirthEventArgs)
+    [JetBrains.Annotations.NotNull]
+    global::System.Threading.Tasks.Task OnApplicationVersionADeviceBirthReceived([JetBrains.Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.DeviceBirthEventArgs sdkDeviceBirthEventArgs)
     {
         // Metrics are wrapped and copied into a list before the callback, so the provider gets a
         // materialized collection rather than a lazy query over the SDK's metric enumeration.
@@ -134,11 +134,11 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
             sdkDeviceBirthEventArgs.EdgeNodeIdentifier,
             sdkDeviceBirthEventArgs.DeviceIdentifier,
             sdkDeviceBirthEventArgs.Metrics.Select(metric => new NetSparkplugAMetricRecord(metric)).ToList<NetSparkplugMetricRecord>());
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
-    [Annotations.NotNull]
-    System.Threading.Tasks.Task OnApplicationVersionADeviceDataReceived([Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.DeviceDataEventArgs sdkDeviceDataEventArgs)
+    [JetBrains.Annotations.NotNull]
+    global::System.Threading.Tasks.Task OnApplicationVersionADeviceDataReceived([JetBrains.Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.DeviceDataEventArgs sdkDeviceDataEventArgs)
     {
         NetSparkplugApplicationProvider.ProcessDataReceivedCallback(
             SparkplugComponentTypes.Device,
@@ -147,11 +147,11 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
             sdkDeviceDataEventArgs.EdgeNodeIdentifier,
             sdkDeviceDataEventArgs.DeviceIdentifier,
             sdkDeviceDataEventArgs.Metrics.Select(metric => new NetSparkplugAMetricRecord(metric)).ToList<NetSparkplugMetricRecord>());
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
-    [Annotations.NotNull]
-    System.Threading.Tasks.Task OnApplicationVersionADeviceDeathReceived([Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.DeviceEventArgs sdkDeviceDeathEventArgs)
+    [JetBrains.Annotations.NotNull]
+    global::System.Threading.Tasks.Task OnApplicationVersionADeviceDeathReceived([JetBrains.Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.DeviceEventArgs sdkDeviceDeathEventArgs)
     {
         // Death events carry no metrics, so only the identifiers are forwarded.
         NetSparkplugApplicationProvider.ProcessDeathReceivedCallback(
@@ -160,11 +160,11 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
             sdkDeviceDeathEventArgs.GroupIdentifier,
             sdkDeviceDeathEventArgs.EdgeNodeIdentifier,
             sdkDeviceDeathEventArgs.DeviceIdentifier);
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
-    [Annotations.NotNull]
-    System.Threading.Tasks.Task OnApplicationVersionADisconnected([Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.ConnectionEventArgs sdkConnectionEventArgs)
+    [JetBrains.Annotations.NotNull]
+    global::System.Threading.Tasks.Task OnApplicationVersionADisconnected([JetBrains.Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.ConnectionEventArgs sdkConnectionEventArgs)
     {
         string disconnectReasonDisplayName = NetSparkplugComponentRecord.GetDisconnectReasonDisplayName(sdkConnectionEventArgs.Reason);
         // The SDK may report a disconnect without an exception; one is then built from the
@@ -172,11 +172,11 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
         // why the connection ended.
         var exception = sdkConnectionEventArgs.Exception ?? Engine.Implementation.SparkplugEngine.CreateApplicationDisconnectedException(disconnectReasonDisplayName);
         NetSparkplugApplicationProvider.ProcessDisconnectionCallback(exception);
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
-    [Annotations.NotNull]
-    System.Threading.Tasks.Task OnApplicationVersionANodeBirthReceived([Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.NodeBirthEventArgs sdkNodeBirthEventArgs)
+    [JetBrains.Annotations.NotNull]
+    global::System.Threading.Tasks.Task OnApplicationVersionANodeBirthReceived([JetBrains.Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.NodeBirthEventArgs sdkNodeBirthEventArgs)
     {
         // Node-level events pass an empty string as the device identifier, while device events
         // pass the SDK's device identifier; the provider therefore sees the empty string as the
@@ -188,11 +188,11 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
             sdkNodeBirthEventArgs.EdgeNodeIdentifier,
             string.Empty,
             sdkNodeBirthEventArgs.Metrics.Select(metric => new NetSparkplugAMetricRecord(metric)).ToList<NetSparkplugMetricRecord>());
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
-    [Annotations.NotNull]
-    System.Threading.Tasks.Task OnApplicationVersionANodeDataReceived([Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.NodeDataEventArgs sdkNodeDataEventArgs)
+    [JetBrains.Annotations.NotNull]
+    global::System.Threading.Tasks.Task OnApplicationVersionANodeDataReceived([JetBrains.Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.NodeDataEventArgs sdkNodeDataEventArgs)
     {
         NetSparkplugApplicationProvider.ProcessDataReceivedCallback(
             SparkplugComponentTypes.EdgeNode,
@@ -201,11 +201,11 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
             sdkNodeDataEventArgs.EdgeNodeIdentifier,
             string.Empty,
             sdkNodeDataEventArgs.Metrics.Select(metric => new NetSparkplugAMetricRecord(metric)).ToList<NetSparkplugMetricRecord>());
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
-    [Annotations.NotNull]
-    System.Threading.Tasks.Task OnApplicationVersionANodeDeathReceived([Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.NodeDeathEventArgs sdkNodeDeathEventArgs)
+    [JetBrains.Annotations.NotNull]
+    global::System.Threading.Tasks.Task OnApplicationVersionANodeDeathReceived([JetBrains.Annotations.NotNull] SparkplugNet.VersionA.SparkplugApplication.NodeDeathEventArgs sdkNodeDeathEventArgs)
     {
         NetSparkplugApplicationProvider.ProcessDeathReceivedCallback(
             SparkplugComponentTypes.EdgeNode,
@@ -213,6 +213,6 @@ internal class NetSparkplugAApplicationRecord : NetSparkplugApplicationRecord
             sdkNodeDeathEventArgs.GroupIdentifier,
             sdkNodeDeathEventArgs.EdgeNodeIdentifier,
             string.Empty);
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 }

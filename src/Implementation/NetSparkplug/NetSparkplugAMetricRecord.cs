@@ -6,14 +6,14 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug;
 /// </summary>
 internal class NetSparkplugAMetricRecord : NetSparkplugMetricRecord
 {
-    [Annotations.NotNull] private readonly SparkplugNet.VersionA.Data.KuraMetric _sdkKuraMetric;
+    [JetBrains.Annotations.NotNull] private readonly SparkplugNet.VersionA.Data.KuraMetric _sdkKuraMetric;
     
     /// <summary>
     /// Initializes a new instance of the <see cref="NetSparkplugAMetricRecord" /> class.
     /// </summary>
     /// <param name="sdkKuraMetric">The Kura metric created by the SDK.</param>
-    public NetSparkplugAMetricRecord([Annotations.NotNull] SparkplugNet.VersionA.Data.KuraMetric sdkKuraMetric)
-        : base(Diagnostics.Check.PassThroughNonNull(sdkKuraMetric))
+    public NetSparkplugAMetricRecord([JetBrains.Annotations.NotNull] SparkplugNet.VersionA.Data.KuraMetric sdkKuraMetric)
+        : base(BriviNex.BaseLib.Diagnostics.Check.PassThroughNonNull(sdkKuraMetric))
     {
         _sdkKuraMetric = sdkKuraMetric;
     }
@@ -40,5 +40,5 @@ internal class NetSparkplugAMetricRecord : NetSparkplugMetricRecord
     public override SparkplugNet.VersionB.Data.PropertySet? Properties { get; set; }
     
     /// <inheritdoc/>
-    public override System.DateTimeOffset? Timestamp { get; set; }
+    public override global::System.DateTimeOffset? Timestamp { get; set; }
 }

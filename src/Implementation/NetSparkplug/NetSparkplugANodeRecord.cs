@@ -70,7 +70,7 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
     /// <summary>
     /// Publishes a Sparkplug device birth message.
     /// </summary>
-    public override System.Threading.Tasks.Task PublishDeviceBirth(System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords, string deviceId)
+    public override global::System.Threading.Tasks.Task PublishDeviceBirth(global::System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords, string deviceId)
     {
         // The list is materialized here because this SDK call takes a list, while the other
         // publish calls take the sequence as is.
@@ -82,7 +82,7 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
     /// <summary>
     /// Publishes data chanes for the Sparkplug device.
     /// </summary>
-    public override System.Threading.Tasks.Task PublishDeviceData(System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords, string deviceId, SparkplugMetricIdentificationMode metricIdentificationMode)
+    public override global::System.Threading.Tasks.Task PublishDeviceData(global::System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords, string deviceId, SparkplugMetricIdentificationMode metricIdentificationMode)
     {
         // Version A metrics carry no alias, so the identification mode is not used by this version
         // A path.
@@ -93,7 +93,7 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
     /// <summary>
     /// Publishes a Sparkplug device death message.
     /// </summary>
-    public override System.Threading.Tasks.Task PublishDeviceDeath(string deviceId)
+    public override global::System.Threading.Tasks.Task PublishDeviceDeath(string deviceId)
     {
         return _sdkSparkplugNode.PublishDeviceDeathMessage(
             deviceId);
@@ -102,7 +102,7 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
     /// <summary>
     /// Publishes a Sparkplug node birth message.
     /// </summary>
-    public override System.Threading.Tasks.Task PublishNodeBirth(System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords)
+    public override global::System.Threading.Tasks.Task PublishNodeBirth(global::System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords)
     {
         // The node birth sends the metrics given here; later data publishes go through
         // PublishMetrics.
@@ -113,7 +113,7 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
     /// <summary>
     /// Publishes data changes for the Sparkplug Edge Node.
     /// </summary>
-    public override System.Threading.Tasks.Task PublishNodeData(System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords, SparkplugMetricIdentificationMode metricIdentificationMode)
+    public override global::System.Threading.Tasks.Task PublishNodeData(global::System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords, SparkplugMetricIdentificationMode metricIdentificationMode)
     {
         // Node data goes out through PublishMetrics; the identification mode is not used here
         // either.
@@ -124,14 +124,14 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
     /// <summary>
     /// Starts the encapsulated object.
     /// </summary>
-    public override System.Threading.Tasks.Task StartAsync()
+    public override global::System.Threading.Tasks.Task StartAsync()
     {
         // Collect and prepare parameters.
         var exception = CreateSdkSparkplugNodeOptions(out var sdkSparkplugNodeOptions);
         // An option error is returned as a faulted task instead of being thrown, so callers see it
         // only when they await the task.
         if (exception is object)
-            return System.Threading.Tasks.Task.FromException(exception);
+            return global::System.Threading.Tasks.Task.FromException(exception);
 
         // Start is reached only when the options were built without error.
         return _sdkSparkplugNode.Start(sdkSparkplugNodeOptions);
@@ -140,7 +140,7 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
     /// <summary>
     /// Stops the encapsulated object.
     /// </summary>
-    public override System.Threading.Tasks.Task StopAsync()
+    public override global::System.Threading.Tasks.Task StopAsync()
     {
         // Stopping leaves the event hooks in place; UnhookEvents is a separate step.
         return _sdkSparkplugNode.Stop();
@@ -168,28 +168,28 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
     /// <summary>
     /// Event handler for the node's <i>Connected</i> event.
     /// </summary>
-    private System.Threading.Tasks.Task OnVersionANodeConnected(SparkplugNet.Core.SparkplugBase<SparkplugNet.VersionA.Data.KuraMetric>.SparkplugEventArgs sdkSparkplugEventArgs)
+    private global::System.Threading.Tasks.Task OnVersionANodeConnected(SparkplugNet.Core.SparkplugBase<SparkplugNet.VersionA.Data.KuraMetric>.SparkplugEventArgs sdkSparkplugEventArgs)
     {
         // The SDK event arguments are not needed; the provider only learns that the connection is
         // up.
         NetSparkplugEdgeNodeProvider.ProcessConnectedCallback();
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
     /// <summary>
     /// Event handler for the node's <i>Connecting</i> event.
     /// </summary>
-    private System.Threading.Tasks.Task OnVersionANodeConnecting(SparkplugNet.Core.SparkplugBase<SparkplugNet.VersionA.Data.KuraMetric>.SparkplugEventArgs sdkSparkplugEventArgs)
+    private global::System.Threading.Tasks.Task OnVersionANodeConnecting(SparkplugNet.Core.SparkplugBase<SparkplugNet.VersionA.Data.KuraMetric>.SparkplugEventArgs sdkSparkplugEventArgs)
     {
         // The arguments are ignored here as well; only the state change goes to the provider.
         NetSparkplugEdgeNodeProvider.ProcessConnectingCallback();
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
     /// <summary>
     /// Event handler for the node's <i>Disconnected</i> event.
     /// </summary>
-    private System.Threading.Tasks.Task OnVersionANodeDisconnected([NotNull] SparkplugNet.Core.SparkplugBase<SparkplugNet.VersionA.Data.KuraMetric>.ConnectionEventArgs sdkConnectionEventArgs)
+    private global::System.Threading.Tasks.Task OnVersionANodeDisconnected([NotNull] SparkplugNet.Core.SparkplugBase<SparkplugNet.VersionA.Data.KuraMetric>.ConnectionEventArgs sdkConnectionEventArgs)
     {
         // The reason name is computed even when an exception is present, because the fallback
         // exception needs it.
@@ -198,13 +198,13 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
         // built from the disconnect reason.
         var exception = sdkConnectionEventArgs.Exception ?? SparkplugEngine.CreateApplicationDisconnectedException(disconnectReasonName);
         NetSparkplugEdgeNodeProvider.ProcessDisconnectionCallback(exception);
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
     /// <summary>
     /// Event handler for the node's <i>DeviceBirthPublishing</i> event.
     /// </summary>
-    private System.Threading.Tasks.Task OnVersionANodeDeviceBirthPublishing([NotNull] SparkplugNet.Core.SparkplugBase<SparkplugNet.VersionA.Data.KuraMetric>.DeviceBirthEventArgs sdkDeviceBirthEventArgs)
+    private global::System.Threading.Tasks.Task OnVersionANodeDeviceBirthPublishing([NotNull] SparkplugNet.Core.SparkplugBase<SparkplugNet.VersionA.Data.KuraMetric>.DeviceBirthEventArgs sdkDeviceBirthEventArgs)
     {
         // The first argument is passed as null by every handler of this version A node.
         NetSparkplugEdgeNodeProvider.ProcessDeviceBirthPublishingCallback(
@@ -214,7 +214,7 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
             sdkDeviceBirthEventArgs.DeviceIdentifier,
             sdkDeviceBirthEventArgs.Metrics.Select(metric => new NetSparkplugAMetricRecord(metric)).ToList());
         // The handlers finish synchronously, so the SDK never waits on engine work.
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
     /// <summary>
@@ -228,7 +228,7 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
     /// The version A version of parameter is <i>IReadOnlyList&lt;KuraMetric&gt;</i>,
     /// the version B version of parameter is <i>IReadOnlyDictionary&lt;string, Metric&gt;</i>.
     /// </remarks>
-    private System.Threading.Tasks.Task OnVersionANodeDeviceCommandReceived([NotNull] SparkplugNet.Core.Node.SparkplugNodeBase<SparkplugNet.VersionA.Data.KuraMetric>.DeviceCommandEventArgs sdkDeviceCommandEventArgs)
+    private global::System.Threading.Tasks.Task OnVersionANodeDeviceCommandReceived([NotNull] SparkplugNet.Core.Node.SparkplugNodeBase<SparkplugNet.VersionA.Data.KuraMetric>.DeviceCommandEventArgs sdkDeviceCommandEventArgs)
     {
         // The metrics are copied into a new list of wrappers, so the provider does not hold the
         // SDK's list.
@@ -239,26 +239,26 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
             sdkDeviceCommandEventArgs.EdgeNodeIdentifier,
             sdkDeviceCommandEventArgs.DeviceIdentifier,
             sdkDeviceCommandEventArgs.Metrics.Select(metric => new NetSparkplugAMetricRecord(metric)).ToList());
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
     /// <summary>
     /// Event handler for the node's <i>DeviceDeathPublishing</i> event.
     /// </summary>
-    private System.Threading.Tasks.Task OnVersionANodeDeviceDeathPublishing([NotNull] SparkplugNet.Core.SparkplugBase<SparkplugNet.VersionA.Data.KuraMetric>.DeviceEventArgs sdkDeviceEventArgs)
+    private global::System.Threading.Tasks.Task OnVersionANodeDeviceDeathPublishing([NotNull] SparkplugNet.Core.SparkplugBase<SparkplugNet.VersionA.Data.KuraMetric>.DeviceEventArgs sdkDeviceEventArgs)
     {
         NetSparkplugEdgeNodeProvider.ProcessDeviceDeathPublishingCallback(
             null,
             sdkDeviceEventArgs.GroupIdentifier,
             sdkDeviceEventArgs.EdgeNodeIdentifier,
             sdkDeviceEventArgs.DeviceIdentifier);
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
     /// <summary>
     /// Event handler for the node's <i>NodeCommandReceived</i> event.
     /// </summary>
-    private System.Threading.Tasks.Task OnVersionANodeNodeCommandReceived([NotNull] SparkplugNet.Core.Node.SparkplugNodeBase<SparkplugNet.VersionA.Data.KuraMetric>.NodeCommandEventArgs sdkNodeCommandEventArgs)
+    private global::System.Threading.Tasks.Task OnVersionANodeNodeCommandReceived([NotNull] SparkplugNet.Core.Node.SparkplugNodeBase<SparkplugNet.VersionA.Data.KuraMetric>.NodeCommandEventArgs sdkNodeCommandEventArgs)
     {
         // A node command has no device, so an empty device identifier is passed instead of null.
         NetSparkplugEdgeNodeProvider.ProcessCommandReceivedCallback(
@@ -268,17 +268,17 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
             sdkNodeCommandEventArgs.EdgeNodeIdentifier,
             string.Empty,
             sdkNodeCommandEventArgs.Metrics.Select(metric => new NetSparkplugAMetricRecord(metric)).ToList());
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
 
     /// <summary>
     /// Event handler for the node's <i>StatusMessageReceived</i> event.
     /// </summary>
-    private System.Threading.Tasks.Task OnVersionANodeStatusMessageReceived([NotNull] SparkplugNet.Core.Node.SparkplugNodeBase<SparkplugNet.VersionA.Data.KuraMetric>.StatusMessageEventArgs sdkStatusMessageEventArgs)
+    private global::System.Threading.Tasks.Task OnVersionANodeStatusMessageReceived([NotNull] SparkplugNet.Core.Node.SparkplugNodeBase<SparkplugNet.VersionA.Data.KuraMetric>.StatusMessageEventArgs sdkStatusMessageEventArgs)
     {
         // A null status becomes an empty string, so the provider never receives null.
         NetSparkplugEdgeNodeProvider.ProcessStatusMessageReceivedCallback(sdkStatusMessageEventArgs.Status ?? string.Empty);
-        return System.Threading.Tasks.Task.CompletedTask;
+        return global::System.Threading.Tasks.Task.CompletedTask;
     }
     #endregion
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using BriviNex.BaseLib.Diagnostics;
 using SparkplugNet.VersionA.Data;
 using DataType = SparkplugNet.VersionA.Data.DataType;

@@ -23,13 +23,13 @@ internal abstract class NetSparkplugApplicationRecord : NetSparkplugComponentRec
     /// Publishes a Sparkplug device command.
     /// </summary>
     [NotNull]
-    public abstract System.Threading.Tasks.Task PublishDeviceCommand([NotNull] System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords, [NotNull] string groupId, [NotNull] string edgeNodeId, [NotNull] string deviceId, SparkplugMetricIdentificationMode metricIdentificationMode);
+    public abstract global::System.Threading.Tasks.Task PublishDeviceCommand([NotNull] global::System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords, [NotNull] string groupId, [NotNull] string edgeNodeId, [NotNull] string deviceId, SparkplugMetricIdentificationMode metricIdentificationMode);
 
     /// <summary>
     /// Publishes a Sparkplug node command.
     /// </summary>
     [NotNull]
-    public abstract System.Threading.Tasks.Task PublishNodeCommand([NotNull] System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords, [NotNull] string groupId, [NotNull] string edgeNodeId, SparkplugMetricIdentificationMode metricIdentificationMode);
+    public abstract global::System.Threading.Tasks.Task PublishNodeCommand([NotNull] global::System.Collections.Generic.IEnumerable<NetSparkplugMetricRecord> metricRecords, [NotNull] string groupId, [NotNull] string edgeNodeId, SparkplugMetricIdentificationMode metricIdentificationMode);
 
     /// <summary>
     /// Constructor.
@@ -59,7 +59,7 @@ internal abstract class NetSparkplugApplicationRecord : NetSparkplugComponentRec
     /// returning an exception if there is a problem.
     /// </summary>
     [CanBeNull]
-    protected System.Exception CreateSdkSparkplugApplicationOptions([CanBeNull] out SparkplugNet.Core.Application.SparkplugApplicationOptions sdkSparkplugApplicationOptions)
+    protected global::System.Exception CreateSdkSparkplugApplicationOptions([CanBeNull] out SparkplugNet.Core.Application.SparkplugApplicationOptions sdkSparkplugApplicationOptions)
     {
         // The out value is set to null first so that every early return leaves it defined.
         sdkSparkplugApplicationOptions = null;

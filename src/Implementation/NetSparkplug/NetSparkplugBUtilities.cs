@@ -1,5 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using SparkplugNet.VersionB.Data;
 using DataType = SparkplugNet.VersionB.Data.DataType;
 

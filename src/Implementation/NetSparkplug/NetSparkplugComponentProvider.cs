@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
 using Microsoft.Extensions.DependencyInjection;
-using MQTTnet.Client;
+using MQTTnet;
 using BriviNex.BaseLib.Annotations;
 using BriviNex.BaseLib.Communication;
 using BriviNex.BaseLib.ComponentModel;
@@ -14,7 +14,6 @@ using BriviNex.BaseLib.Extensions.Internal;
 using BriviNex.BaseLib.Security.Internal;
 using BriviNex.BaseLib.Threading.Tasks.Extensions;
 using BriviNex.BaseLib.Threading.Tasks.Extensions.Internal;
-using BriviNex.EasySparkplug.Engine.Components;
 using BriviNex.EasySparkplug.Engine.Implementation;
 using BriviNex.MqttNet;
 

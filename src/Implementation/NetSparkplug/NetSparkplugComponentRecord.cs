@@ -7,7 +7,7 @@ using JetBrains.Annotations;
 using Microsoft.Extensions.Logging;
 
 using MQTTnet;
-using MQTTnet.Client;
+using MQTTnet;
 
 using SparkplugNet.Core;
 using SparkplugNet.Core.Enumerations;
@@ -156,7 +156,7 @@ internal abstract class NetSparkplugComponentRecord
             // The password arrives as bytes and is decoded as UTF-8. A missing user name or
             // password becomes an empty string.
             password = mqttClientCredentialsProvider.GetPassword(mqttClientOptions) is { } passwordAsBytes
-                ? System.Text.Encoding.UTF8.GetString(passwordAsBytes)
+                ? global::System.Text.Encoding.UTF8.GetString(passwordAsBytes)
                 : "";
         }
 

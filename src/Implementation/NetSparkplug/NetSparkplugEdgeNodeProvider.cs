@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
-using MQTTnet.Client;
+using MQTTnet;
 using BriviNex.BaseLib.Communication;
 using BriviNex.BaseLib.ComponentModel;
 using BriviNex.BaseLib.Diagnostics;
 using BriviNex.BaseLib.Extensions.Internal;
 using BriviNex.BaseLib.Text.Json;
 using BriviNex.BaseLib.Threading.Tasks.Extensions;
-using BriviNex.EasySparkplug.Engine.Components;
 using BriviNex.EasySparkplug.Engine.Implementation;
 
 namespace BriviNex.EasySparkplug.Implementation.NetSparkplug;

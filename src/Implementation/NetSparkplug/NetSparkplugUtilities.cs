@@ -7,9 +7,6 @@ using SparkplugNet.VersionB.Data;
 using VersionAData = SparkplugNet.VersionA.Data;
 
 using BriviNex.EasySparkplug.Internal;
-using BriviNex.EasySparkplug.Payload;
-using BriviNex.EasySparkplug.Metadata;
-using BriviNex.EasySparkplug.Templates;
 
 using BriviNex.BaseLib.Annotations;
 using BriviNex.BaseLib.Collections.Generic.Extensions;
@@ -447,11 +444,11 @@ private static object? ValueFromMetricRecord([NotNull] NetSparkplugMetricRecord 
         // Arrays are enumerated element by element so that each element gets the same widening as
         // the scalar case. A null array value would throw here, since IsNull is the only null
         // check.
-        case DataType.Int8Array: result = ((System.Collections.IEnumerable)sdkValue).Cast<object>().Select(ValueFromSdkInt8Value).ToArray(); break;
-        case DataType.UInt16Array: result = ((System.Collections.IEnumerable)sdkValue).Cast<object>().Select(ValueFromSdkUInt16Value).ToArray(); break;
-        case DataType.UInt32Array: result = ((System.Collections.IEnumerable)sdkValue).Cast<object>().Select(ValueFromSdkUInt32Value).ToArray(); break;
-        case DataType.UInt64Array: result = ((System.Collections.IEnumerable)sdkValue).Cast<object>().Select(ValueFromSdkUInt64Value).ToArray(); break;
-        case DataType.DateTimeArray: result = ((System.Collections.IEnumerable)sdkValue).Cast<object>().Select(ValueFromSdkDateTimeValue).ToArray(); break;
+        case DataType.Int8Array: result = ((global::System.Collections.IEnumerable)sdkValue).Cast<object>().Select(ValueFromSdkInt8Value).ToArray(); break;
+        case DataType.UInt16Array: result = ((global::System.Collections.IEnumerable)sdkValue).Cast<object>().Select(ValueFromSdkUInt16Value).ToArray(); break;
+        case DataType.UInt32Array: result = ((global::System.Collections.IEnumerable)sdkValue).Cast<object>().Select(ValueFromSdkUInt32Value).ToArray(); break;
+        case DataType.UInt64Array: result = ((global::System.Collections.IEnumerable)sdkValue).Cast<object>().Select(ValueFromSdkUInt64Value).ToArray(); break;
+        case DataType.DateTimeArray: result = ((global::System.Collections.IEnumerable)sdkValue).Cast<object>().Select(ValueFromSdkDateTimeValue).ToArray(); break;
         default: result = sdkValue; break;
     }
     return result;

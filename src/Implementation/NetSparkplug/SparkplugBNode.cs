@@ -1,5 +1,5 @@
 using JetBrains.Annotations;
-using MQTTnet.Client;
+using MQTTnet;
 using SparkplugNet.Core;
 using SparkplugNet.Core.Enumerations;
 using SparkplugNet.VersionB;

@@ -1,5 +1,6 @@
 namespace BriviNex.EasySparkplug.Implementation.NetSparkplug;
 
+using JetBrains.Annotations;
 using Microsoft.Extensions.Logging;
 using SparkplugNet.Core;
 using SparkplugNet.Core.Enumerations;

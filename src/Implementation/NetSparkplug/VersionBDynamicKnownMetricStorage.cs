@@ -2,6 +2,7 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug;
 
 using BriviNex.BaseLib.Collections.Generic.Extensions;
 
+using JetBrains.Annotations;
 using Microsoft.Extensions.Logging;
 
 using SparkplugNet.Core;
@@ -33,7 +34,7 @@ using SparkplugNet.VersionB.Data;
     /// <summary>
     /// A thread-static field for the metric identification mode.
     /// </summary>
-    [System.ThreadStatic] public static SparkplugMetricIdentificationMode ThreadMetricIdentificationMode;
+    [global::System.ThreadStatic] public static SparkplugMetricIdentificationMode ThreadMetricIdentificationMode;
     
     /// <inheritdoc />
     public override IEnumerable<Metric> FilterMetrics(IEnumerable<Metric> metrics,
@@ -104,7 +105,7 @@ using SparkplugNet.VersionB.Data;
         return metricsToReturn;
     }
     
-    [Annotations.NotNull] private readonly Dictionary<(string groupIdentifier, string edgeNodeIdentifier,
+    [JetBrains.Annotations.NotNull] private readonly Dictionary<(string groupIdentifier, string edgeNodeIdentifier,
         string? deviceIdentifier), SparkplugAliasManager> _aliasManagerDictionary = new();
 
     void GetAliasManagerParameters(

@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BriviNex.BaseLib.ComponentModel.DataAnnotations
+{
+    [AttributeUsage(AttributeTargets.All)] public sealed class ColumnDisplayAttribute : Attribute { public int RefinementRank { get; set; } public bool Categorized { get; set; } }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BriviNex.BaseLib.Extensibility
+{
+    public class PluginSetup
+    {
+      public PluginSetup(string uriString) { }
+      public PluginSetup(string uriString, bool b) { }
+    }
+}

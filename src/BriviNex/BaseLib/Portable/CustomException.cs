@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BriviNex.BaseLib.Portable
+{
+    [Serializable]
+    public class CustomException : BriviNex.BaseLib.Exception2 { public CustomException(string message) { } }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BriviNex.BaseLib.Testing
+{
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public sealed class InvalidValueAttribute : Attribute { public InvalidValueAttribute(object value, Type exceptionType) { } }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BriviNex.BaseLib.Timing
+{
+    public interface ITiming
+    {
+      ITimerAbstraction CreateTimer(TimerCallback callback, object state, int dueTime);
+      long GetTickCount64();
+    }
+}
