@@ -312,7 +312,7 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
         _connectedConditionStateAutomaton.ConnectedCondition = connectedCondition;
 
         var eventArgs = new SparkplugConnectionStateChangedEventArgs(connectedCondition,
-            _connectedConditionStateAutomaton.Statistics, _lastSystem!.ConnectionDescriptor.BrokerDescriptor);
+            _connectedConditionStateAutomaton.Statistics, (_lastSystem?.ConnectionDescriptor ?? _systemDescriptor.ConnectionDescriptor).BrokerDescriptor);
         OnSystemConnectionStateChanged(eventArgs);
 
         base.OnConnectedConditionChanged(connectedCondition);

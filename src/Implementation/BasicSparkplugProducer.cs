@@ -102,7 +102,7 @@ namespace BriviNex.EasySparkplug.Implementation
 
                 // In WhenStarted mode the data source is connected here; the other modes connect
                 // when the application, the producer or the system connection comes online.
-                if (DataSourceConnectionMode == SparkplugDataSourceConnectionMode.WhenStarted)
+                if (DataSourceConnectionMode == SparkplugDataSourceConnectionMode.WhenComponentStarted)
                     InternalPerformConnectDataSource();
             }
             finally
@@ -120,7 +120,7 @@ namespace BriviNex.EasySparkplug.Implementation
             try
             {
                 // Stop data source
-                if (DataSourceConnectionMode == SparkplugDataSourceConnectionMode.WhenStarted)
+                if (DataSourceConnectionMode == SparkplugDataSourceConnectionMode.WhenComponentStarted)
                     InternalPerformDisconnectDataSource();
 
                 IsStarted = false;

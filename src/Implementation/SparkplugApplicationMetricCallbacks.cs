@@ -37,7 +37,7 @@ namespace BriviNex.EasySparkplug.Implementation
 			if (connectedCondition.ConnectionState.IsSteady())
 			{
 				// Any steady state other than Connected is reported as Disconnected.
-				var notificationType = (connectedCondition.ConnectionState == ConnectionState.Connected) ? SparkplugNotificationType.Connected : SparkplugNotificationType.Disconnected;
+				var notificationType = (connectedCondition.ConnectionState == ConnectionState.Connected) ? SparkplugNotificationType.Connect : SparkplugNotificationType.Disconnect;
 				// Connection changes have no message source, so the identifiers and component
 				// types come from the subscription arguments themselves.
 				var args = new EasySparkplugMetricNotificationEventArgs(_metricSubscriptionArguments, _metricSubscriptionArguments.ComponentTypes, notificationType,

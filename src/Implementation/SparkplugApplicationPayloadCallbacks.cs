@@ -36,7 +36,7 @@ namespace BriviNex.EasySparkplug.Implementation
 			// state to Disconnected.
 			if (connectedCondition.ConnectionState.IsSteady())
 			{
-				var notificationType = (connectedCondition.ConnectionState == ConnectionState.Connected) ? SparkplugNotificationType.Connected : SparkplugNotificationType.Disconnected;
+				var notificationType = (connectedCondition.ConnectionState == ConnectionState.Connected) ? SparkplugNotificationType.Connect : SparkplugNotificationType.Disconnect;
 				// Connection notifications use the subscription's own identifiers because no
 				// message identifies a source.
 				var args = new EasySparkplugPayloadNotificationEventArgs(_payloadSubscriptionArguments, _payloadSubscriptionArguments.ComponentTypes, notificationType,
