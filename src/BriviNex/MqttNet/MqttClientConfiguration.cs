@@ -1,13 +1,26 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
+using MQTTnet.Formatter;
+using BriviNex.BaseLib.Security.Internal;
 
 namespace BriviNex.MqttNet
 {
-    public class MqttClientConfiguration { public BriviNex.BaseLib.Security.Internal.ICertificateSecurityProvider CertificateSecurityProvider { get; set; } }
+    /// <summary>
+    /// MQTT client settings that are not carried by the broker URL. The settable properties are the
+    /// targets of the broker's custom properties (applied by name, see
+    /// <c>ArgumentLinkingUtilities.TrySetElementsFromPropertyValuePairs</c>).
+    /// </summary>
+    public class MqttClientConfiguration
+    {
+        /// <summary>
+        /// Gets or sets the provider that validates the broker's TLS certificate and supplies client
+        /// certificates. <c>null</c> (the default) means the platform's certificate validation and no
+        /// client certificate.
+        /// </summary>
+        public ICertificateSecurityProvider CertificateSecurityProvider { get; set; }
+
+        /// <summary>
+        /// Gets or sets the MQTT protocol version the client connects with. The default is
+        /// <see cref="MqttProtocolVersion.V311"/>.
+        /// </summary>
+        public MqttProtocolVersion ProtocolVersion { get; set; } = MqttProtocolVersion.V311;
+    }
 }

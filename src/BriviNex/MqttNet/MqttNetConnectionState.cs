@@ -1,13 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
-
 namespace BriviNex.MqttNet
 {
-    public class MqttNetConnectionState { }
+    /// <summary>
+    /// Context of one connection, handed to <see cref="Utilities.MqttNetUtilities.ResolveMqttClientOptions"/>
+    /// together with the configuration. A new instance is made for each connection; the callers read
+    /// nothing back from it.
+    /// </summary>
+    public class MqttNetConnectionState
+    {
+    }
 }

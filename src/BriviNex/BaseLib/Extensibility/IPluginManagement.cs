@@ -1,13 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
-
 namespace BriviNex.BaseLib.Extensibility
 {
-    public interface IPluginManagement { }
+    /// <summary>
+    /// The service under which the plugin manager of a service container is published.
+    /// </summary>
+    public interface IPluginManagement
+    {
+    }
 }

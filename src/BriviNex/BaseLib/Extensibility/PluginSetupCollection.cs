@@ -1,13 +1,11 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Extensibility
 {
-    public class PluginSetupCollection : List<PluginSetup> { }
+    /// <summary>
+    /// A list of plugin setups, activated in order.
+    /// </summary>
+    public class PluginSetupCollection : List<PluginSetup>
+    {
+    }
 }

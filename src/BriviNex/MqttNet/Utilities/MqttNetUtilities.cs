@@ -1,16 +1,210 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using JetBrains.Annotations;
+using MQTTnet;
+using BriviNex.BaseLib.Diagnostics;
+using BriviNex.BaseLib.Extensions.Internal;
+using BriviNex.BaseLib.OperationModel;
+using BriviNex.BaseLib.OperationModel.Generic;
+using BriviNex.BaseLib.Portable;
+using BriviNex.BaseLib.Security.Internal;
 
 namespace BriviNex.MqttNet.Utilities
 {
+    /// <summary>
+    /// Builds MQTTnet client options from broker URLs and client configurations.
+    /// </summary>
     public static class MqttNetUtilities
     {
-      public static BriviNex.BaseLib.OperationModel.Generic.ValueResult<MQTTnet.MqttClientOptions> ResolveMqttClientOptions(BriviNex.MqttNet.MqttClientConfiguration configuration, string brokerUrlString, string clientId, bool flag, object owner, BriviNex.MqttNet.MqttNetConnectionState connectionState) => null;
+        #region Public methods
+
+        /// <summary>
+        /// Resolves a broker URL and a client configuration into MQTTnet client options.
+        /// </summary>
+        /// <param name="configuration">The client configuration (protocol version, certificate security).</param>
+        /// <param name="brokerUrlString">
+        /// The broker URL: <c>mqtt://</c> (TCP, default port 1883), <c>mqtts://</c> (TCP with TLS, 8883),
+        /// <c>ws://</c> (WebSocket, 80) or <c>wss://</c> (WebSocket with TLS, 443). User name and password
+        /// may be given in the user info part (<c>mqtt://user:password@host</c>, percent-encoded).
+        /// </param>
+        /// <param name="clientId">The MQTT client identifier.</param>
+        /// <param name="persistentSession">
+        /// <c>true</c> to ask the broker to keep the session; <c>false</c> connects with a clean session.
+        /// </param>
+        /// <param name="owner">
+        /// The owner of the connection. When it implements <see cref="IMqttClientOptionsBuilderModifier"/>,
+        /// it adjusts the options (for example the keep-alive period) before they are built.
+        /// </param>
+        /// <param name="connectionState">The context of the connection the options are for.</param>
+        /// <returns>
+        /// A successful result with the options, or a failed result with the exception when the URL or the
+        /// options are not valid.
+        /// </returns>
+        [NotNull]
+        public static ValueResult<MqttClientOptions> ResolveMqttClientOptions(
+            [NotNull] MqttClientConfiguration configuration,
+            [CanBeNull] string brokerUrlString,
+            [CanBeNull] string clientId,
+            bool persistentSession,
+            [CanBeNull] object owner,
+            [NotNull] MqttNetConnectionState connectionState)
+        {
+            Always.RequiresNotNull(configuration, nameof(configuration));
+            Always.RequiresNotNull(connectionState, nameof(connectionState));
+
+            try
+            {
+                if (!Uri.TryCreate(brokerUrlString, UriKind.Absolute, out Uri brokerUri))
+                    return ValueResult.Failure<MqttClientOptions>(
+                        new CustomException($"The broker URL \"{brokerUrlString}\" is not a valid absolute URL.")
+                            .SetErrorId("BriviNex.{6B0E2D41}"));
+
+                if (!TryGetSchemeDefaults(brokerUri.Scheme, out bool useWebSocket, out bool useTls, out int defaultPort))
+                    return ValueResult.Failure<MqttClientOptions>(
+                        new CustomException($"The scheme \"{brokerUri.Scheme}\" of broker URL \"{brokerUrlString}\" is not supported; use mqtt, mqtts, ws or wss.")
+                            .SetErrorId("BriviNex.{9C3A7F52}"));
+
+                // IdnHost gives IPv6 addresses without brackets and international names in ASCII form.
+                string host = brokerUri.IdnHost;
+                if (string.IsNullOrEmpty(host))
+                    return ValueResult.Failure<MqttClientOptions>(
+                        new CustomException($"The broker URL \"{brokerUrlString}\" has no host.")
+                            .SetErrorId("BriviNex.{2E85B6C0}"));
+                // Uri reports -1 when the URL gives no port and the scheme has no default known to it.
+                int port = brokerUri.Port > 0 ? brokerUri.Port : defaultPort;
+
+                MqttClientOptionsBuilder builder = new MqttClientOptionsBuilder()
+                    .WithClientId(clientId ?? "")
+                    .WithProtocolVersion(configuration.ProtocolVersion)
+                    .WithCleanSession(!persistentSession);
+
+                if (useWebSocket)
+                {
+                    // The WebSocket URI keeps scheme, host, port, path and query, but not the user info.
+                    string webSocketUri = new UriBuilder(brokerUri.Scheme, brokerUri.Host, port, brokerUri.AbsolutePath, brokerUri.Query)
+                        .Uri.AbsoluteUri;
+                    builder = builder.WithWebSocketServer(webSocketBuilder => webSocketBuilder.WithUri(webSocketUri));
+                }
+                else
+                {
+                    // Gives a DnsEndPoint as the remote endpoint of the TCP options.
+                    builder = builder.WithTcpServer(host, port);
+                }
+
+                if (useTls)
+                    builder = builder.WithTlsOptions(CreateTlsOptions(host, configuration.CertificateSecurityProvider));
+
+                if (!string.IsNullOrEmpty(brokerUri.UserInfo))
+                {
+                    SplitUserInfo(brokerUri.UserInfo, out string userName, out string password);
+                    builder = builder.WithCredentials(userName, password == null ? null : Encoding.UTF8.GetBytes(password));
+                }
+
+                if (owner is IMqttClientOptionsBuilderModifier modifier)
+                    builder = modifier.ModifyMqttClientOptionsBuilder(builder) ?? builder;
+
+                return ValueResult.Success(builder.Build());
+            }
+            catch (Exception exception)
+            {
+                return ValueResult.Failure<MqttClientOptions>(exception);
+            }
+        }
+
+        #endregion
+
+        #region Private methods
+
+        /// <summary>
+        /// Gives the transport, TLS use and default port of a broker URL scheme; <c>false</c> for an
+        /// unsupported scheme.
+        /// </summary>
+        private static bool TryGetSchemeDefaults([NotNull] string scheme, out bool useWebSocket, out bool useTls, out int defaultPort)
+        {
+            switch (scheme.ToLowerInvariant())
+            {
+                case "mqtt":
+                    useWebSocket = false; useTls = false; defaultPort = 1883;
+                    return true;
+                case "mqtts":
+                    useWebSocket = false; useTls = true; defaultPort = 8883;
+                    return true;
+                case "ws":
+                    useWebSocket = true; useTls = false; defaultPort = 80;
+                    return true;
+                case "wss":
+                    useWebSocket = true; useTls = true; defaultPort = 443;
+                    return true;
+                default:
+                    useWebSocket = false; useTls = false; defaultPort = 0;
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// Splits the URL user info into the decoded user name and password; the password is <c>null</c>
+        /// when the user info has no colon.
+        /// </summary>
+        private static void SplitUserInfo([NotNull] string userInfo, [NotNull] out string userName, [CanBeNull] out string password)
+        {
+            int colonIndex = userInfo.IndexOf(':');
+            if (colonIndex < 0)
+            {
+                userName = Uri.UnescapeDataString(userInfo);
+                password = null;
+                return;
+            }
+            userName = Uri.UnescapeDataString(userInfo.Substring(0, colonIndex));
+            password = Uri.UnescapeDataString(userInfo.Substring(colonIndex + 1));
+        }
+
+        /// <summary>
+        /// Creates the TLS options for the host; certificate validation and client certificates go
+        /// through the provider when there is one.
+        /// </summary>
+        [NotNull]
+        private static MqttClientTlsOptions CreateTlsOptions([NotNull] string host,
+            [CanBeNull] ICertificateSecurityProvider certificateSecurityProvider)
+        {
+            var tlsOptions = new MqttClientTlsOptions
+            {
+                UseTls = true,
+                TargetHost = host,
+            };
+            if (certificateSecurityProvider != null)
+            {
+                tlsOptions.CertificateValidationHandler = eventArgs =>
+                    certificateSecurityProvider.ValidateRemoteCertificate(host, eventArgs.Certificate, eventArgs.Chain, eventArgs.SslPolicyErrors);
+                tlsOptions.ClientCertificatesProvider = new ClientCertificatesProvider(host, certificateSecurityProvider);
+            }
+            return tlsOptions;
+        }
+
+        #endregion
+
+        #region Nested classes
+
+        /// <summary>
+        /// Hands the client certificates of an <see cref="ICertificateSecurityProvider"/> to MQTTnet.
+        /// </summary>
+        private sealed class ClientCertificatesProvider : IMqttClientCertificatesProvider
+        {
+            public ClientCertificatesProvider([NotNull] string host, [NotNull] ICertificateSecurityProvider certificateSecurityProvider)
+            {
+                _host = host;
+                _certificateSecurityProvider = certificateSecurityProvider;
+            }
+
+            public X509CertificateCollection GetCertificates()
+            {
+                return _certificateSecurityProvider.GetClientCertificates(_host);
+            }
+
+            [NotNull] private readonly string _host;
+            [NotNull] private readonly ICertificateSecurityProvider _certificateSecurityProvider;
+        }
+
+        #endregion
     }
 }

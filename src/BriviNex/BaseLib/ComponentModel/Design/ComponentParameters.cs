@@ -1,17 +1,24 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
+using JetBrains.Annotations;
+using BriviNex.BaseLib.Configuration.Abstract;
+using BriviNex.BaseLib.Extensibility;
 
 namespace BriviNex.BaseLib.ComponentModel.Design
 {
+    /// <summary>
+    /// Parameters used to initialize components: the plugins to activate and their configuration.
+    /// </summary>
     public class ComponentParameters
     {
-      public BriviNex.BaseLib.Configuration.Abstract.ConfigurationPartCollection PluginConfigurations { get; set; }
-      public BriviNex.BaseLib.Extensibility.PluginSetupCollection PluginSetups { get; set; }
+        /// <summary>
+        /// Gets or sets the configuration parts of the plugins.
+        /// </summary>
+        [CanBeNull]
+        public ConfigurationPartCollection PluginConfigurations { get; set; } = new ConfigurationPartCollection();
+
+        /// <summary>
+        /// Gets or sets the plugin setups.
+        /// </summary>
+        [CanBeNull]
+        public PluginSetupCollection PluginSetups { get; set; } = new PluginSetupCollection();
     }
 }

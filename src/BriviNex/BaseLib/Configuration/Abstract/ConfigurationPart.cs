@@ -1,13 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
-
 namespace BriviNex.BaseLib.Configuration.Abstract
 {
-    public class ConfigurationPart { }
+    /// <summary>
+    /// Base of the configuration parts; each plugin takes the part of its own type.
+    /// </summary>
+    public abstract class ConfigurationPart
+    {
+    }
 }

@@ -1,13 +1,11 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Configuration.Abstract
 {
-    public class ConfigurationPartCollection : List<ConfigurationPart> { }
+    /// <summary>
+    /// A list of configuration parts.
+    /// </summary>
+    public class ConfigurationPartCollection : List<ConfigurationPart>
+    {
+    }
 }

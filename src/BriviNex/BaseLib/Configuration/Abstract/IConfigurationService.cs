@@ -1,13 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
-
 namespace BriviNex.BaseLib.Configuration.Abstract
 {
-    public interface IConfigurationService { ConfigurationPartCollection ConfigurationParts { get; set; } }
+    /// <summary>
+    /// Holds the configuration parts handed to plugins.
+    /// </summary>
+    public interface IConfigurationService
+    {
+        /// <summary>
+        /// Gets or sets the configuration parts.
+        /// </summary>
+        ConfigurationPartCollection ConfigurationParts { get; set; }
+    }
 }

@@ -1,13 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
+using BriviNex.BaseLib.Configuration.Abstract;
 
 namespace BriviNex.BaseLib.Console.Interaction
 {
-    public class ConsoleInteractionParameters : BriviNex.BaseLib.Configuration.Abstract.ConfigurationPart { }
+    /// <summary>
+    /// Configuration part of the console interaction plugin.
+    /// </summary>
+    public class ConsoleInteractionParameters : ConfigurationPart
+    {
+    }
 }

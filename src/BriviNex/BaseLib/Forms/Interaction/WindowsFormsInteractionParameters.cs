@@ -1,13 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
+using BriviNex.BaseLib.Configuration.Abstract;
 
 namespace BriviNex.BaseLib.Forms.Interaction
 {
-    public class WindowsFormsInteractionParameters : BriviNex.BaseLib.Configuration.Abstract.ConfigurationPart { }
+    /// <summary>
+    /// Configuration part of the Windows Forms interaction plugin.
+    /// </summary>
+    public class WindowsFormsInteractionParameters : ConfigurationPart
+    {
+    }
 }

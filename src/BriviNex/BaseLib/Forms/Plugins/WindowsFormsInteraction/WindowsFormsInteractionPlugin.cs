@@ -1,13 +1,23 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
+using System.ComponentModel.Design;
+using BriviNex.BaseLib.Configuration.Abstract;
+using BriviNex.BaseLib.Extensibility;
 
 namespace BriviNex.BaseLib.Forms.Plugins.WindowsFormsInteraction
 {
-    public class WindowsFormsInteractionPlugin : BriviNex.BaseLib.Extensibility.IPlugin { public const string UriString = "x-windows-forms-interaction"; }
+    /// <summary>
+    /// The Windows Forms interaction plugin. Its implementation lives in a separate assembly that is loaded
+    /// by name at run time when present; this declaration carries its URI.
+    /// </summary>
+    public abstract class WindowsFormsInteractionPlugin : IPlugin
+    {
+        /// <summary>
+        /// The URI string identifying the plugin.
+        /// </summary>
+        public const string UriString = "http://brivinex.com/Plugins/BaseLib/WindowsFormsInteraction";
+
+        /// <inheritdoc/>
+        public abstract void Activate(IServiceProvider serviceProvider, IServiceContainer serviceContainer,
+            IConfigurationService configurationService);
+    }
 }
