@@ -1,13 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
-
 namespace BriviNex.BaseLib.ComponentModel
 {
-    public interface IReadOnlyStartable { bool IsStarted { get; } }
+    /// <summary>
+    /// An object whose started state can be read.
+    /// </summary>
+    public interface IReadOnlyStartable
+    {
+        /// <summary>
+        /// Gets a value indicating whether the object is started.
+        /// </summary>
+        bool IsStarted { get; }
+    }
 }

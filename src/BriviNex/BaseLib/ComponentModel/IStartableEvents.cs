@@ -1,13 +1,20 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.ComponentModel
 {
-    public interface IStartableEvents { event EventHandler Starting; event EventHandler Stopped; }
+    /// <summary>
+    /// The events of an object that can be started and stopped.
+    /// </summary>
+    public interface IStartableEvents
+    {
+        /// <summary>
+        /// Occurs when the object is starting.
+        /// </summary>
+        event EventHandler Starting;
+
+        /// <summary>
+        /// Occurs when the object has stopped.
+        /// </summary>
+        event EventHandler Stopped;
+    }
 }

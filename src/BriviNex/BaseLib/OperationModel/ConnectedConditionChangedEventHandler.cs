@@ -1,13 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
+using BriviNex.BaseLib.Communication;
 
 namespace BriviNex.BaseLib.OperationModel
 {
-    public delegate void ConnectedConditionChangedEventHandler(object sender, BriviNex.BaseLib.Communication.ConnectedConditionChangedEventArgs e);
+    /// <summary>
+    /// Represents the method that handles an event raised when a connected condition changes.
+    /// </summary>
+    /// <param name="sender">The source of the event.</param>
+    /// <param name="e">The event data.</param>
+    public delegate void ConnectedConditionChangedEventHandler(object sender, ConnectedConditionChangedEventArgs e);
 }

@@ -1,13 +1,15 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.OperationModel
 {
-    public class OperationArguments : BriviNex.BaseLib.Info { }
+    /// <summary>
+    /// The base of classes that hold the arguments of an operation.
+    /// </summary>
+    /// <remarks>
+    /// Derived classes override <see cref="Info.Clone"/> to copy their arguments.
+    /// </remarks>
+    [Serializable]
+    public class OperationArguments : Info
+    {
+    }
 }

@@ -1,13 +1,27 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
+
+using JetBrains.Annotations;
 
 namespace BriviNex.BaseLib.Timing
 {
-    public sealed class DefaultSystemClock : ISystemClock { public static DefaultSystemClock Instance => null; }
+    /// <summary>
+    /// The system clock of the computer.
+    /// </summary>
+    public sealed class DefaultSystemClock : ISystemClock
+    {
+        private DefaultSystemClock()
+        {
+        }
+
+        /// <summary>
+        /// Gets the single instance of the class.
+        /// </summary>
+        [NotNull]
+        public static DefaultSystemClock Instance { get; } = new DefaultSystemClock();
+
+        /// <summary>
+        /// Gets the current date and time of the computer, in UTC.
+        /// </summary>
+        public DateTime UtcNow => DateTime.UtcNow;
+    }
 }

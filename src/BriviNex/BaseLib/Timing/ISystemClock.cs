@@ -1,13 +1,15 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Timing
 {
-    public interface ISystemClock { }
+    /// <summary>
+    /// A source of the current wall-clock time.
+    /// </summary>
+    public interface ISystemClock
+    {
+        /// <summary>
+        /// Gets the current date and time, in UTC.
+        /// </summary>
+        DateTime UtcNow { get; }
+    }
 }

@@ -1,13 +1,22 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Timing
 {
-    public interface ITimerAbstraction : IDisposable { bool Dispose(WaitHandle notifyObject); }
+    /// <summary>
+    /// A timer created through <see cref="ITiming"/>. Disposing it stops further calls of its callback.
+    /// </summary>
+    public interface ITimerAbstraction : IDisposable
+    {
+        /// <summary>
+        /// Disposes the timer and signals a wait handle once no callback of the timer is running any more,
+        /// like <see cref="Timer.Dispose(WaitHandle)"/>.
+        /// </summary>
+        /// <param name="notifyObject">The wait handle to signal.</param>
+        /// <returns>
+        /// <c>true</c> if the timer was disposed by this call (<paramref name="notifyObject"/> will then be signaled);
+        /// <c>false</c> if it had already been disposed (<paramref name="notifyObject"/> is not signaled).
+        /// </returns>
+        bool Dispose(WaitHandle notifyObject);
+    }
 }

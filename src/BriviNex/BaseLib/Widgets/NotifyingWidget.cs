@@ -1,16 +1,39 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
+using System.Diagnostics;
+
+using BriviNex.BaseLib.ComponentModel.Internal;
+using BriviNex.BaseLib.Diagnostics;
 
 namespace BriviNex.BaseLib.Widgets
 {
-    public class NotifyingWidget : Widget, BriviNex.BaseLib.ComponentModel.Internal.IComponentCallback
+    /// <summary>
+    /// A widget that raises events to its handlers, and to the handlers of the objects it owns, through
+    /// <see cref="IComponentCallback.CallbackAction"/>.
+    /// </summary>
+    public class NotifyingWidget : Widget, IComponentCallback
     {
-      void BriviNex.BaseLib.ComponentModel.Internal.IComponentCallback.CallbackAction(string eventName, Action action) { }
+        /// <summary>
+        /// Runs an action that calls one event handler.
+        /// </summary>
+        /// <param name="eventName">The name of the event being raised.</param>
+        /// <param name="action">The action that calls the handler.</param>
+        /// <remarks>
+        /// This is the one place that decides how event handlers are called. The handler runs synchronously on the
+        /// calling thread. An exception thrown by the handler is isolated: it is traced and does not propagate to the
+        /// code that raised the event, so a failing handler cannot break the component or stop the other handlers.
+        /// </remarks>
+        void IComponentCallback.CallbackAction(string eventName, Action action)
+        {
+            Always.RequiresNotNull(action, nameof(action));
+            try
+            {
+                action();
+            }
+            catch (Exception exception)
+            {
+                Trace.TraceError("A handler of the {0} event of {1} threw an exception: {2}",
+                    eventName, GetType().FullName, exception);
+            }
+        }
     }
 }

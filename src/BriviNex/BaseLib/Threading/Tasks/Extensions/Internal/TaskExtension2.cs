@@ -1,13 +1,23 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
 using System.Threading.Tasks;
+
+using JetBrains.Annotations;
+
+using BriviNex.BaseLib.Threading.Tasks.Extensions;
 
 namespace BriviNex.BaseLib.Threading.Tasks.Extensions.Internal
 {
-    public static class TaskExtension2 { public static void SafeWait(this Task task) { } }
+    /// <summary>
+    /// Extension methods for <see cref="Task"/>.
+    /// </summary>
+    public static class TaskExtension2
+    {
+        /// <summary>
+        /// Waits for a task to complete, ignoring any exception of the task.
+        /// </summary>
+        /// <param name="task">The task. Cannot be <c>null</c>.</param>
+        public static void SafeWait([NotNull] this Task task)
+        {
+            task.TryWait();
+        }
+    }
 }
