@@ -1,13 +1,23 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
-
 namespace BriviNex.BaseLib
 {
-    public enum BooleanFilter { Any /* = default; value names not used by callers */ }
+    /// <summary>
+    /// Specifies which values of a <see cref="bool"/> flag pass a filter.
+    /// </summary>
+    public enum BooleanFilter
+    {
+        /// <summary>
+        /// Both <see langword="true"/> and <see langword="false"/> pass (the default).
+        /// </summary>
+        Any = 0,
+
+        /// <summary>
+        /// Only <see langword="true"/> passes.
+        /// </summary>
+        True = 1,
+
+        /// <summary>
+        /// Only <see langword="false"/> passes.
+        /// </summary>
+        False = 2,
+    }
 }

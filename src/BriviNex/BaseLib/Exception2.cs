@@ -1,20 +1,45 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
 using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib
 {
+    /// <summary>
+    /// Base class of the library's own exceptions.
+    /// </summary>
     [Serializable]
     public class Exception2 : Exception
     {
-      public Exception2() { }
-      public Exception2(string message) : base(message) { }
-      public Exception2(string message, Exception innerException) : base(message, innerException) { }
-      protected Exception2(SerializationInfo info, StreamingContext context) { }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Exception2"/> class.
+        /// </summary>
+        public Exception2()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Exception2"/> class with a message.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        public Exception2(string message) : base(message)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Exception2"/> class with a message and an inner exception.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        /// <param name="innerException">The exception that caused this one, or <see langword="null"/>.</param>
+        public Exception2(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Exception2"/> class with serialized data.
+        /// </summary>
+        /// <param name="info">The serialized object data.</param>
+        /// <param name="context">The source or destination of the serialization.</param>
+        protected Exception2(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+        }
     }
 }

@@ -1,13 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
-
 namespace BriviNex.BaseLib
 {
-    public interface IErrorIdProvider { string ErrorId { get; } }
+    /// <summary>
+    /// Implemented by objects (typically exceptions) that provide an error identifier.
+    /// </summary>
+    public interface IErrorIdProvider
+    {
+        /// <summary>
+        /// Gets the error identifier, e.g. <c>"BriviNex.SparkplugEngine=3002"</c>; empty when there is none.
+        /// </summary>
+        string ErrorId { get; }
+    }
 }

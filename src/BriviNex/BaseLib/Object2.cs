@@ -1,13 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
-
 namespace BriviNex.BaseLib
 {
-    public class Object2 { }
+    /// <summary>
+    /// A plain base class for objects of the library that are neither components nor value-like information objects.
+    /// </summary>
+    public class Object2
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Object2"/> class.
+        /// </summary>
+        public Object2()
+        {
+        }
+    }
 }

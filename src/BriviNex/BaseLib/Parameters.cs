@@ -1,13 +1,18 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib
 {
-    public class Parameters : Info { }
+    /// <summary>
+    /// Base class of objects that hold a set of parameters (settings) for an operation or a component.
+    /// </summary>
+    [Serializable]
+    public class Parameters : Info
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Parameters"/> class.
+        /// </summary>
+        public Parameters()
+        {
+        }
+    }
 }

@@ -1,13 +1,20 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Annotations
 {
-    [AttributeUsage(AttributeTargets.All)] public sealed class ExceptionContractVerificationAttribute : Attribute { public ExceptionContractVerificationAttribute(bool verify) { } }
+    /// <summary>
+    /// Documents whether the exception contract of the type is to be verified.
+    /// </summary>
+    /// <remarks>A pure annotation; nothing reads it at run time.</remarks>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class ExceptionContractVerificationAttribute : Attribute
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ExceptionContractVerificationAttribute"/> class.
+        /// </summary>
+        /// <param name="verify">Whether to verify the contract.</param>
+        public ExceptionContractVerificationAttribute(bool verify)
+        {
+        }
+    }
 }

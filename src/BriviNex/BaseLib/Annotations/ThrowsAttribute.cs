@@ -1,13 +1,20 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Annotations
 {
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public sealed class ThrowsAttribute : Attribute { public ThrowsAttribute(Type exceptionType) { } }
+    /// <summary>
+    /// Documents that the member may throw an exception of the given type.
+    /// </summary>
+    /// <remarks>A pure annotation; nothing reads it at run time.</remarks>
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+    public sealed class ThrowsAttribute : Attribute
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ThrowsAttribute"/> class.
+        /// </summary>
+        /// <param name="exceptionType">The type of the exception.</param>
+        public ThrowsAttribute(Type exceptionType)
+        {
+        }
+    }
 }

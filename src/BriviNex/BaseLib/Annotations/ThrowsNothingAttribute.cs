@@ -1,13 +1,13 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Annotations
 {
-    [AttributeUsage(AttributeTargets.All)] public sealed class ThrowsNothingAttribute : Attribute { }
+    /// <summary>
+    /// Documents that the member throws no exception.
+    /// </summary>
+    /// <remarks>A pure annotation; nothing reads it at run time.</remarks>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class ThrowsNothingAttribute : Attribute
+    {
+    }
 }

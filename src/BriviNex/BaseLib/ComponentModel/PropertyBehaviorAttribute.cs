@@ -1,13 +1,20 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.ComponentModel
 {
-    [AttributeUsage(AttributeTargets.All)] public sealed class PropertyBehaviorAttribute : Attribute { public PropertyBehaviorAttribute(bool value) { } }
+    /// <summary>
+    /// Documents whether the member behaves as a plain property (a value set can be read back).
+    /// </summary>
+    /// <remarks>A pure annotation; nothing reads it at run time.</remarks>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class PropertyBehaviorAttribute : Attribute
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PropertyBehaviorAttribute"/> class.
+        /// </summary>
+        /// <param name="value">Whether the member has property behaviour.</param>
+        public PropertyBehaviorAttribute(bool value)
+        {
+        }
+    }
 }

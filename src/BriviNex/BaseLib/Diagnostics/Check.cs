@@ -1,17 +1,28 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
+using System.Runtime.CompilerServices;
 
 namespace BriviNex.BaseLib.Diagnostics
 {
+    /// <summary>
+    /// Argument checks used inside the implementation.
+    /// </summary>
     public static class Check
     {
-      public static T PassThroughNonNull<T>(T value, string parameterName) where T : class => value;
-      public static T PassThroughNonNull<T>(T value) where T : class => value;
+        /// <summary>
+        /// Returns the given reference, after checking that it is not <see langword="null"/>.
+        /// </summary>
+        /// <typeparam name="T">The type of the value.</typeparam>
+        /// <param name="value">The value to check.</param>
+        /// <param name="parameterName">The name of the parameter the value comes from. When omitted, the text of the
+        /// argument expression is used.</param>
+        /// <returns>The <paramref name="value"/>, unchanged.</returns>
+        /// <exception cref="ArgumentNullException"><paramref name="value"/> is <see langword="null"/>.</exception>
+        public static T PassThroughNonNull<T>(T value, [CallerArgumentExpression(nameof(value))] string parameterName = null)
+            where T : class
+        {
+            if (value == null)
+                throw new ArgumentNullException(parameterName);
+            return value;
+        }
     }
 }

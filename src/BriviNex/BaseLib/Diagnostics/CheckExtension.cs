@@ -1,17 +1,38 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Diagnostics
 {
+    /// <summary>
+    /// Argument checks in the form of extension methods.
+    /// </summary>
     public static class CheckExtension
     {
-      public static T PassThroughNonNull<T>(this T value, string parameterName) where T : class => value;
-      public static void RequiresNotNull<T>(this T value, string parameterName) where T : class { }
+        /// <summary>
+        /// Returns the given reference, after checking that it is not <see langword="null"/>.
+        /// </summary>
+        /// <typeparam name="T">The type of the value.</typeparam>
+        /// <param name="value">The value to check.</param>
+        /// <param name="parameterName">The name of the parameter the value comes from.</param>
+        /// <returns>The <paramref name="value"/>, unchanged.</returns>
+        /// <exception cref="ArgumentNullException"><paramref name="value"/> is <see langword="null"/>.</exception>
+        public static T PassThroughNonNull<T>(this T value, string parameterName) where T : class
+        {
+            if (value == null)
+                throw new ArgumentNullException(parameterName);
+            return value;
+        }
+
+        /// <summary>
+        /// Checks that a reference is not <see langword="null"/>.
+        /// </summary>
+        /// <typeparam name="T">The type of the value.</typeparam>
+        /// <param name="value">The value to check.</param>
+        /// <param name="parameterName">The name of the parameter the value comes from.</param>
+        /// <exception cref="ArgumentNullException"><paramref name="value"/> is <see langword="null"/>.</exception>
+        public static void RequiresNotNull<T>(this T value, string parameterName) where T : class
+        {
+            if (value == null)
+                throw new ArgumentNullException(parameterName);
+        }
     }
 }

@@ -1,13 +1,21 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Internal
 {
-    public enum ArrayFormattingParameters { None, FirstElement }
+    /// <summary>
+    /// Options for formatting a collection as text.
+    /// </summary>
+    [Flags]
+    public enum ArrayFormattingParameters
+    {
+        /// <summary>
+        /// Only the number of elements is given.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// The first element is included.
+        /// </summary>
+        FirstElement = 1,
+    }
 }

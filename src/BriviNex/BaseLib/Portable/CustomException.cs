@@ -1,14 +1,20 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Portable
 {
+    /// <summary>
+    /// A general-purpose exception that carries only a message (usually given an error id with
+    /// <c>SetErrorId</c>).
+    /// </summary>
     [Serializable]
-    public class CustomException : BriviNex.BaseLib.Exception2 { public CustomException(string message) { } }
+    public class CustomException : Exception2
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CustomException"/> class with a message.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        public CustomException(string message) : base(message)
+        {
+        }
+    }
 }

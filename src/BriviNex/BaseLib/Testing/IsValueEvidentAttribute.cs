@@ -1,13 +1,20 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Testing
 {
-    [AttributeUsage(AttributeTargets.All)] public sealed class IsValueEvidentAttribute : Attribute { public IsValueEvidentAttribute(bool value) { } }
+    /// <summary>
+    /// Documents whether the value of the member follows evidently from the object's other members (a hint for test generation).
+    /// </summary>
+    /// <remarks>A pure annotation; nothing reads it at run time.</remarks>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class IsValueEvidentAttribute : Attribute
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="IsValueEvidentAttribute"/> class.
+        /// </summary>
+        /// <param name="value">Whether the value is evident.</param>
+        public IsValueEvidentAttribute(bool value)
+        {
+        }
+    }
 }

@@ -1,13 +1,20 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Testing
 {
-    [AttributeUsage(AttributeTargets.All)] public sealed class ValidValueAttribute : Attribute { public ValidValueAttribute(object value) { } }
+    /// <summary>
+    /// Documents a value that is valid for the member (a hint for test generation).
+    /// </summary>
+    /// <remarks>A pure annotation; nothing reads it at run time.</remarks>
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+    public sealed class ValidValueAttribute : Attribute
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ValidValueAttribute"/> class.
+        /// </summary>
+        /// <param name="value">The valid value.</param>
+        public ValidValueAttribute(object value)
+        {
+        }
+    }
 }

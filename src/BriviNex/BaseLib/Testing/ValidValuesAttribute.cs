@@ -1,13 +1,20 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Testing
 {
-    [AttributeUsage(AttributeTargets.All)] public sealed class ValidValuesAttribute : Attribute { public ValidValuesAttribute(string typeName) { } }
+    /// <summary>
+    /// Names a type that provides valid values for the member (a hint for test generation).
+    /// </summary>
+    /// <remarks>A pure annotation; nothing reads it at run time.</remarks>
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+    public sealed class ValidValuesAttribute : Attribute
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ValidValuesAttribute"/> class.
+        /// </summary>
+        /// <param name="typeName">The assembly-qualified name of the type providing the values.</param>
+        public ValidValuesAttribute(string typeName)
+        {
+        }
+    }
 }

@@ -1,13 +1,13 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Collections.Generic
 {
-    public interface IReadOnlyKeyedCollection<TKey, TItem> : IReadOnlyCollection<TItem> { }
+    /// <summary>
+    /// A read-only view of a collection whose items are identified by keys.
+    /// </summary>
+    /// <typeparam name="TKey">The type of the keys.</typeparam>
+    /// <typeparam name="TItem">The type of the items.</typeparam>
+    public interface IReadOnlyKeyedCollection<TKey, TItem> : IReadOnlyCollection<TItem>
+    {
+    }
 }

@@ -1,13 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.ComponentModel.DataAnnotations
 {
-    public class ExpandableObjectConverterWpf : System.ComponentModel.ExpandableObjectConverter { }
+    /// <summary>
+    /// A type converter that presents an object's properties as expandable (for property grids in WPF).
+    /// </summary>
+    /// <remarks>Used as <c>[TypeConverter(typeof(ExpandableObjectConverterWpf))]</c>; it adds nothing to
+    /// <see cref="ExpandableObjectConverter"/>.</remarks>
+    public class ExpandableObjectConverterWpf : ExpandableObjectConverter
+    {
+    }
 }

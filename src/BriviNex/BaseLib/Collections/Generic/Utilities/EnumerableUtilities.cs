@@ -1,13 +1,21 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace BriviNex.BaseLib.Collections.Generic.Utilities
 {
-    public static class EnumerableUtilities { public static IEnumerable<T> One<T>(T element) => null; }
+    /// <summary>
+    /// Static methods that create enumerables.
+    /// </summary>
+    public static class EnumerableUtilities
+    {
+        /// <summary>
+        /// Returns a sequence that contains exactly one element.
+        /// </summary>
+        /// <typeparam name="T">The type of the element.</typeparam>
+        /// <param name="element">The element (may be <see langword="null"/>).</param>
+        /// <returns>The one-element sequence.</returns>
+        public static IEnumerable<T> One<T>(T element)
+        {
+            return new[] { element };
+        }
+    }
 }
