@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace BriviNex.EasySparkplug.Implementation.NetSparkplug;
 
 /// <summary>

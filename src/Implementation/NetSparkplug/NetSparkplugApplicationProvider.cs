@@ -152,8 +152,8 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                     (name, type, value) => NetSparkplugApplicationRecord.CreateMetricRecord(name, type, value),
                     payloadPublicationArguments.Payload,
                     payloadPublicationArguments.PublishLastDataOnly,
-                    addNullMetadata: false,
-                    addNullValues: false);
+                    includeMetadataAndDefineTemplates: false,
+                    includeProperties: false);
 
             // Publish the commands
             Task task;
@@ -305,7 +305,7 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
             // selects the B format.
             if (SparkplugVersion.HasFlag(SparkplugVersions.PayloadA) && !SparkplugVersion.HasFlag(SparkplugVersions.PayloadB))
             {
-                var sparkplugNetApplication = new SparkplugNet.VersionA.SparkplugAApplication(SdkSparkplugSpecificationVersion, this);
+                var sparkplugNetApplication = new SparkplugAApplication(SdkSparkplugSpecificationVersion, this);
                 return new NetSparkplugAApplicationRecord(
                     connectionDescriptor,
                     ConnectionParameters,
@@ -315,7 +315,7 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
             else
             {
                 // Default.
-                var sparkplugNetApplication = new SparkplugNet.VersionB.SparkplugBApplication(SdkSparkplugSpecificationVersion, this);
+                var sparkplugNetApplication = new SparkplugBApplication(SdkSparkplugSpecificationVersion, this);
                 return new NetSparkplugBApplicationRecord(
                     connectionDescriptor,
                     ConnectionParameters,
@@ -375,7 +375,7 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
         {
             // The payload is built outside the lock to keep the locked section short; the stored
             // object is then shared with data updates that mutate it in place.
-            var updatedBirthPayload = NetSparkplugUtilities.PayloadFromMetricRecords(sdkPayloadTimestamp, metricRecords);
+            var updatedBirthPayload = NetSparkplugUtilities.PayloadFromMetricRecords(sdkPayloadTimestamp, metricRecords, null);
 
             lock (_serializeSubscriptionsAndBirthManagement)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -116,15 +117,14 @@ internal abstract class NetSparkplugComponentRecord
         switch (mqttClientOptions.ChannelOptions)
         {
             case MqttClientTcpOptions mqttClientTcpOptions:
-                // With TLS, the host and port stay empty and zero; only the TLS options are passed
-                // on.
+                // With TLS, the TLS options are passed on as well; the host and port are taken in
+                // both cases.
                 if (mqttClientTcpOptions.TlsOptions?.UseTls == true)
                 {
                     mqttClientTlsOptions = mqttClientTcpOptions.TlsOptions;
                 }
-                else
                 {
-                    if (mqttClientTcpOptions.Server is not { } host)
+                    if ((mqttClientTcpOptions.RemoteEndpoint as DnsEndPoint)?.Host is not { } host)
                     {
                         const string errorId = "BriviNex.{D2C81818}";
                         return new CustomException("Host is missing in the TCP (non-TLS) broker descriptor for SparkplugNet.")
@@ -133,7 +133,7 @@ internal abstract class NetSparkplugComponentRecord
                     brokerAddress = host;
                     // A port missing from the TCP options becomes -1 instead of 0, so "unset" can
                     // be told apart from the default.
-                    port = mqttClientTcpOptions.Port ?? -1;
+                    port = (mqttClientTcpOptions.RemoteEndpoint as DnsEndPoint)?.Port ?? -1;
                 }
                 break;
             case MqttClientWebSocketOptions mqttClientWebSocketOptions2:

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace BriviNex.EasySparkplug.Implementation.NetSparkplug;
 
 using JetBrains.Annotations;

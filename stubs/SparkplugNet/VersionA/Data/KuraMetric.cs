@@ -1,0 +1,70 @@
+// Stand-in replacement for SparkplugNet (written for this project).
+
+using System;
+using System.Globalization;
+using SparkplugNet.Core.Interfaces;
+
+namespace SparkplugNet.VersionA.Data
+{
+    /// <summary>
+    /// A Sparkplug A (Kura payload) metric.
+    /// </summary>
+    public class KuraMetric : IMetric
+    {
+        /// <summary>
+        /// Initializes an empty metric.
+        /// </summary>
+        public KuraMetric()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a metric. The value is converted to the CLR type of the data type; a value
+        /// that cannot be converted throws (Bytes accepts only a byte array).
+        /// </summary>
+        public KuraMetric(string? name, DataType dataType, object? value)
+        {
+            Name = name;
+            DataType = dataType;
+            Value = NormalizeValue(dataType, value);
+        }
+
+        /// <summary>The metric name.</summary>
+        public string? Name { get; set; }
+
+        /// <summary>The data type.</summary>
+        public DataType DataType { get; internal set; }
+
+        /// <summary>The value, as the CLR type of the data type, or null.</summary>
+        public object? Value { get; internal set; }
+
+        private static object? NormalizeValue(DataType dataType, object? value)
+        {
+            if (value is null)
+            {
+                return null;
+            }
+
+            var clrType = dataType switch
+            {
+                DataType.Double => typeof(double),
+                DataType.Float => typeof(float),
+                DataType.Int64 => typeof(long),
+                DataType.Int32 => typeof(int),
+                DataType.Boolean => typeof(bool),
+                DataType.String => typeof(string),
+                DataType.Bytes => typeof(byte[]),
+                _ => throw new NotSupportedException($"Unknown Kura data type {dataType}.")
+            };
+            if (clrType.IsInstanceOfType(value))
+            {
+                return value;
+            }
+            if (dataType == DataType.Bytes)
+            {
+                throw new InvalidCastException($"A {value.GetType()} is not a byte array.");
+            }
+            return Convert.ChangeType(value, clrType, CultureInfo.InvariantCulture);
+        }
+    }
+}
