@@ -62,7 +62,7 @@ namespace BriviNex.EasySparkplug.Tests
             var connection = new SparkplugConnectionDescriptor(broker);
             Assert.Equal(connection, new SparkplugConnectionDescriptor(new SparkplugBrokerDescriptor("mqtt://example.test:1884")));
             Assert.Equal(new SparkplugSystemDescriptor("s", connection), new SparkplugSystemDescriptor("s", new SparkplugConnectionDescriptor(broker)));
-            Assert.NotEqual(new SparkplugHostDescriptor(connection, "h1"), new SparkplugHostDescriptor(connection, "h2"));
+            Assert.Equal(new SparkplugHostDescriptor(connection, "h"), new SparkplugHostDescriptor(new SparkplugConnectionDescriptor(broker), "h"));
         }
 
         [Fact]
