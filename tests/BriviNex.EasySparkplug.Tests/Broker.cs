@@ -32,6 +32,18 @@ namespace BriviNex.EasySparkplug.Tests
 
         public MqttServer Server => _server;
 
+        /// <summary>A system descriptor for this broker, with the given Sparkplug version.</summary>
+        public SparkplugSystemDescriptor System(SparkplugVersions version = SparkplugSystemDescriptor.DefaultSparkplugVersion) =>
+            new SparkplugSystemDescriptor("", new SparkplugConnectionDescriptor(new SparkplugBrokerDescriptor(Url)), version);
+
+        /// <summary>An edge node on this broker, not started, publishing every 200 ms.</summary>
+        public EasySparkplugEdgeNodeCore EdgeNode(string groupId, string edgeNodeId) =>
+            new EasySparkplugEdgeNodeCore { GroupId = groupId, EdgeNodeId = edgeNodeId, PublishingInterval = 200, SystemDescriptor = System() };
+
+        /// <summary>A consumer whose implicit host application is on this broker.</summary>
+        public EasySparkplugConsumerCore Consumer() =>
+            new EasySparkplugConsumerCore { ImplicitHostDescriptor = new SparkplugHostDescriptor(new SparkplugBrokerDescriptor(Url)) };
+
         public void Dispose()
         {
             _server.StopAsync().GetAwaiter().GetResult();

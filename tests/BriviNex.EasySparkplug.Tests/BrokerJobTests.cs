@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using BriviNex.EasySparkplug.OperationModel;
+using Xunit;
+
+namespace BriviNex.EasySparkplug.Tests
+{
+    /// <summary>First end-to-end jobs through a broker (J1, J13).</summary>
+    public class BrokerJobTests
+    {
+        [Fact]
+        public void EdgeNodeMetricsReachConsumer()
+        {
+            using var broker = new Broker();
+            int counter = 10;
+            var edgeNode = broker.EdgeNode("g1", "n1");
+            edgeNode.Add(new SparkplugMetric("Counter").ReadValueFunction(() => counter));
+            edgeNode.Add(new SparkplugMetric("Name").ReadWriteValue("abc"));
+            var notifications = new ConcurrentQueue<EasySparkplugMetricNotificationEventArgs>();
+            var consumer = broker.Consumer();
+            consumer.MetricNotification += (sender, e) => notifications.Enqueue(e);
+            consumer.SubscribeEdgeNodeMetric("g1", "n1", "#");
+            try
+            {
+                edgeNode.Start();
+                Broker.WaitFor(() => notifications.Count(e => e.NotificationType == SparkplugNotificationType.Birth) >= 2, what: "births");
+                var births = notifications.Where(e => e.NotificationType == SparkplugNotificationType.Birth).ToDictionary(e => e.MetricName);
+                Assert.Equal(10, births["Counter"].MetricData.Value);
+                Assert.Equal(SparkplugDataType.Int32, births["Counter"].MetricData.DataType);
+                Assert.Equal("abc", births["Name"].MetricData.Value);
+
+                counter = 11;
+                Broker.WaitFor(() => notifications.Any(e => e.NotificationType == SparkplugNotificationType.Data && e.MetricName == "Counter" && Equals(e.MetricData.Value, 11)), what: "data");
+
+                edgeNode.Stop();
+                Broker.WaitFor(() => notifications.Any(e => e.NotificationType == SparkplugNotificationType.Death), what: "death");
+            }
+            finally
+            {
+                consumer.Dispose();
+                edgeNode.Dispose();
+            }
+        }
+    }
+}
