@@ -127,7 +127,7 @@ internal abstract class NetSparkplugComponentRecord
                     if ((mqttClientTcpOptions.RemoteEndpoint as DnsEndPoint)?.Host is not { } host)
                     {
                         const string errorId = "BriviNex.{D2C81818}";
-                        return new CustomException("Host is missing in the TCP (non-TLS) broker descriptor for SparkplugNet.")
+                        return new CustomException("Host is missing in the TCP broker descriptor for SparkplugNet.")
                             .SetErrorId(errorId);
                     }
                     brokerAddress = host;
