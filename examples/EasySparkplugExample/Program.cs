@@ -13,8 +13,12 @@ var edgeNode = new EasySparkplugEdgeNodeCore
     SystemDescriptor = new SparkplugSystemDescriptor(broker),
 };
 edgeNode.Add(new SparkplugMetric("Counter").ReadValueFunction(() => counter++));
-edgeNode.Add(new SparkplugMetric("Setpoint").ReadWriteValue(0.0));
-edgeNode.Write += (sender, e) => Console.WriteLine($"Edge node: write of {e.Metric.Name} = {e.Data.Value}");
+edgeNode.Add(new SparkplugMetric("Setpoint").ValueType<double>().Readable().Writable());
+edgeNode.Write += (sender, e) =>
+{
+    Console.WriteLine($"Edge node: write of {e.Metric.Name} = {e.Data.Value}");
+    e.HandleAndReturn(true);
+};
 edgeNode.Start();
 
 var consumer = new EasySparkplugConsumerCore { ImplicitHostDescriptor = new SparkplugHostDescriptor(broker) };
