@@ -187,10 +187,10 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
             base.Start();
             if (AutoConnectSystem)
             {
-                // Connecting happens before the subscription arguments are built, because
+                // The system is requested before the subscription arguments are built, because
                 // ResolvedEdgeNodeId can depend on the system obtained here when EdgeNodeId is
                 // empty.
-                InternalPerformConnectSystem();
+                RequestSystemAndEdgeNodeProvider();
             }
 
             // Rebuilt on every start so they pick up the current descriptor, group and resolved
@@ -212,6 +212,13 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
                 basicDevice.ParentBasicProducer = this;
                 basicDevice.Start();
             });
+
+            // The provider is started last: its connection callbacks come on another thread and
+            // need the subscription arguments and the started devices.
+            if (AutoConnectSystem)
+            {
+                EdgeNodeProvider!.Start();
+            }
         }
         finally
         {

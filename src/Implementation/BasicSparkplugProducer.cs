@@ -915,10 +915,10 @@ namespace BriviNex.EasySparkplug.Implementation
                     string.Empty, connectedCondition);
                 RaisePayloadNotification(payloadNotificationEventArgs);
 
-                // Fake metric "connect"
+                // Fake metric for the connect or disconnect
                 var metricNotificationEventArgs = new EasySparkplugMetricNotificationEventArgs(
                     CommandMetricSubscriptionArguments, CommandMetricSubscriptionArguments.ComponentTypes,
-                    SparkplugNotificationType.Connect,
+                    connectionState,
                     CommandPayloadSubscriptionArguments.HostDescriptor,
                     CommandPayloadSubscriptionArguments.GroupId, CommandPayloadSubscriptionArguments.EdgeNodeId,
                     CommandPayloadSubscriptionArguments.DeviceId,

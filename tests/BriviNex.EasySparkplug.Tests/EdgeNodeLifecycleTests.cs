@@ -1,0 +1,362 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using BriviNex.BaseLib.Communication;
+using BriviNex.EasySparkplug.OperationModel;
+using BriviNex.EasySparkplug.Services;
+using BriviNex.EasySparkplug.System;
+using MQTTnet;
+using MQTTnet.Server;
+using Xunit;
+
+namespace BriviNex.EasySparkplug.Tests
+{
+    /// <summary>Edge node lifecycle jobs: data source (J8), system connection and primary host (J9), rebirth (J10),
+    /// command/connection notifications (J11), producer monitoring (J12).</summary>
+    public class EdgeNodeLifecycleTests
+    {
+        [Fact]
+        public void DataSourceConnectsManuallyRetriesAfterFailureAndGatesPublishing()
+        {
+            using var broker = new Broker();
+            using var wire = new WireRecorder(broker);
+            int counter = 1, connects = 0, disconnects = 0;
+            var edgeNode = broker.EdgeNode("g8", "n8");
+            edgeNode.PublishingInterval = 50;
+            edgeNode.DataSourceConnectionMode = SparkplugDataSourceConnectionMode.Manual;
+            edgeNode.Add(new SparkplugMetric("Counter").ReadValueFunction(() => counter));
+            var conditions = new ConcurrentQueue<ConnectedCondition>();
+            edgeNode.ConnectDataSource += (sender, e) => { e.Handled = true; Interlocked.Increment(ref connects); };
+            edgeNode.DisconnectDataSource += (sender, e) => Interlocked.Increment(ref disconnects);
+            edgeNode.DataSourceConditionChanged += (sender, e) => conditions.Enqueue(e.ConnectedCondition);
+            const string ndata = "spBv1.0/g8/NDATA/n8";
+            try
+            {
+                edgeNode.Start();
+                Broker.WaitFor(() => wire.Count("spBv1.0/g8/NBIRTH/n8") == 1, what: "NBIRTH");
+                Assert.Equal(0, connects);
+
+                edgeNode.PerformConnectDataSource();
+                Assert.Equal(1, connects);
+                counter = 2;
+                edgeNode.DataSourceConnectionFailure(new InvalidOperationException("source down"), 300);
+                Broker.WaitFor(() => connects == 2, what: "reconnect attempt");
+                Assert.Equal(0, wire.Count(ndata));
+
+                edgeNode.DataSourceConnectionSuccess();
+                Broker.WaitFor(() => wire.Count(ndata) > 0, what: "NDATA");
+
+                edgeNode.PerformDisconnectDataSource();
+                Assert.Equal(1, disconnects);
+                Assert.Equal(new[]
+                    {
+                        ConnectionState.Connecting, ConnectionState.Disconnected, ConnectionState.Connecting,
+                        ConnectionState.Connected, ConnectionState.Disconnecting, ConnectionState.Disconnected,
+                    },
+                    conditions.Select(c => c.ConnectionState));
+                Assert.Equal("source down", conditions.ElementAt(1).Exception?.Message);
+            }
+            finally
+            {
+                StopAndDispose(edgeNode);
+            }
+        }
+
+        [Fact]
+        public void PrimaryHostStateGatesBirthOnManuallyConnectedSystem()
+        {
+            using var broker = new Broker();
+            using var wire = new WireRecorder(broker);
+            var edgeNode = broker.EdgeNode("g9", "n9");
+            edgeNode.PrimaryHostId = "host9";
+            edgeNode.AutoConnectSystem = false;
+            var states = new ConcurrentQueue<ConnectionState>();
+            var online = new ConcurrentQueue<string>();
+            edgeNode.SystemConnectionStateChanged += (sender, e) => states.Enqueue(e.ConnectionState);
+            edgeNode.ApplicationOnlineChanged += (sender, e) => online.Enqueue("application " + edgeNode.ApplicationOnline);
+            edgeNode.ProducerOnlineChanged += (sender, e) => online.Enqueue("producer " + edgeNode.ProducerOnline);
+            const string stateTopic = "spBv1.0/STATE/host9", nbirth = "spBv1.0/g9/NBIRTH/n9";
+            long timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            try
+            {
+                edgeNode.Start();
+                Assert.Empty(states);
+                edgeNode.PerformConnectSystem();
+                Broker.WaitFor(() => states.Contains(ConnectionState.Connected), what: "system connected");
+
+                wire.PublishState(stateTopic, true, timestamp);
+                Broker.WaitFor(() => wire.Count(nbirth) == 1, what: "NBIRTH");
+                var topics = wire.Topics.ToList();
+                Assert.True(topics.IndexOf(stateTopic) < topics.IndexOf(nbirth), "NBIRTH before the host's STATE");
+                Assert.True(edgeNode.ApplicationOnline);
+                Assert.True(edgeNode.ProducerOnline);
+
+                wire.PublishState(stateTopic, false, timestamp + 1);
+                Broker.WaitFor(() => wire.Count("spBv1.0/g9/NDEATH/n9") == 1, what: "NDEATH");
+                Assert.False(edgeNode.ProducerOnline);
+                wire.PublishState(stateTopic, true, timestamp + 2);
+                Broker.WaitFor(() => wire.Count(nbirth) == 2, what: "second NBIRTH");
+                Assert.Equal(new[]
+                    {
+                        "application True", "producer True", "application False", "producer False",
+                        "application True", "producer True",
+                    },
+                    online);
+
+                edgeNode.PerformDisconnectSystem();
+                Broker.WaitFor(() => states.LastOrDefault() == ConnectionState.Disconnected, what: "system disconnected");
+            }
+            finally
+            {
+                StopAndDispose(edgeNode);
+            }
+        }
+
+        [Fact]
+        public void RebirthRepublishesCurrentValues()
+        {
+            using var broker = new Broker();
+            var edgeNode = broker.EdgeNode("g10", "n10");
+            var level = new SparkplugMetric("Level").ReadWriteValue(1);
+            edgeNode.Add(level);
+            var device = new SparkplugDevice("d1");
+            var temperature = new SparkplugMetric("Temperature").ReadWriteValue(20);
+            device.Add(temperature);
+            edgeNode.Devices.Add(device);
+            var births = new ConcurrentQueue<EasySparkplugMetricNotificationEventArgs>();
+            var consumer = broker.Consumer();
+            consumer.MetricNotification += (sender, e) =>
+            {
+                if (e.NotificationType == SparkplugNotificationType.Birth)
+                    births.Enqueue(e);
+            };
+            bool Born(string name, int value) => births.Any(e => e.MetricName == name && Equals(e.MetricData.Value, value));
+            try
+            {
+                SubscribeAndWait(broker, () =>
+                {
+                    consumer.SubscribeEdgeNodeMetric("g10", "n10", "#");
+                    consumer.SubscribeDeviceMetric("g10", "n10", "d1", "#");
+                });
+                edgeNode.Start();
+                Broker.WaitFor(() => Born("Level", 1) && Born("Temperature", 20), what: "births");
+
+                level.UpdateReadData(2);
+                temperature.UpdateReadData(21);
+                edgeNode.PerformRebirth();
+                Broker.WaitFor(() => Born("Level", 2) && Born("Temperature", 21), what: "rebirth");
+
+                level.UpdateReadData(3);
+                consumer.EdgeNodeRebirth("g10", "n10");
+                Broker.WaitFor(() => Born("Level", 3) && births.Count(e => e.MetricName == "Temperature") == 3,
+                    what: "rebirth on request");
+            }
+            finally
+            {
+                consumer.Dispose();
+                StopAndDispose(edgeNode);
+            }
+        }
+
+        [Fact]
+        public void CommandAndConnectionNotificationsReachEdgeNodeAndDevice()
+        {
+            using var broker = new Broker();
+            var edgeNode = broker.EdgeNode("g11", "n11");
+            edgeNode.Add(new SparkplugMetric("Setpoint").ReadWriteValue(0));
+            var device = new SparkplugDevice("d1");
+            device.Add(new SparkplugMetric("Mode").ReadWriteValue("auto"));
+            edgeNode.Devices.Add(device);
+            var nodeLog = new ConcurrentQueue<string>();
+            var deviceLog = new ConcurrentQueue<string>();
+            string Metric(EasySparkplugMetricNotificationEventArgs e) =>
+                $"metric {e.NotificationType} {e.DeviceId}:{e.MetricName}={e.MetricData?.Value}";
+            string Payload(EasySparkplugPayloadNotificationEventArgs e) =>
+                $"payload {e.NotificationType} {e.DeviceId}:{string.Join(",", e.Payload?.Select(p => p.Key) ?? [])}";
+            edgeNode.MetricNotification += (sender, e) => nodeLog.Enqueue(Metric(e));
+            edgeNode.PayloadNotification += (sender, e) => nodeLog.Enqueue(Payload(e));
+            device.MetricNotification += (sender, e) => deviceLog.Enqueue(Metric(e));
+            device.PayloadNotification += (sender, e) => deviceLog.Enqueue(Payload(e));
+            var births = 0;
+            var consumer = broker.Consumer();
+            consumer.MetricNotification += (sender, e) =>
+            {
+                if (e.NotificationType == SparkplugNotificationType.Birth)
+                    Interlocked.Increment(ref births);
+            };
+            try
+            {
+                SubscribeAndWait(broker, () =>
+                {
+                    consumer.SubscribeEdgeNodeMetric("g11", "n11", "#");
+                    consumer.SubscribeDeviceMetric("g11", "n11", "d1", "#");
+                });
+                edgeNode.Start();
+                Broker.WaitFor(() => births >= 3, what: "births");
+                Broker.WaitFor(() => nodeLog.Contains("metric Connect :=") && nodeLog.Contains("payload Connect :")
+                    && deviceLog.Contains("metric Connect d1:=") && deviceLog.Contains("payload Connect d1:"), what: "connect notifications");
+
+                consumer.PublishEdgeNodeMetric("g11", "n11", "Setpoint", new SparkplugMetricData(5));
+                Broker.WaitFor(() => nodeLog.Contains("metric Command :Setpoint=5") && nodeLog.Contains("payload Command :Setpoint"),
+                    what: "node command notifications");
+                consumer.PublishDeviceMetric("g11", "n11", "d1", "Mode", new SparkplugMetricData("manual"));
+                Broker.WaitFor(() => deviceLog.Contains("metric Command d1:Mode=manual") && deviceLog.Contains("payload Command d1:Mode"),
+                    what: "device command notifications");
+                Assert.DoesNotContain(deviceLog, s => s.Contains("Setpoint"));
+
+                edgeNode.Stop();
+                Assert.Contains("metric Disconnect :=", nodeLog);
+                Assert.Contains("payload Disconnect :", nodeLog);
+            }
+            finally
+            {
+                consumer.Dispose();
+                StopAndDispose(edgeNode);
+            }
+        }
+
+        [Fact]
+        public void MonitoringServiceReportsBirthRebirthAndDeath()
+        {
+            using var broker = new Broker();
+            var edgeNode = broker.EdgeNode("g12", "n12");
+            edgeNode.Add(new SparkplugMetric("Level").ReadWriteValue(1));
+            var device = new SparkplugDevice("d1");
+            device.Add(new SparkplugMetric("Temperature").ReadWriteValue(20));
+            edgeNode.Devices.Add(device);
+            var log = new ConcurrentQueue<string>();
+            void Monitor(string name, object monitoring)
+            {
+                var producerMonitoring = Assert.IsAssignableFrom<ISparkplugProducerMonitoring>(monitoring);
+                producerMonitoring.Birth += (sender, e) => log.Enqueue(name + " Birth");
+                producerMonitoring.Rebirth += (sender, e) => log.Enqueue(name + " Rebirth");
+                producerMonitoring.Death += (sender, e) => log.Enqueue(name + " Death");
+            }
+            Monitor("node", edgeNode.GetService(typeof(ISparkplugProducerMonitoring)));
+            Monitor("device", device.GetService(typeof(ISparkplugProducerMonitoring)));
+            try
+            {
+                edgeNode.Start();
+                Broker.WaitFor(() => log.Contains("device Birth"), what: "births");
+                edgeNode.PerformRebirth();
+                edgeNode.Stop();
+                Broker.WaitFor(() => log.Contains("node Death"), what: "node death");
+                Assert.Equal(new[] { "node Birth", "device Birth", "node Rebirth", "device Rebirth", "device Death", "node Death" }, log);
+            }
+            finally
+            {
+                StopAndDispose(edgeNode);
+            }
+        }
+
+        /// <summary>Subscribes a consumer and waits until its host application has subscribed on the broker, so it
+        /// sees the births that follow.</summary>
+        private static void SubscribeAndWait(Broker broker, Action subscribe)
+        {
+            var subscribed = false;
+            Func<ClientSubscribedTopicEventArgs, Task> handler = e =>
+            {
+                subscribed |= e.TopicFilter.Topic == "spBv1.0/#";
+                return Task.CompletedTask;
+            };
+            broker.Server.ClientSubscribedTopicAsync += handler;
+            try
+            {
+                subscribe();
+                Broker.WaitFor(() => subscribed, what: "consumer subscription");
+            }
+            finally
+            {
+                broker.Server.ClientSubscribedTopicAsync -= handler;
+            }
+        }
+
+        internal static void StopAndDispose(EasySparkplugEdgeNodeCore edgeNode)
+        {
+            if (edgeNode.IsStarted)
+                edgeNode.Stop();
+            edgeNode.Dispose();
+        }
+
+        /// <summary>A plain MQTT client that records the topics it receives and publishes host STATE messages.</summary>
+        private sealed class WireRecorder : IDisposable
+        {
+            private readonly IMqttClient _client = new MqttClientFactory().CreateMqttClient();
+
+            public WireRecorder(Broker broker)
+            {
+                _client.ApplicationMessageReceivedAsync += e =>
+                {
+                    Topics.Enqueue(e.ApplicationMessage.Topic);
+                    return Task.CompletedTask;
+                };
+                _client.ConnectAsync(new MqttClientOptionsBuilder().WithTcpServer("127.0.0.1", broker.Port).Build())
+                    .GetAwaiter().GetResult();
+                _client.SubscribeAsync("spBv1.0/#").GetAwaiter().GetResult();
+            }
+
+            public ConcurrentQueue<string> Topics { get; } = new();
+
+            public int Count(string topic) => Topics.Count(t => t == topic);
+
+            /// <summary>Publishes a retained Sparkplug 3.0 STATE message of a host application.</summary>
+            public void PublishState(string topic, bool online, long timestamp)
+            {
+                var message = new MqttApplicationMessageBuilder().WithTopic(topic)
+                    .WithPayload(Encoding.UTF8.GetBytes($"{{\"online\":{(online ? "true" : "false")},\"timestamp\":{timestamp}}}"))
+                    .WithRetainFlag().Build();
+                _client.PublishAsync(message).GetAwaiter().GetResult();
+            }
+
+            public void Dispose()
+            {
+                _client.DisconnectAsync().GetAwaiter().GetResult();
+                _client.Dispose();
+            }
+        }
+    }
+
+    /// <summary>Edge node tests that change the shared AutoCreateSystem of the infrastructure; they run alone.</summary>
+    [Collection(nameof(EdgeNodeSharedInfrastructureCollection))]
+    public class EdgeNodeSystemFailureTests
+    {
+        [Fact]
+        public void MissingSystemReportsFailedConnection()
+        {
+            var infrastructure = EasySparkplugInfrastructure.Instance;
+            bool autoCreateSystem = infrastructure.AutoCreateSystem;
+            var brokerDescriptor = new SparkplugBrokerDescriptor("mqtt://127.0.0.1:1");
+            var edgeNode = new EasySparkplugEdgeNodeCore
+            {
+                GroupId = "gf", EdgeNodeId = "nf",
+                SystemDescriptor = new SparkplugSystemDescriptor("", new SparkplugConnectionDescriptor(brokerDescriptor),
+                    SparkplugSystemDescriptor.DefaultSparkplugVersion),
+            };
+            var events = new ConcurrentQueue<SparkplugConnectionStateChangedEventArgs>();
+            edgeNode.SystemConnectionStateChanged += (sender, e) => events.Enqueue(e);
+            infrastructure.AutoCreateSystem = false;
+            try
+            {
+                edgeNode.Start();
+                var failure = Assert.Single(events);
+                Assert.Equal(ConnectionState.Disconnected, failure.ConnectionState);
+                Assert.NotNull(failure.ConnectedCondition.Exception);
+                Assert.Equal(brokerDescriptor, failure.BrokerDescriptor);
+                Assert.False(edgeNode.ProducerOnline);
+            }
+            finally
+            {
+                infrastructure.AutoCreateSystem = autoCreateSystem;
+                EdgeNodeLifecycleTests.StopAndDispose(edgeNode);
+            }
+        }
+    }
+
+    [CollectionDefinition(nameof(EdgeNodeSharedInfrastructureCollection), DisableParallelization = true)]
+    public class EdgeNodeSharedInfrastructureCollection
+    {
+    }
+}
