@@ -260,8 +260,10 @@ namespace BriviNex.EasySparkplug.Implementation
                 // The handle is looked up and freed under the lock, but the provider is detached
                 // outside it. This keeps provider callbacks from running while the handle lock is
                 // held.
-                clrApplicationMetricCallbacks =
-                        this._metricSubscriptionHandleManager.GetObject(metricSubscriptionHandle);
+                // An unknown handle is fine (see IEasySparkplugConsumer.UnsubscribeMetric).
+                if (!this._metricSubscriptionHandleManager.GetObjectDictionary()
+                        .TryGetValue(metricSubscriptionHandle, out clrApplicationMetricCallbacks))
+                    return;
                 this._metricSubscriptionHandleManager.FreeExistingHandle(metricSubscriptionHandle);
             }
             InternalUnsubscribeMetric(clrApplicationMetricCallbacks);
@@ -277,8 +279,9 @@ namespace BriviNex.EasySparkplug.Implementation
             {
                 // Same order as the metric case: free the handle under the lock, then detach
                 // outside it.
-                clrApplicationPayloadCallbacks =
-                        this._payloadSubscriptionHandleManager.GetObject(payloadSubscriptionHandle);
+                if (!this._payloadSubscriptionHandleManager.GetObjectDictionary()
+                        .TryGetValue(payloadSubscriptionHandle, out clrApplicationPayloadCallbacks))
+                    return;
                 this._payloadSubscriptionHandleManager.FreeExistingHandle(payloadSubscriptionHandle);
             }
             InternalUnsubscribePayload(clrApplicationPayloadCallbacks);

@@ -340,12 +340,12 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                     _updatedBirthPayloadDictionary.Clear();
             }
 
-            // The event is reset when leaving Connected and set when entering it, so
-            // WaitForConnection blocks only while a connection is not established.
-            if (oldValue.ConnectionState == ConnectionState.Connected)
-                _connectedEvent.Reset();
-            if (ConnectedCondition.ConnectionState == ConnectionState.Connected)
+            // The event is set while the state is steady, so WaitForConnection blocks only while
+            // connecting, and wakes up both when the connection is established and when it fails.
+            if (ConnectedCondition.ConnectionState.IsSteady())
                 _connectedEvent.Set();
+            else
+                _connectedEvent.Reset();
 
             // Send the new connected condition
             var connectedCondition = ConnectedCondition;
@@ -552,11 +552,11 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                 && !MqttUtilities.ContainsWildcards(edgeNodeId)
                 && !MqttUtilities.ContainsWildcards(deviceId))
             {
-                // On the fast path the whole stored payload is returned without applying the
-                // metric-name filter, unlike the scan below.
+                // Like the scan below, only the metrics that match the metric-name filter are returned.
                 return _updatedBirthPayloadDictionary
                     .TryGetValue((componentType, groupId, edgeNodeId, deviceId), out var payload)
-                    ? EnumerableUtilities.One(new KeyValuePair<(SparkplugComponentTypes, string, string, string), SparkplugPayload>((componentType, groupId, edgeNodeId, deviceId), payload))
+                    ? EnumerableUtilities.One(new KeyValuePair<(SparkplugComponentTypes, string, string, string), SparkplugPayload>((componentType, groupId, edgeNodeId, deviceId),
+                        new SparkplugPayload(payload, name => MqttUtilities.MatchTopicFilter(name, subscriptionArguments.MetricName))))
                     : Enumerable.Empty<KeyValuePair<(SparkplugComponentTypes, string, string, string), SparkplugPayload>>();
             }
 
@@ -789,9 +789,10 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                                             : updatedBirthPayload?.MetricNames, // filter to "known" metricPaths only
                                         payloadSubscriptionArguments.MetricName
                                     );
-                            // If needed, add data that are missing in the metricRecords
+                            // If needed, add data that are missing in the metricRecords (only those the metric name filter lets through)
                             if (payloadSubscriptionArguments.DeliverCompleteDataset && updatedBirthPayload != null)
-                                convertedPayload.WeakAddRange(updatedBirthPayload.PayloadElementCollection);
+                                convertedPayload.WeakAddRange(updatedBirthPayload.PayloadElementCollection
+                                    .Where(pair => MqttUtilities.MatchTopicFilter(pair.Key, payloadSubscriptionArguments.MetricName)));
                             // Remember this computed payload.
                             metricRecordsPayloadDictionary
                                 .AddNew(
@@ -829,6 +830,9 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                         // exception when the connection is not established in that time.
                         if (!_connectedEvent.WaitOne(timeoutMilliseconds))
                             return new TimeoutException($"Timeout waiting for Sparkplug connection for {timeoutMilliseconds} milliseconds.");
+                        // The connection attempt has ended; it may have failed.
+                        if (ConnectedCondition.ConnectionState != ConnectionState.Connected)
+                            return SparkplugEngine.CreateApplicationDisconnectedOrDisconnectingException(ConnectedCondition.Exception);
                         break;
                     }
             }
