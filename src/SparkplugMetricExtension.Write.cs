@@ -192,8 +192,9 @@ public static SparkplugMetric WriteFunction<TValue>([NotNull] this SparkplugMetr
 	Always.RequiresNotNull(writeFunction, nameof(writeFunction));
 
 	// Each write wraps the raw data in a new typed SparkplugData<TValue> before calling the
-	// handler.
-	return metric.WriteFunction(typeof(TValue), data => writeFunction(new BriviNex.EasySparkplug.Generic.SparkplugData<TValue>(data)));
+	// handler; a value that is not a TValue is refused without calling it.
+	return metric.WriteFunction(typeof(TValue), data => (data.Value is null || data.Value is TValue)
+		&& writeFunction(new BriviNex.EasySparkplug.Generic.SparkplugData<TValue>(data)));
 }
 
 /// <summary>

@@ -384,11 +384,13 @@ namespace BriviNex.EasySparkplug.Implementation
                 {
                     // The code waits until no tick can still be running before releasing the
                     // timer's lock. Releasing it earlier would let a late tick unlock a second
-                    // time.
+                    // time. Under Stop's write lock a tick cannot pass its read lock before
+                    // IsStarted is false, so it unlocks nothing, and waiting would deadlock.
                     var timerDisposedEvent = new ManualResetEvent(false);
                     if (_publishingTimer.Dispose(timerDisposedEvent))
                     {
-                        timerDisposedEvent.WaitOne();
+                        if (!StartableReaderWriterLockSlim.IsWriteLockHeld)
+                            timerDisposedEvent.WaitOne();
                         UnlockPublishing();
                     }
                 }
