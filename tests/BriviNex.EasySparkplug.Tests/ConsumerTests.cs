@@ -216,6 +216,13 @@ namespace BriviNex.EasySparkplug.Tests
             var stopwatch = Stopwatch.StartNew();
             Assert.Throws<SparkplugException>(() => consumer.PublishEdgeNodeMetric("g1", "n1", "A", new SparkplugMetricData(1)));
             Assert.True(stopwatch.Elapsed < TimeSpan.FromSeconds(10), $"took {stopwatch.Elapsed}");
+
+            // A malformed broker URL fails the same way.
+            using var malformed = new EasySparkplugConsumerCore
+            {
+                ImplicitHostDescriptor = new SparkplugHostDescriptor(new SparkplugBrokerDescriptor("mqtt://127.0.0.1:notaport")),
+            };
+            Assert.Throws<SparkplugException>(() => malformed.PublishEdgeNodeMetric("g1", "n1", "A", new SparkplugMetricData(1)));
         }
 
         /// <summary>J16: EdgeNodeRebirth sends "Node Control/Rebirth" = true and the edge node is born again.</summary>

@@ -31,7 +31,8 @@ namespace BriviNex.EasySparkplug.Tests
             var conditions = new ConcurrentQueue<ConnectedCondition>();
             edgeNode.ConnectDataSource += (sender, e) => { e.Handled = true; Interlocked.Increment(ref connects); };
             edgeNode.DisconnectDataSource += (sender, e) => Interlocked.Increment(ref disconnects);
-            edgeNode.DataSourceConditionChanged += (sender, e) => conditions.Enqueue(e.ConnectedCondition);
+            ConnectedConditionStatistics statistics = null;
+            edgeNode.DataSourceConditionChanged += (sender, e) => { conditions.Enqueue(e.ConnectedCondition); statistics = e.Statistics; };
             const string ndata = "spBv1.0/g8/NDATA/n8";
             try
             {
@@ -58,6 +59,7 @@ namespace BriviNex.EasySparkplug.Tests
                     },
                     conditions.Select(c => c.ConnectionState));
                 Assert.Equal("source down", conditions.ElementAt(1).Exception?.Message);
+                Assert.Equal((1, 1, 1), (statistics.ConnectionCount, statistics.DisconnectionCount, statistics.FailureCount));
             }
             finally
             {
