@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Concurrent;
 using System.Linq;
 using BriviNex.EasySparkplug.OperationModel;
 using Xunit;
@@ -17,31 +15,22 @@ namespace BriviNex.EasySparkplug.Tests
             var edgeNode = broker.EdgeNode("g1", "n1");
             edgeNode.Add(new SparkplugMetric("Counter").ReadValueFunction(() => counter));
             edgeNode.Add(new SparkplugMetric("Name").ReadWriteValue("abc"));
-            var notifications = new ConcurrentQueue<EasySparkplugMetricNotificationEventArgs>();
-            var consumer = broker.Consumer();
-            consumer.MetricNotification += (sender, e) => notifications.Enqueue(e);
+            var consumer = broker.Consumer(out var notifications);
             consumer.SubscribeEdgeNodeMetric("g1", "n1", "#");
-            try
-            {
-                edgeNode.Start();
-                Broker.WaitFor(() => notifications.Count(e => e.NotificationType == SparkplugNotificationType.Birth) >= 2, what: "births");
-                // A consumer that joins after the birth asks for a rebirth, so a metric may be born twice.
-                var births = notifications.Where(e => e.NotificationType == SparkplugNotificationType.Birth)
-                    .GroupBy(e => e.MetricName).ToDictionary(group => group.Key, group => group.Last());
-                Assert.Equal(SparkplugDataType.Int32, births["Counter"].MetricData.DataType);
-                Assert.Equal("abc", births["Name"].MetricData.Value);
 
-                counter = 11;
-                Broker.WaitFor(() => notifications.Any(e => e.NotificationType == SparkplugNotificationType.Data && e.MetricName == "Counter" && Equals(e.MetricData.Value, 11)), what: "data");
+            edgeNode.Start();
+            Broker.WaitFor(() => notifications.Count(e => e.NotificationType == SparkplugNotificationType.Birth) >= 2, what: "births");
+            // A consumer that joins after the birth asks for a rebirth, so a metric may be born twice.
+            var births = notifications.Where(e => e.NotificationType == SparkplugNotificationType.Birth)
+                .GroupBy(e => e.MetricName).ToDictionary(group => group.Key, group => group.Last());
+            Assert.Equal(SparkplugDataType.Int32, births["Counter"].MetricData.DataType);
+            Assert.Equal("abc", births["Name"].MetricData.Value);
 
-                edgeNode.Stop();
-                Broker.WaitFor(() => notifications.Any(e => e.NotificationType == SparkplugNotificationType.Death), what: "death");
-            }
-            finally
-            {
-                consumer.Dispose();
-                edgeNode.Dispose();
-            }
+            counter = 11;
+            Broker.WaitFor(() => notifications.HasData("Counter", 11), what: "data");
+
+            edgeNode.Stop();
+            Broker.WaitFor(() => notifications.Any(e => e.NotificationType == SparkplugNotificationType.Death), what: "death");
         }
     }
 }

@@ -1,28 +1,24 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
-using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using BriviNex.BaseLib.Communication;
 using BriviNex.EasySparkplug.OperationModel;
 using BriviNex.EasySparkplug.Services;
 using BriviNex.EasySparkplug.System;
-using MQTTnet;
-using MQTTnet.Server;
 using Xunit;
 
 namespace BriviNex.EasySparkplug.Tests
 {
-    /// <summary>Edge node lifecycle jobs: data source (J8), system connection and primary host (J9), rebirth (J10),
-    /// command/connection notifications (J11), producer monitoring (J12).</summary>
+    /// <summary>Edge node lifecycle jobs: data source (J8), system connection and primary host (J9), rebirth, also on a
+    /// consumer's request (J10, J16), command/connection notifications (J11), producer monitoring (J12).</summary>
     public class EdgeNodeLifecycleTests
     {
         [Fact]
         public void DataSourceConnectsManuallyRetriesAfterFailureAndGatesPublishing()
         {
             using var broker = new Broker();
-            using var wire = new WireRecorder(broker);
+            var wire = broker.Wire("spBv1.0/#");
             int counter = 1, connects = 0, disconnects = 0;
             var edgeNode = broker.EdgeNode("g8", "n8");
             edgeNode.PublishingInterval = 50;
@@ -34,44 +30,37 @@ namespace BriviNex.EasySparkplug.Tests
             ConnectedConditionStatistics statistics = null;
             edgeNode.DataSourceConditionChanged += (sender, e) => { conditions.Enqueue(e.ConnectedCondition); statistics = e.Statistics; };
             const string ndata = "spBv1.0/g8/NDATA/n8";
-            try
-            {
-                edgeNode.Start();
-                Broker.WaitFor(() => wire.Count("spBv1.0/g8/NBIRTH/n8") == 1, what: "NBIRTH");
-                Assert.Equal(0, connects);
+            edgeNode.Start();
+            Broker.WaitFor(() => wire.Count("spBv1.0/g8/NBIRTH/n8") == 1, what: "NBIRTH");
+            Assert.Equal(0, connects);
 
-                edgeNode.PerformConnectDataSource();
-                Assert.Equal(1, connects);
-                counter = 2;
-                edgeNode.DataSourceConnectionFailure(new InvalidOperationException("source down"), 300);
-                Broker.WaitFor(() => connects == 2, what: "reconnect attempt");
-                Assert.Equal(0, wire.Count(ndata));
+            edgeNode.PerformConnectDataSource();
+            Assert.Equal(1, connects);
+            counter = 2;
+            edgeNode.DataSourceConnectionFailure(new InvalidOperationException("source down"), 300);
+            Broker.WaitFor(() => connects == 2, what: "reconnect attempt");
+            Assert.Equal(0, wire.Count(ndata));
 
-                edgeNode.DataSourceConnectionSuccess();
-                Broker.WaitFor(() => wire.Count(ndata) > 0, what: "NDATA");
+            edgeNode.DataSourceConnectionSuccess();
+            Broker.WaitFor(() => wire.Count(ndata) > 0, what: "NDATA");
 
-                edgeNode.PerformDisconnectDataSource();
-                Assert.Equal(1, disconnects);
-                Assert.Equal(new[]
-                    {
-                        ConnectionState.Connecting, ConnectionState.Disconnected, ConnectionState.Connecting,
-                        ConnectionState.Connected, ConnectionState.Disconnecting, ConnectionState.Disconnected,
-                    },
-                    conditions.Select(c => c.ConnectionState));
-                Assert.Equal("source down", conditions.ElementAt(1).Exception?.Message);
-                Assert.Equal((1, 1, 1), (statistics.ConnectionCount, statistics.DisconnectionCount, statistics.FailureCount));
-            }
-            finally
-            {
-                StopAndDispose(edgeNode);
-            }
+            edgeNode.PerformDisconnectDataSource();
+            Assert.Equal(1, disconnects);
+            Assert.Equal(new[]
+                {
+                    ConnectionState.Connecting, ConnectionState.Disconnected, ConnectionState.Connecting,
+                    ConnectionState.Connected, ConnectionState.Disconnecting, ConnectionState.Disconnected,
+                },
+                conditions.Select(c => c.ConnectionState));
+            Assert.Equal("source down", conditions.ElementAt(1).Exception?.Message);
+            Assert.Equal((1, 1, 1), (statistics.ConnectionCount, statistics.DisconnectionCount, statistics.FailureCount));
         }
 
         [Fact]
         public void PrimaryHostStateGatesBirthOnManuallyConnectedSystem()
         {
             using var broker = new Broker();
-            using var wire = new WireRecorder(broker);
+            var wire = broker.Wire("spBv1.0/#");
             var edgeNode = broker.EdgeNode("g9", "n9");
             edgeNode.PrimaryHostId = "host9";
             edgeNode.AutoConnectSystem = false;
@@ -82,39 +71,32 @@ namespace BriviNex.EasySparkplug.Tests
             edgeNode.ProducerOnlineChanged += (sender, e) => online.Enqueue("producer " + edgeNode.ProducerOnline);
             const string stateTopic = "spBv1.0/STATE/host9", nbirth = "spBv1.0/g9/NBIRTH/n9";
             long timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            try
-            {
-                edgeNode.Start();
-                Assert.Empty(states);
-                edgeNode.PerformConnectSystem();
-                Broker.WaitFor(() => states.Contains(ConnectionState.Connected), what: "system connected");
+            edgeNode.Start();
+            Assert.Empty(states);
+            edgeNode.PerformConnectSystem();
+            Broker.WaitFor(() => states.Contains(ConnectionState.Connected), what: "system connected");
 
-                wire.PublishState(stateTopic, true, timestamp);
-                Broker.WaitFor(() => wire.Count(nbirth) == 1, what: "NBIRTH");
-                var topics = wire.Topics.ToList();
-                Assert.True(topics.IndexOf(stateTopic) < topics.IndexOf(nbirth), "NBIRTH before the host's STATE");
-                Assert.True(edgeNode.ApplicationOnline);
-                Assert.True(edgeNode.ProducerOnline);
+            wire.PublishState(stateTopic, true, timestamp);
+            Broker.WaitFor(() => wire.Count(nbirth) == 1, what: "NBIRTH");
+            var topics = wire.Messages.Select(m => m.Topic).ToList();
+            Assert.True(topics.IndexOf(stateTopic) < topics.IndexOf(nbirth), "NBIRTH before the host's STATE");
+            Assert.True(edgeNode.ApplicationOnline);
+            Assert.True(edgeNode.ProducerOnline);
 
-                wire.PublishState(stateTopic, false, timestamp + 1);
-                Broker.WaitFor(() => wire.Count("spBv1.0/g9/NDEATH/n9") == 1, what: "NDEATH");
-                Assert.False(edgeNode.ProducerOnline);
-                wire.PublishState(stateTopic, true, timestamp + 2);
-                Broker.WaitFor(() => wire.Count(nbirth) == 2, what: "second NBIRTH");
-                Assert.Equal(new[]
-                    {
-                        "application True", "producer True", "application False", "producer False",
-                        "application True", "producer True",
-                    },
-                    online);
+            wire.PublishState(stateTopic, false, timestamp + 1);
+            Broker.WaitFor(() => wire.Count("spBv1.0/g9/NDEATH/n9") == 1, what: "NDEATH");
+            Assert.False(edgeNode.ProducerOnline);
+            wire.PublishState(stateTopic, true, timestamp + 2);
+            Broker.WaitFor(() => wire.Count(nbirth) == 2, what: "second NBIRTH");
+            Assert.Equal(new[]
+                {
+                    "application True", "producer True", "application False", "producer False",
+                    "application True", "producer True",
+                },
+                online);
 
-                edgeNode.PerformDisconnectSystem();
-                Broker.WaitFor(() => states.LastOrDefault() == ConnectionState.Disconnected, what: "system disconnected");
-            }
-            finally
-            {
-                StopAndDispose(edgeNode);
-            }
+            edgeNode.PerformDisconnectSystem();
+            Broker.WaitFor(() => states.LastOrDefault() == ConnectionState.Disconnected, what: "system disconnected");
         }
 
         [Fact]
@@ -128,39 +110,28 @@ namespace BriviNex.EasySparkplug.Tests
             var temperature = new SparkplugMetric("Temperature").ReadWriteValue(20);
             device.Add(temperature);
             edgeNode.Devices.Add(device);
-            var births = new ConcurrentQueue<EasySparkplugMetricNotificationEventArgs>();
-            var consumer = broker.Consumer();
-            consumer.MetricNotification += (sender, e) =>
-            {
-                if (e.NotificationType == SparkplugNotificationType.Birth)
-                    births.Enqueue(e);
-            };
+            var commands = edgeNode.Commands();
+            var consumer = broker.Consumer(out var notifications);
+            var births = notifications.Where(e => e.NotificationType == SparkplugNotificationType.Birth);
             bool Born(string name, int value) => births.Any(e => e.MetricName == name && Equals(e.MetricData.Value, value));
-            try
-            {
-                SubscribeAndWait(broker, () =>
-                {
-                    consumer.SubscribeEdgeNodeMetric("g10", "n10", "#");
-                    consumer.SubscribeDeviceMetric("g10", "n10", "d1", "#");
-                });
-                edgeNode.Start();
-                Broker.WaitFor(() => Born("Level", 1) && Born("Temperature", 20), what: "births");
+            consumer.SubscribeEdgeNodeMetric("g10", "n10", "#");
+            consumer.SubscribeDeviceMetric("g10", "n10", "d1", "#");
+            notifications.WaitForConnect();
+            edgeNode.Start();
+            Broker.WaitFor(() => Born("Level", 1) && Born("Temperature", 20), what: "births");
 
-                level.UpdateReadData(2);
-                temperature.UpdateReadData(21);
-                edgeNode.PerformRebirth();
-                Broker.WaitFor(() => Born("Level", 2) && Born("Temperature", 21), what: "rebirth");
+            level.UpdateReadData(2);
+            temperature.UpdateReadData(21);
+            edgeNode.PerformRebirth();
+            Broker.WaitFor(() => Born("Level", 2) && Born("Temperature", 21), what: "rebirth");
 
-                level.UpdateReadData(3);
-                consumer.EdgeNodeRebirth("g10", "n10");
-                Broker.WaitFor(() => Born("Level", 3) && births.Count(e => e.MetricName == "Temperature") == 3,
-                    what: "rebirth on request");
-            }
-            finally
-            {
-                consumer.Dispose();
-                StopAndDispose(edgeNode);
-            }
+            level.UpdateReadData(3);
+            consumer.EdgeNodeRebirth("g10", "n10");
+            Broker.WaitFor(() => Born("Level", 3) && births.Count(e => e.MetricName == "Temperature") == 3,
+                what: "rebirth on request");
+            // The request is one "Node Control/Rebirth" = true command (J16).
+            var command = Assert.Single(commands);
+            Assert.Equal((IEasySparkplugConsumerExtension.NodeControlRebirthMetricName, true), (command.MetricName, command.MetricData.Value));
         }
 
         [Fact]
@@ -182,42 +153,26 @@ namespace BriviNex.EasySparkplug.Tests
             edgeNode.PayloadNotification += (sender, e) => nodeLog.Enqueue(Payload(e));
             device.MetricNotification += (sender, e) => deviceLog.Enqueue(Metric(e));
             device.PayloadNotification += (sender, e) => deviceLog.Enqueue(Payload(e));
-            var births = 0;
-            var consumer = broker.Consumer();
-            consumer.MetricNotification += (sender, e) =>
-            {
-                if (e.NotificationType == SparkplugNotificationType.Birth)
-                    Interlocked.Increment(ref births);
-            };
-            try
-            {
-                SubscribeAndWait(broker, () =>
-                {
-                    consumer.SubscribeEdgeNodeMetric("g11", "n11", "#");
-                    consumer.SubscribeDeviceMetric("g11", "n11", "d1", "#");
-                });
-                edgeNode.Start();
-                Broker.WaitFor(() => births >= 3, what: "births");
-                Broker.WaitFor(() => nodeLog.Contains("metric Connect :=") && nodeLog.Contains("payload Connect :")
-                    && deviceLog.Contains("metric Connect d1:=") && deviceLog.Contains("payload Connect d1:"), what: "connect notifications");
+            var consumer = broker.Consumer(out var notifications);
+            consumer.SubscribeEdgeNodeMetric("g11", "n11", "#");
+            consumer.SubscribeDeviceMetric("g11", "n11", "d1", "#");
+            notifications.WaitForConnect();
+            edgeNode.Start();
+            Broker.WaitFor(() => notifications.Names(SparkplugNotificationType.Birth).Length >= 3, what: "births");
+            Broker.WaitFor(() => nodeLog.Contains("metric Connect :=") && nodeLog.Contains("payload Connect :")
+                && deviceLog.Contains("metric Connect d1:=") && deviceLog.Contains("payload Connect d1:"), what: "connect notifications");
 
-                consumer.PublishEdgeNodeMetric("g11", "n11", "Setpoint", new SparkplugMetricData(5));
-                Broker.WaitFor(() => nodeLog.Contains("metric Command :Setpoint=5") && nodeLog.Contains("payload Command :Setpoint"),
-                    what: "node command notifications");
-                consumer.PublishDeviceMetric("g11", "n11", "d1", "Mode", new SparkplugMetricData("manual"));
-                Broker.WaitFor(() => deviceLog.Contains("metric Command d1:Mode=manual") && deviceLog.Contains("payload Command d1:Mode"),
-                    what: "device command notifications");
-                Assert.DoesNotContain(deviceLog, s => s.Contains("Setpoint"));
+            consumer.PublishEdgeNodeMetric("g11", "n11", "Setpoint", new SparkplugMetricData(5));
+            Broker.WaitFor(() => nodeLog.Contains("metric Command :Setpoint=5") && nodeLog.Contains("payload Command :Setpoint"),
+                what: "node command notifications");
+            consumer.PublishDeviceMetric("g11", "n11", "d1", "Mode", new SparkplugMetricData("manual"));
+            Broker.WaitFor(() => deviceLog.Contains("metric Command d1:Mode=manual") && deviceLog.Contains("payload Command d1:Mode"),
+                what: "device command notifications");
+            Assert.DoesNotContain(deviceLog, s => s.Contains("Setpoint"));
 
-                edgeNode.Stop();
-                Assert.Contains("metric Disconnect :=", nodeLog);
-                Assert.Contains("payload Disconnect :", nodeLog);
-            }
-            finally
-            {
-                consumer.Dispose();
-                StopAndDispose(edgeNode);
-            }
+            edgeNode.Stop();
+            Assert.Contains("metric Disconnect :=", nodeLog);
+            Assert.Contains("payload Disconnect :", nodeLog);
         }
 
         [Fact]
@@ -239,92 +194,14 @@ namespace BriviNex.EasySparkplug.Tests
             }
             Monitor("node", edgeNode.GetService(typeof(ISparkplugProducerMonitoring)));
             Monitor("device", device.GetService(typeof(ISparkplugProducerMonitoring)));
-            try
-            {
-                edgeNode.Start();
-                Broker.WaitFor(() => log.Contains("device Birth"), what: "births");
-                edgeNode.PerformRebirth();
-                edgeNode.Stop();
-                Broker.WaitFor(() => log.Contains("node Death"), what: "node death");
-                Assert.Equal(new[] { "node Birth", "device Birth", "node Rebirth", "device Rebirth", "device Death", "node Death" }, log);
-            }
-            finally
-            {
-                StopAndDispose(edgeNode);
-            }
+            edgeNode.Start();
+            Broker.WaitFor(() => log.Contains("device Birth"), what: "births");
+            edgeNode.PerformRebirth();
+            edgeNode.Stop();
+            Broker.WaitFor(() => log.Contains("node Death"), what: "node death");
+            Assert.Equal(new[] { "node Birth", "device Birth", "node Rebirth", "device Rebirth", "device Death", "node Death" }, log);
         }
 
-        /// <summary>Subscribes a consumer and waits until its host application has subscribed on the broker, so it
-        /// sees the births that follow.</summary>
-        private static void SubscribeAndWait(Broker broker, Action subscribe)
-        {
-            var subscribed = false;
-            Func<ClientSubscribedTopicEventArgs, Task> handler = e =>
-            {
-                subscribed |= e.TopicFilter.Topic == "spBv1.0/#";
-                return Task.CompletedTask;
-            };
-            broker.Server.ClientSubscribedTopicAsync += handler;
-            try
-            {
-                subscribe();
-                Broker.WaitFor(() => subscribed, what: "consumer subscription");
-            }
-            finally
-            {
-                broker.Server.ClientSubscribedTopicAsync -= handler;
-            }
-        }
-
-        internal static void StopAndDispose(EasySparkplugEdgeNodeCore edgeNode)
-        {
-            if (edgeNode.IsStarted)
-                edgeNode.Stop();
-            edgeNode.Dispose();
-        }
-
-        /// <summary>A plain MQTT client that records the topics it receives and publishes host STATE messages.</summary>
-        private sealed class WireRecorder : IDisposable
-        {
-            private readonly IMqttClient _client = new MqttClientFactory().CreateMqttClient();
-
-            public WireRecorder(Broker broker)
-            {
-                _client.ApplicationMessageReceivedAsync += e =>
-                {
-                    Topics.Enqueue(e.ApplicationMessage.Topic);
-                    return Task.CompletedTask;
-                };
-                _client.ConnectAsync(new MqttClientOptionsBuilder().WithTcpServer("127.0.0.1", broker.Port).Build())
-                    .GetAwaiter().GetResult();
-                _client.SubscribeAsync("spBv1.0/#").GetAwaiter().GetResult();
-            }
-
-            public ConcurrentQueue<string> Topics { get; } = new();
-
-            public int Count(string topic) => Topics.Count(t => t == topic);
-
-            /// <summary>Publishes a retained Sparkplug 3.0 STATE message of a host application.</summary>
-            public void PublishState(string topic, bool online, long timestamp)
-            {
-                var message = new MqttApplicationMessageBuilder().WithTopic(topic)
-                    .WithPayload(Encoding.UTF8.GetBytes($"{{\"online\":{(online ? "true" : "false")},\"timestamp\":{timestamp}}}"))
-                    .WithRetainFlag().Build();
-                _client.PublishAsync(message).GetAwaiter().GetResult();
-            }
-
-            public void Dispose()
-            {
-                _client.DisconnectAsync().GetAwaiter().GetResult();
-                _client.Dispose();
-            }
-        }
-    }
-
-    /// <summary>Edge node tests that change the shared AutoCreateSystem of the infrastructure; they run alone.</summary>
-    [Collection(nameof(EdgeNodeSharedInfrastructureCollection))]
-    public class EdgeNodeSystemFailureTests
-    {
         [Fact]
         public void MissingSystemReportsFailedConnection()
         {
@@ -352,13 +229,8 @@ namespace BriviNex.EasySparkplug.Tests
             finally
             {
                 infrastructure.AutoCreateSystem = autoCreateSystem;
-                EdgeNodeLifecycleTests.StopAndDispose(edgeNode);
+                Broker.StopAndDispose(edgeNode);
             }
         }
-    }
-
-    [CollectionDefinition(nameof(EdgeNodeSharedInfrastructureCollection), DisableParallelization = true)]
-    public class EdgeNodeSharedInfrastructureCollection
-    {
     }
 }

@@ -33,50 +33,43 @@ namespace BriviNex.EasySparkplug.Tests
             var writeValueFunction = new SparkplugMetric("WriteValueFunction").WriteValueFunction<int>(value => { written.Add(value); return value < 100; });
             foreach (var metric in new[] { typed, byDataType, readOnly, writeOnly, readValue, readFunction, constant, readWrite, writeFunction, writeAction, writeValueFunction })
                 edgeNode.Add(metric);
-            try
-            {
-                edgeNode.Start();
+            edgeNode.Start();
 
-                var data = (SparkplugMetricData)Read(typed);
-                Assert.Equal((short)0, data.Value);
-                Assert.Equal(SparkplugDataType.Int16, data.DataType);
-                Assert.Equal(0f, Read(byDataType).Value);
-                Assert.Throws<InvalidOperationException>(() => readOnly.PerformWrite(new SparkplugData(1)));
-                Assert.Throws<InvalidOperationException>(() => Read(writeOnly));
+            var data = (SparkplugMetricData)Read(typed);
+            Assert.Equal((short)0, data.Value);
+            Assert.Equal(SparkplugDataType.Int16, data.DataType);
+            Assert.Equal(0f, Read(byDataType).Value);
+            Assert.Throws<InvalidOperationException>(() => readOnly.PerformWrite(new SparkplugData(1)));
+            Assert.Throws<InvalidOperationException>(() => Read(writeOnly));
 
-                data = (SparkplugMetricData)Read(readValue);
-                Assert.Equal(5, data.Value);
-                Assert.Equal(SparkplugDataType.Int32, data.DataType);
-                counter = 6;
-                Assert.Equal(6, Read(readValue).Value);
-                data = (SparkplugMetricData)Read(readFunction);
-                Assert.Equal("text", data.Value);
-                Assert.Equal(SparkplugDataType.String, data.DataType);
+            data = (SparkplugMetricData)Read(readValue);
+            Assert.Equal(5, data.Value);
+            Assert.Equal(SparkplugDataType.Int32, data.DataType);
+            counter = 6;
+            Assert.Equal(6, Read(readValue).Value);
+            data = (SparkplugMetricData)Read(readFunction);
+            Assert.Equal("text", data.Value);
+            Assert.Equal(SparkplugDataType.String, data.DataType);
 
-                Assert.Equal(3.5, Read(constant).Value);
-                Assert.Throws<InvalidOperationException>(() => constant.PerformWrite(new SparkplugData(4.5)));
-                Assert.Equal(3.5, Read(constant).Value);
+            Assert.Equal(3.5, Read(constant).Value);
+            Assert.Throws<InvalidOperationException>(() => constant.PerformWrite(new SparkplugData(4.5)));
+            Assert.Equal(3.5, Read(constant).Value);
 
-                Assert.True(readWrite.PerformWrite(new SparkplugData("xyz")));
-                Assert.Equal("xyz", Read(readWrite).Value);
+            Assert.True(readWrite.PerformWrite(new SparkplugData("xyz")));
+            Assert.Equal("xyz", Read(readWrite).Value);
 
-                Assert.True(writeFunction.PerformWrite(new SparkplugData(7)));
-                Assert.True(writeAction.PerformWrite(new SparkplugData(8)));
-                Assert.True(writeValueFunction.PerformWrite(new SparkplugData(9)));
-                Assert.Equal(new object[] { 7, 8, 9 }, written);
-                Assert.Equal(8, Read(writeAction).Value);
+            Assert.True(writeFunction.PerformWrite(new SparkplugData(7)));
+            Assert.True(writeAction.PerformWrite(new SparkplugData(8)));
+            Assert.True(writeValueFunction.PerformWrite(new SparkplugData(9)));
+            Assert.Equal(new object[] { 7, 8, 9 }, written);
+            Assert.Equal(8, Read(writeAction).Value);
 
-                // Refused: a value that does not convert to the function's type, and false from the function.
-                Assert.False(writeFunction.PerformWrite(new SparkplugData("seven")));
-                Assert.False(writeAction.PerformWrite(new SparkplugData("eight")));
-                Assert.False(writeValueFunction.PerformWrite(new SparkplugData(100)));
-                Assert.Equal(new object[] { 7, 8, 9, 100 }, written);
-                Assert.Equal(9, Read(writeValueFunction).Value);
-            }
-            finally
-            {
-                StopAndDispose(edgeNode);
-            }
+            // Refused: a value that does not convert to the function's type, and false from the function.
+            Assert.False(writeFunction.PerformWrite(new SparkplugData("seven")));
+            Assert.False(writeAction.PerformWrite(new SparkplugData("eight")));
+            Assert.False(writeValueFunction.PerformWrite(new SparkplugData(100)));
+            Assert.Equal(new object[] { 7, 8, 9, 100 }, written);
+            Assert.Equal(9, Read(writeValueFunction).Value);
         }
 
         [Fact]
@@ -89,29 +82,21 @@ namespace BriviNex.EasySparkplug.Tests
             edgeNode.Write += (sender, e) => { nodeWrites.Enqueue(e.Data.Value); e.HandleAndReturn(true); };
             var deviceWrites = new ConcurrentQueue<int>();
             edgeNode.Devices.Add(new SparkplugDevice("d3", new[] { new SparkplugMetric("Limit").WriteValueAction<int>(deviceWrites.Enqueue) }));
-            var (consumer, notifications) = Observe(broker);
+            var consumer = broker.Consumer(out var notifications);
             consumer.SubscribeEdgeNodeMetric("g3", "n3", "#");
             consumer.SubscribeDeviceMetric("g3", "n3", "d3", "#");
-            try
-            {
-                WaitForConnect(notifications);
-                edgeNode.Start();
-                Broker.WaitFor(() => Births(notifications).Contains("Setpoint") && Births(notifications).Contains("Limit"), what: "births");
+            notifications.WaitForConnect();
+            edgeNode.Start();
+            Broker.WaitFor(() => notifications.Names(SparkplugNotificationType.Birth).Intersect(new[] { "Setpoint", "Limit" }).Count() == 2, what: "births");
 
-                consumer.PublishEdgeNodeMetric("g3", "n3", "Setpoint", new SparkplugMetricData("high"));
-                consumer.PublishEdgeNodeMetric("g3", "n3", "Setpoint", new SparkplugMetricData(42.5));
-                consumer.PublishDeviceMetric("g3", "n3", "d3", "Limit", new SparkplugMetricData(7));
-                Broker.WaitFor(() => HasData(notifications, "Setpoint", 42.5) && HasData(notifications, "Limit", 7), what: "echoed writes");
+            consumer.PublishEdgeNodeMetric("g3", "n3", "Setpoint", new SparkplugMetricData("high"));
+            consumer.PublishEdgeNodeMetric("g3", "n3", "Setpoint", new SparkplugMetricData(42.5));
+            consumer.PublishDeviceMetric("g3", "n3", "d3", "Limit", new SparkplugMetricData(7));
+            Broker.WaitFor(() => notifications.HasData("Setpoint", 42.5) && notifications.HasData("Limit", 7), what: "echoed writes");
 
-                // The write of the wrong data type never reached the handler.
-                Assert.Equal(new object[] { 42.5 }, nodeWrites);
-                Assert.Equal(new[] { 7 }, deviceWrites);
-            }
-            finally
-            {
-                StopAndDispose(edgeNode);
-                consumer.Dispose();
-            }
+            // The write of the wrong data type never reached the handler.
+            Assert.Equal(new object[] { 42.5 }, nodeWrites);
+            Assert.Equal(new[] { 7 }, deviceWrites);
         }
 
         [Fact]
@@ -133,31 +118,23 @@ namespace BriviNex.EasySparkplug.Tests
             int flow = 10;
             device.PollFunction(() => new SparkplugPayload("Flow", new SparkplugMetricData(flow)));
             edgeNode.Devices.Add(device);
-            var (consumer, notifications) = Observe(broker);
+            var consumer = broker.Consumer(out var notifications);
             consumer.SubscribeEdgeNodeMetric("g4", "n4", "#");
             consumer.SubscribeDeviceMetric("g4", "n4", "d4", "#");
-            try
-            {
-                WaitForConnect(notifications);
-                edgeNode.Start();
-                Broker.WaitFor(() => Births(notifications).Contains("Flow"), what: "births");
-                level = 2;
-                Broker.WaitFor(() => HasData(notifications, "Level", 2), what: "changed level");
-                // More publishing intervals with the same value publish nothing more.
-                int readsSoFar = Volatile.Read(ref reads);
-                Broker.WaitFor(() => Volatile.Read(ref reads) >= readsSoFar + 3, what: "further reads");
-                Assert.Single(notifications, e => e.NotificationType == SparkplugNotificationType.Data && e.MetricName == "Level" && Equals(e.MetricData.Value, 2));
-                Assert.Equal(2, edgeNode.ReadMetricValue("Level"));
+            notifications.WaitForConnect();
+            edgeNode.Start();
+            Broker.WaitFor(() => notifications.Names(SparkplugNotificationType.Birth).Contains("Flow"), what: "births");
+            level = 2;
+            Broker.WaitFor(() => notifications.HasData("Level", 2), what: "changed level");
+            // More publishing intervals with the same value publish nothing more.
+            int readsSoFar = Volatile.Read(ref reads);
+            Broker.WaitFor(() => Volatile.Read(ref reads) >= readsSoFar + 3, what: "further reads");
+            Assert.Single(notifications, e => e.NotificationType == SparkplugNotificationType.Data && e.MetricName == "Level" && Equals(e.MetricData.Value, 2));
+            Assert.Equal(2, edgeNode.ReadMetricValue("Level"));
 
-                flow = 11;
-                device.PerformPolling();
-                Broker.WaitFor(() => HasData(notifications, "Flow", 11), what: "polled device payload");
-            }
-            finally
-            {
-                StopAndDispose(edgeNode);
-                consumer.Dispose();
-            }
+            flow = 11;
+            device.PerformPolling();
+            Broker.WaitFor(() => notifications.HasData("Flow", 11), what: "polled device payload");
         }
 
         [Fact]
@@ -170,35 +147,26 @@ namespace BriviNex.EasySparkplug.Tests
             var level = new SparkplugMetric("Level").ValueType<int>();
             edgeNode.Add(level);
             edgeNode.Add(new SparkplugMetric("Mode").ValueType<string>());
-            var (consumer, notifications) = Observe(broker);
-            consumer.ImplicitHostDescriptor = new SparkplugHostDescriptor(new SparkplugBrokerDescriptor(broker.Url), "host5");
+            var consumer = broker.Consumer(out var notifications, "host5");
             bool connected = false;
             edgeNode.SystemConnectionStateChanged += (sender, e) => connected = e.IsConnected;
-            try
-            {
-                edgeNode.Start();
-                Broker.WaitFor(() => connected, what: "connection");
-                level.UpdateReadData(1);
-                edgeNode.PublishDataPayload(new SparkplugPayload("Mode", new SparkplugMetricData("offline")));
-                Assert.False(edgeNode.ProducerOnline);
+            edgeNode.Start();
+            Broker.WaitFor(() => connected, what: "connection");
+            level.UpdateReadData(1);
+            edgeNode.PublishDataPayload(new SparkplugPayload("Mode", new SparkplugMetricData("offline")));
+            Assert.False(edgeNode.ProducerOnline);
 
-                consumer.SubscribeEdgeNodeMetric("g5", "n5", "#");
-                Broker.WaitFor(() => Births(notifications).Contains("Level"), what: "birth");
-                Assert.Equal(1, notifications.First(e => e.NotificationType == SparkplugNotificationType.Birth && e.MetricName == "Level").MetricData.Value);
+            consumer.SubscribeEdgeNodeMetric("g5", "n5", "#");
+            Broker.WaitFor(() => notifications.Names(SparkplugNotificationType.Birth).Contains("Level"), what: "birth");
+            Assert.Equal(1, notifications.First(e => e.NotificationType == SparkplugNotificationType.Birth && e.MetricName == "Level").MetricData.Value);
 
-                level.UpdateReadData(2);
-                edgeNode.PublishDataPayload(new SparkplugPayload("Mode", new SparkplugMetricData("online")));
-                edgeNode.WriteMetricValue("Level", 3);
-                Broker.WaitFor(() => HasData(notifications, "Level", 3), what: "pushed data");
-                // What was pushed while offline was dropped, not queued.
-                var data = notifications.Where(e => e.NotificationType == SparkplugNotificationType.Data).Select(e => $"{e.MetricName}={e.MetricData.Value}");
-                Assert.Equal(new[] { "Level=2", "Mode=online", "Level=3" }, data);
-            }
-            finally
-            {
-                StopAndDispose(edgeNode);
-                consumer.Dispose();
-            }
+            level.UpdateReadData(2);
+            edgeNode.PublishDataPayload(new SparkplugPayload("Mode", new SparkplugMetricData("online")));
+            edgeNode.WriteMetricValue("Level", 3);
+            Broker.WaitFor(() => notifications.HasData("Level", 3), what: "pushed data");
+            // What was pushed while offline was dropped, not queued.
+            var data = notifications.Where(e => e.NotificationType == SparkplugNotificationType.Data).Select(e => $"{e.MetricName}={e.MetricData.Value}");
+            Assert.Equal(new[] { "Level=2", "Mode=online", "Level=3" }, data);
         }
 
         [Fact]
@@ -224,44 +192,36 @@ namespace BriviNex.EasySparkplug.Tests
                 .Where(e => e.NotificationType == SparkplugNotificationType.Data && e.DeviceId == deviceId)
                 .Select(e => string.Join(",", e.Payload.PayloadElementCollection.Where(pair => pair.Key == metricName).Select(pair => pair.Value.MetricData.Value)))
                 .Where(values => values.Length > 0).ToList();
-            try
+            payloads.WaitForConnect();
+            edgeNode.Start();
+            Broker.WaitFor(() => payloads.Any(e => e.NotificationType == SparkplugNotificationType.Birth && e.DeviceId == "d6"), what: "births");
+
+            // Report by exception: changes wait for the next tick and go out together.
+            x.UpdateReadData(1);
+            x.UpdateReadData(2);
+            x.UpdateReadData(3);
+            Broker.WaitFor(() => Values("", "X").Any(values => values.EndsWith("3")), what: "batched changes");
+            Assert.True(Values("", "X").Count < 3);
+            Assert.Contains(Values("", "X"), values => values.Contains(','));
+
+            // Data is held until the last unlock; with PublishLastDataOnly false every value goes out.
+            using (device.DisposableLockPublishing())
             {
-                Broker.WaitFor(() => payloads.Any(e => e.NotificationType == SparkplugNotificationType.Connect), what: "consumer connection");
-                edgeNode.Start();
-                Broker.WaitFor(() => payloads.Any(e => e.NotificationType == SparkplugNotificationType.Birth && e.DeviceId == "d6"), what: "births");
-
-                // Report by exception: changes wait for the next tick and go out together.
-                x.UpdateReadData(1);
-                x.UpdateReadData(2);
-                x.UpdateReadData(3);
-                Broker.WaitFor(() => Values("", "X").Any(values => values.EndsWith("3")), what: "batched changes");
-                Assert.True(Values("", "X").Count < 3);
-                Assert.Contains(Values("", "X"), values => values.Contains(','));
-
-                // Data is held until the last unlock; with PublishLastDataOnly false every value goes out.
-                using (device.DisposableLockPublishing())
-                {
-                    device.LockPublishing();
-                    y.UpdateReadData(1);
-                    z.UpdateReadData(1);
-                    y.UpdateReadData(2);
-                    device.UnlockPublishing();
-                    Assert.Equal(1, device.PublishingLockCount);
-                }
-                device.PublishLastDataOnly = true;
                 device.LockPublishing();
-                y.UpdateReadData(3);
-                y.UpdateReadData(4);
+                y.UpdateReadData(1);
+                z.UpdateReadData(1);
+                y.UpdateReadData(2);
                 device.UnlockPublishing();
-                Broker.WaitFor(() => Values("d6", "Y").Count == 2, what: "device batches");
-                Assert.Equal(new[] { "1,2", "4" }, Values("d6", "Y"));
-                Assert.Equal("1", Values("d6", "Z")[0]);
+                Assert.Equal(1, device.PublishingLockCount);
             }
-            finally
-            {
-                StopAndDispose(edgeNode);
-                consumer.Dispose();
-            }
+            device.PublishLastDataOnly = true;
+            device.LockPublishing();
+            y.UpdateReadData(3);
+            y.UpdateReadData(4);
+            device.UnlockPublishing();
+            Broker.WaitFor(() => Values("d6", "Y").Count == 2, what: "device batches");
+            Assert.Equal(new[] { "1,2", "4" }, Values("d6", "Y"));
+            Assert.Equal("1", Values("d6", "Z")[0]);
         }
 
         [Fact]
@@ -276,7 +236,6 @@ namespace BriviNex.EasySparkplug.Tests
                 edgeNode.Start();
                 Broker.WaitFor(() => edgeNode.ProducerOnline, what: "online");
                 Assert.True(Task.Run(edgeNode.Stop).Wait(5000), "Stop did not finish.");
-                edgeNode.Dispose();
             }
         }
 
@@ -284,15 +243,8 @@ namespace BriviNex.EasySparkplug.Tests
         public void DeviceBirthDataAndDeathFollowTheDevice()
         {
             using var broker = new Broker();
-            // The message types the broker sees for the edge node, with the device id for device messages.
-            var wire = new ConcurrentQueue<string>();
-            broker.Server.InterceptingPublishAsync += e =>
-            {
-                var parts = e.ApplicationMessage.Topic.Split('/');
-                if (parts.Length >= 4 && parts[1] == "g7")
-                    wire.Enqueue(parts.Length > 4 ? $"{parts[2]} {parts[4]}" : parts[2]);
-                return Task.CompletedTask;
-            };
+            // The message types on the wire for the edge node, with the device id for device messages.
+            var wire = broker.Wire("spBv1.0/g7/#").Messages.Select(m => m.Topic.Split('/')).Select(parts => parts.Length > 4 ? $"{parts[2]} {parts[4]}" : parts[2]);
             var edgeNode = broker.EdgeNode("g7", "n7");
             var temperature = new SparkplugMetric("Temperature").ValueType<double>();
             var device = new SparkplugDevice("d7", new[] { temperature });
@@ -300,62 +252,30 @@ namespace BriviNex.EasySparkplug.Tests
             device.IsAliveChanged += (sender, e) => changes.Enqueue($"alive={device.IsAlive}");
             device.IsFrozenChanged += (sender, e) => changes.Enqueue($"frozen={device.IsFrozen}");
             edgeNode.Devices.Add(device);
-            try
-            {
-                edgeNode.Start();
-                Broker.WaitFor(() => wire.Contains("DBIRTH d7"), what: "device birth");
-                Assert.Same(edgeNode, device.EdgeNode);
-                Assert.True(device.IsAlive);
-                temperature.UpdateReadData(21.5);
-                Broker.WaitFor(() => wire.Contains("DDATA d7"), what: "device data");
+            edgeNode.Start();
+            Broker.WaitFor(() => wire.Contains("DBIRTH d7"), what: "device birth");
+            Assert.Same(edgeNode, device.EdgeNode);
+            Assert.True(device.IsAlive);
+            temperature.UpdateReadData(21.5);
+            Broker.WaitFor(() => wire.Contains("DDATA d7"), what: "device data");
 
-                device.Freeze();
-                Assert.True(device.IsFrozen);
-                Assert.False(device.IsAlive);
-                Broker.WaitFor(() => wire.Contains("DDEATH d7"), what: "device death on freeze");
-                device.Thaw();
-                Broker.WaitFor(() => wire.Count(type => type == "DBIRTH d7") == 2, what: "device rebirth on thaw");
+            device.Freeze();
+            Assert.True(device.IsFrozen);
+            Assert.False(device.IsAlive);
+            Broker.WaitFor(() => wire.Contains("DDEATH d7"), what: "device death on freeze");
+            device.Thaw();
+            Broker.WaitFor(() => wire.Count(type => type == "DBIRTH d7") == 2, what: "device rebirth on thaw");
 
-                edgeNode.Stop();
-                Broker.WaitFor(() => wire.Contains("NDEATH"), what: "node death");
-                Assert.Equal(new[] { "NBIRTH", "DBIRTH d7", "DDATA d7", "DDEATH d7", "DBIRTH d7", "DDEATH d7", "NDEATH" }, wire);
-                Assert.Equal(new[] { "alive=True", "frozen=True", "alive=False", "frozen=False", "alive=True", "alive=False" }, changes);
-            }
-            finally
-            {
-                StopAndDispose(edgeNode);
-            }
+            edgeNode.Stop();
+            Broker.WaitFor(() => wire.Contains("NDEATH"), what: "node death");
+            Assert.Equal(new[] { "NBIRTH", "DBIRTH d7", "DDATA d7", "DDEATH d7", "DBIRTH d7", "DDEATH d7", "NDEATH" }, wire);
+            Assert.Equal(new[] { "alive=True", "frozen=True", "alive=False", "frozen=False", "alive=True", "alive=False" }, changes);
         }
-
-        private static (EasySparkplugConsumerCore, ConcurrentQueue<EasySparkplugMetricNotificationEventArgs>) Observe(Broker broker)
-        {
-            var notifications = new ConcurrentQueue<EasySparkplugMetricNotificationEventArgs>();
-            var consumer = broker.Consumer();
-            consumer.MetricNotification += (sender, e) => notifications.Enqueue(e);
-            return (consumer, notifications);
-        }
-
-        /// <summary>Waits until the consumer is connected, so that it sees the births that follow.</summary>
-        private static void WaitForConnect(IEnumerable<EasySparkplugMetricNotificationEventArgs> notifications) =>
-            Broker.WaitFor(() => notifications.Any(e => e.NotificationType == SparkplugNotificationType.Connect), what: "consumer connection");
-
-        private static List<string> Births(IEnumerable<EasySparkplugMetricNotificationEventArgs> notifications) =>
-            notifications.Where(e => e.NotificationType == SparkplugNotificationType.Birth).Select(e => e.MetricName).ToList();
-
-        private static bool HasData(IEnumerable<EasySparkplugMetricNotificationEventArgs> notifications, string metricName, object value) =>
-            notifications.Any(e => e.NotificationType == SparkplugNotificationType.Data && e.MetricName == metricName && Equals(e.MetricData.Value, value));
 
         private static SparkplugData Read(SparkplugMetric metric)
         {
             metric.PerformRead(out var data);
             return data;
-        }
-
-        private static void StopAndDispose(EasySparkplugEdgeNodeCore edgeNode)
-        {
-            if (edgeNode.IsStarted)
-                edgeNode.Stop();
-            edgeNode.Dispose();
         }
     }
 }

@@ -75,16 +75,9 @@ namespace BriviNex.EasySparkplug.Tests
                 Interlocked.Decrement(ref running);
                 return Interlocked.Increment(ref reads);
             }));
-            try
-            {
-                edgeNode.Start();
-                Broker.WaitFor(() => Volatile.Read(ref reads) >= 5, what: "reads");
-            }
-            finally
-            {
-                edgeNode.Stop();
-                edgeNode.Dispose();
-            }
+            edgeNode.Start();
+            Broker.WaitFor(() => Volatile.Read(ref reads) >= 5, what: "reads");
+            edgeNode.Stop();
             Assert.Equal(0, overlaps);
         }
     }
