@@ -19,9 +19,6 @@ namespace SparkplugNet.Core.Enumerations
     /// </summary>
     public enum SparkplugMqttProtocolVersion
     {
-        /// <summary>MQTT 3.1.0.</summary>
-        V310,
-
         /// <summary>MQTT 3.1.1.</summary>
         V311,
 
@@ -56,9 +53,6 @@ namespace SparkplugNet.Core.Enumerations
         NodeCommand,
 
         /// <summary>DCMD.</summary>
-        DeviceCommand,
-
-        /// <summary>STATE.</summary>
-        StateMessage
+        DeviceCommand
     }
 }

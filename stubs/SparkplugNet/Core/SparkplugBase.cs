@@ -27,6 +27,7 @@ namespace SparkplugNet.Core
         #region Fields
 
         private readonly object _filterLock = new object();
+        private readonly KnownMetricStorage _knownMetricsStorage;
 
         private IMqttClient? _client;
         private EventDispatcher? _dispatcher;
@@ -45,7 +46,7 @@ namespace SparkplugNet.Core
         #region Construction
 
         private protected SparkplugBase(IEnumerable<TMetric> knownMetrics, SparkplugSpecificationVersion specificationVersion,
-            Func<IEnumerable<TMetric>, KnownMetricStorage>? knownMetricsStorageFactory, IPayloadCodec<TMetric> codec)
+            Func<IEnumerable<TMetric>, KnownMetricStorage> knownMetricsStorageFactory, IPayloadCodec<TMetric> codec)
         {
             if (knownMetrics is null)
             {
@@ -54,7 +55,7 @@ namespace SparkplugNet.Core
 
             SpecificationVersion = specificationVersion;
             Codec = codec;
-            KnownMetricsStorage = knownMetricsStorageFactory?.Invoke(knownMetrics) ?? new KnownMetricStorage(knownMetrics);
+            _knownMetricsStorage = knownMetricsStorageFactory(knownMetrics);
         }
 
         #endregion
@@ -107,8 +108,6 @@ namespace SparkplugNet.Core
 
         internal IPayloadCodec<TMetric> Codec { get; }
 
-        internal KnownMetricStorage KnownMetricsStorage { get; }
-
         /// <summary>The current time in Unix milliseconds.</summary>
         internal static ulong Now => (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
@@ -122,7 +121,7 @@ namespace SparkplugNet.Core
             var materialized = (metrics ?? throw new ArgumentNullException(nameof(metrics))).ToList();
             lock (_filterLock)
             {
-                return KnownMetricsStorage.FilterMetrics(materialized, groupIdentifier, edgeNodeIdentifier,
+                return _knownMetricsStorage.FilterMetrics(materialized, groupIdentifier, edgeNodeIdentifier,
                     deviceIdentifier, messageType).ToList();
             }
         }
@@ -250,12 +249,9 @@ namespace SparkplugNet.Core
             var options = _options!;
             var builder = new MqttClientOptionsBuilder()
                 .WithClientId(options.ClientId)
-                .WithProtocolVersion(options.MqttProtocolVersion switch
-                {
-                    SparkplugMqttProtocolVersion.V310 => MqttProtocolVersion.V310,
-                    SparkplugMqttProtocolVersion.V500 => MqttProtocolVersion.V500,
-                    _ => MqttProtocolVersion.V311
-                })
+                .WithProtocolVersion(options.MqttProtocolVersion == SparkplugMqttProtocolVersion.V500
+                    ? MqttProtocolVersion.V500
+                    : MqttProtocolVersion.V311)
                 .WithCleanSession(true);
             if (!string.IsNullOrEmpty(options.UserName))
             {
@@ -393,30 +389,23 @@ namespace SparkplugNet.Core
         #region Nested types
 
         /// <summary>
-        /// The known-metric storage; derived storages filter and rewrite metrics (for example
-        /// names and aliases) on every outgoing and incoming message.
+        /// The known-metric storage: it filters and rewrites (for example names and aliases) the
+        /// metrics of every outgoing and incoming message.
         /// </summary>
-        public class KnownMetricStorage
+        public abstract class KnownMetricStorage
         {
             /// <summary>
             /// Initializes the storage.
             /// </summary>
-            public KnownMetricStorage(IEnumerable<TMetric> knownMetrics, ILogger<KnownMetricStorage>? logger = null)
+            protected KnownMetricStorage(IEnumerable<TMetric> knownMetrics, ILogger<KnownMetricStorage>? logger)
             {
-                if (knownMetrics is null)
-                {
-                    throw new ArgumentNullException(nameof(knownMetrics));
-                }
             }
 
             /// <summary>
-            /// Filters the metrics of a message; the base returns them unchanged.
+            /// Filters the metrics of a message.
             /// </summary>
-            public virtual IEnumerable<TMetric> FilterMetrics(IEnumerable<TMetric> metrics, string groupIdentifier,
-                string edgeNodeIdentifier, string? deviceIdentifier, SparkplugMessageType sparkplugMessageType)
-            {
-                return metrics;
-            }
+            public abstract IEnumerable<TMetric> FilterMetrics(IEnumerable<TMetric> metrics, string groupIdentifier,
+                string edgeNodeIdentifier, string? deviceIdentifier, SparkplugMessageType sparkplugMessageType);
         }
 
         /// <summary>

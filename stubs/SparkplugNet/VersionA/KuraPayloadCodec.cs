@@ -79,7 +79,6 @@ namespace SparkplugNet.VersionA
     {
         [ProtoMember(1)] public long? Timestamp { get; set; }
         [ProtoMember(5000)] public List<ProtoKuraMetric> Metrics { get; set; } = new List<ProtoKuraMetric>();
-        [ProtoMember(5001)] public byte[]? Body { get; set; }
     }
 
     [ProtoContract]

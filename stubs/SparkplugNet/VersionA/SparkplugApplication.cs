@@ -18,7 +18,7 @@ namespace SparkplugNet.VersionA
         /// storage filters every message.
         /// </summary>
         public SparkplugApplication(IEnumerable<KuraMetric> knownMetrics, SparkplugSpecificationVersion specificationVersion,
-            Func<IEnumerable<KuraMetric>, KnownMetricStorage>? knownMetricsStorageFactory = null)
+            Func<IEnumerable<KuraMetric>, KnownMetricStorage> knownMetricsStorageFactory)
             : base(knownMetrics, specificationVersion, knownMetricsStorageFactory, KuraPayloadCodec.Instance)
         {
         }

@@ -359,11 +359,6 @@ namespace SparkplugNet.VersionB
                 case DataType.Float: wire.FloatValue = Convert.ToSingle(value); break;
                 case DataType.Double: wire.DoubleValue = Convert.ToDouble(value); break;
                 case DataType.Boolean: wire.BooleanValue = Convert.ToBoolean(value); break;
-                case DataType.PropertySet: wire.PropertysetValue = EncodePropertySet((PropertySet)value); break;
-                case DataType.PropertySetList:
-                    wire.PropertysetsValue = new ProtoPropertySetList();
-                    wire.PropertysetsValue.Propertyset.AddRange(((IEnumerable<PropertySet>)value).Select(set => EncodePropertySet(set)!));
-                    break;
                 default:
                     wire.Type = (uint)DataType.String;
                     wire.StringValue = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);

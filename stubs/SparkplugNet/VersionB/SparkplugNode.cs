@@ -18,7 +18,7 @@ namespace SparkplugNet.VersionB
         /// storage filters every message.
         /// </summary>
         public SparkplugNode(IEnumerable<Metric> knownMetrics, SparkplugSpecificationVersion specificationVersion,
-            Func<IEnumerable<Metric>, KnownMetricStorage>? knownMetricsStorageFactory = null)
+            Func<IEnumerable<Metric>, KnownMetricStorage> knownMetricsStorageFactory)
             : base(knownMetrics, specificationVersion, knownMetricsStorageFactory, SparkplugBPayloadCodec.Instance)
         {
         }

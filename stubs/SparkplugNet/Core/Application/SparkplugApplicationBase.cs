@@ -34,7 +34,7 @@ namespace SparkplugNet.Core.Application
         #region Construction
 
         private protected SparkplugApplicationBase(IEnumerable<TMetric> knownMetrics, SparkplugSpecificationVersion specificationVersion,
-            Func<IEnumerable<TMetric>, KnownMetricStorage>? knownMetricsStorageFactory, IPayloadCodec<TMetric> codec)
+            Func<IEnumerable<TMetric>, KnownMetricStorage> knownMetricsStorageFactory, IPayloadCodec<TMetric> codec)
             : base(knownMetrics, specificationVersion, knownMetricsStorageFactory, codec)
         {
         }

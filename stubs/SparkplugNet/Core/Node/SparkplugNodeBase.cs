@@ -45,7 +45,7 @@ namespace SparkplugNet.Core.Node
         #region Construction
 
         private protected SparkplugNodeBase(IEnumerable<TMetric> knownMetrics, SparkplugSpecificationVersion specificationVersion,
-            Func<IEnumerable<TMetric>, KnownMetricStorage>? knownMetricsStorageFactory, IPayloadCodec<TMetric> codec)
+            Func<IEnumerable<TMetric>, KnownMetricStorage> knownMetricsStorageFactory, IPayloadCodec<TMetric> codec)
             : base(knownMetrics, specificationVersion, knownMetricsStorageFactory, codec)
         {
         }

@@ -1,7 +1,6 @@
 // Stand-in replacement for SparkplugNet (written for this project).
 
 using System;
-using System.Collections.Generic;
 
 namespace SparkplugNet.VersionB.Data
 {
@@ -41,8 +40,6 @@ namespace SparkplugNet.VersionB.Data
                 case bool: return DataType.Boolean;
                 case DateTime: return DataType.DateTime;
                 case DateTimeOffset: return DataType.DateTime;
-                case PropertySet: return DataType.PropertySet;
-                case IEnumerable<PropertySet>: return DataType.PropertySetList;
                 default: return DataType.String;
             }
         }

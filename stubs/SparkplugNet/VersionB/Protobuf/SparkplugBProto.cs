@@ -13,8 +13,6 @@ namespace SparkplugNet.VersionB.Protobuf
         [ProtoMember(1)] public ulong? Timestamp { get; set; }
         [ProtoMember(2)] public List<ProtoMetric> Metrics { get; set; } = new List<ProtoMetric>();
         [ProtoMember(3)] public ulong? Seq { get; set; }
-        [ProtoMember(4)] public string? Uuid { get; set; }
-        [ProtoMember(5)] public byte[]? Body { get; set; }
     }
 
     [ProtoContract]
@@ -64,8 +62,6 @@ namespace SparkplugNet.VersionB.Protobuf
         [ProtoMember(6)] public double? DoubleValue { get; set; }
         [ProtoMember(7)] public bool? BooleanValue { get; set; }
         [ProtoMember(8)] public string? StringValue { get; set; }
-        [ProtoMember(9)] public ProtoPropertySet? PropertysetValue { get; set; }
-        [ProtoMember(10)] public ProtoPropertySetList? PropertysetsValue { get; set; }
     }
 
     [ProtoContract]
@@ -73,12 +69,6 @@ namespace SparkplugNet.VersionB.Protobuf
     {
         [ProtoMember(1)] public List<string> Keys { get; set; } = new List<string>();
         [ProtoMember(2)] public List<ProtoPropertyValue> Values { get; set; } = new List<ProtoPropertyValue>();
-    }
-
-    [ProtoContract]
-    internal sealed class ProtoPropertySetList
-    {
-        [ProtoMember(1)] public List<ProtoPropertySet> Propertyset { get; set; } = new List<ProtoPropertySet>();
     }
 
     [ProtoContract]
