@@ -193,10 +193,10 @@ namespace SparkplugNet.Core
         }
 
         /// <summary>
-        /// Publishes the role's death message, disconnects normally, stops reconnecting and raises
-        /// Disconnected before completing. Safe to call from an event handler.
+        /// Publishes the death message of the role (NDEATH, or STATE offline for a primary host),
+        /// disconnects, stops reconnecting and raises Disconnected. Safe to call from an event handler.
         /// </summary>
-        private protected async Task StopCoreAsync()
+        public async Task Stop()
         {
             var client = _client;
             if (client is null)
@@ -437,14 +437,15 @@ namespace SparkplugNet.Core
         }
 
         /// <summary>
-        /// Arguments of an event about an edge node.
+        /// Arguments of an event about an edge node and the metrics of its message.
         /// </summary>
         public class NodeEventArgs : SparkplugEventArgs
         {
-            internal NodeEventArgs(string groupIdentifier, string edgeNodeIdentifier)
+            internal NodeEventArgs(string groupIdentifier, string edgeNodeIdentifier, IEnumerable<TMetric> metrics)
             {
                 GroupIdentifier = groupIdentifier;
                 EdgeNodeIdentifier = edgeNodeIdentifier;
+                Metrics = metrics;
             }
 
             /// <summary>The group identifier.</summary>
@@ -452,6 +453,9 @@ namespace SparkplugNet.Core
 
             /// <summary>The edge node identifier.</summary>
             public string EdgeNodeIdentifier { get; }
+
+            /// <summary>The metrics of the message, after the known-metric filter.</summary>
+            public IEnumerable<TMetric> Metrics { get; }
         }
 
         /// <summary>
@@ -460,13 +464,9 @@ namespace SparkplugNet.Core
         public class NodeBirthEventArgs : NodeEventArgs
         {
             internal NodeBirthEventArgs(string groupIdentifier, string edgeNodeIdentifier, IEnumerable<TMetric> metrics)
-                : base(groupIdentifier, edgeNodeIdentifier)
+                : base(groupIdentifier, edgeNodeIdentifier, metrics)
             {
-                Metrics = metrics;
             }
-
-            /// <summary>The metrics, bdSeq included.</summary>
-            public IEnumerable<TMetric> Metrics { get; }
         }
 
         /// <summary>
@@ -475,13 +475,9 @@ namespace SparkplugNet.Core
         public class NodeDeathEventArgs : NodeEventArgs
         {
             internal NodeDeathEventArgs(string groupIdentifier, string edgeNodeIdentifier, IEnumerable<TMetric> metrics)
-                : base(groupIdentifier, edgeNodeIdentifier)
+                : base(groupIdentifier, edgeNodeIdentifier, metrics)
             {
-                Metrics = metrics;
             }
-
-            /// <summary>The metrics (bdSeq).</summary>
-            public IEnumerable<TMetric> Metrics { get; }
         }
 
         /// <summary>
@@ -489,8 +485,9 @@ namespace SparkplugNet.Core
         /// </summary>
         public class DeviceEventArgs : NodeEventArgs
         {
-            internal DeviceEventArgs(string groupIdentifier, string edgeNodeIdentifier, string deviceIdentifier)
-                : base(groupIdentifier, edgeNodeIdentifier)
+            internal DeviceEventArgs(string groupIdentifier, string edgeNodeIdentifier, string deviceIdentifier,
+                IEnumerable<TMetric> metrics)
+                : base(groupIdentifier, edgeNodeIdentifier, metrics)
             {
                 DeviceIdentifier = deviceIdentifier;
             }
@@ -506,13 +503,9 @@ namespace SparkplugNet.Core
         {
             internal DeviceBirthEventArgs(string groupIdentifier, string edgeNodeIdentifier, string deviceIdentifier,
                 IEnumerable<TMetric> metrics)
-                : base(groupIdentifier, edgeNodeIdentifier, deviceIdentifier)
+                : base(groupIdentifier, edgeNodeIdentifier, deviceIdentifier, metrics)
             {
-                Metrics = metrics;
             }
-
-            /// <summary>The metrics.</summary>
-            public IEnumerable<TMetric> Metrics { get; }
         }
 
         #endregion

@@ -75,14 +75,6 @@ namespace SparkplugNet.Core.Application
             return StartCoreAsync(applicationOptions);
         }
 
-        /// <summary>
-        /// Publishes STATE offline when primary, disconnects and raises Disconnected.
-        /// </summary>
-        public Task Stop()
-        {
-            return StopCoreAsync();
-        }
-
         #endregion
 
         #region Commands
@@ -101,10 +93,6 @@ namespace SparkplugNet.Core.Application
         public Task PublishDeviceCommand(IEnumerable<TMetric> metrics, string groupIdentifier, string edgeNodeIdentifier,
             string deviceIdentifier)
         {
-            if (deviceIdentifier is null)
-            {
-                return Task.FromException(new ArgumentNullException(nameof(deviceIdentifier)));
-            }
             return PublishCommand(metrics, SparkplugMessageType.DeviceCommand, groupIdentifier, edgeNodeIdentifier,
                 deviceIdentifier);
         }
@@ -220,7 +208,7 @@ namespace SparkplugNet.Core.Application
                         new DeviceDataEventArgs(group, node, device!, filtered)).ConfigureAwait(false);
                     break;
                 case SparkplugMessageType.DeviceDeath:
-                    await EventDispatcher.InvokeAsync(DeviceDeathReceived, new DeviceEventArgs(group, node, device!)).ConfigureAwait(false);
+                    await EventDispatcher.InvokeAsync(DeviceDeathReceived, new DeviceEventArgs(group, node, device!, filtered)).ConfigureAwait(false);
                     break;
             }
         }
@@ -241,13 +229,9 @@ namespace SparkplugNet.Core.Application
         public class NodeDataEventArgs : NodeEventArgs
         {
             internal NodeDataEventArgs(string groupIdentifier, string edgeNodeIdentifier, IEnumerable<TMetric> metrics)
-                : base(groupIdentifier, edgeNodeIdentifier)
+                : base(groupIdentifier, edgeNodeIdentifier, metrics)
             {
-                Metrics = metrics;
             }
-
-            /// <summary>The metrics.</summary>
-            public IEnumerable<TMetric> Metrics { get; }
         }
 
         /// <summary>
@@ -257,13 +241,9 @@ namespace SparkplugNet.Core.Application
         {
             internal DeviceDataEventArgs(string groupIdentifier, string edgeNodeIdentifier, string deviceIdentifier,
                 IEnumerable<TMetric> metrics)
-                : base(groupIdentifier, edgeNodeIdentifier, deviceIdentifier)
+                : base(groupIdentifier, edgeNodeIdentifier, deviceIdentifier, metrics)
             {
-                Metrics = metrics;
             }
-
-            /// <summary>The metrics.</summary>
-            public IEnumerable<TMetric> Metrics { get; }
         }
 
         #endregion

@@ -86,14 +86,6 @@ namespace SparkplugNet.Core.Node
             return StartCoreAsync(nodeOptions!);
         }
 
-        /// <summary>
-        /// Publishes NDEATH, disconnects and raises Disconnected.
-        /// </summary>
-        public Task Stop()
-        {
-            return StopCoreAsync();
-        }
-
         #endregion
 
         #region Publishing
@@ -146,24 +138,18 @@ namespace SparkplugNet.Core.Node
             try
             {
                 var options = _nodeOptions ?? throw new InvalidOperationException("The Sparkplug node is not started.");
-                if (deviceIdentifier is null && messageType is SparkplugMessageType.DeviceBirth
-                        or SparkplugMessageType.DeviceData or SparkplugMessageType.DeviceDeath)
-                {
-                    throw new ArgumentNullException(nameof(deviceIdentifier));
-                }
-
                 var group = options.GroupIdentifier;
                 var node = options.EdgeNodeIdentifier;
                 var topic = SparkplugTopic.Build(Codec.Namespace, group, messageType, node, deviceIdentifier);
                 var filtered = FilterMetrics(metrics, group, node, deviceIdentifier, messageType);
                 if (messageType == SparkplugMessageType.DeviceBirth)
                 {
-                    var args = new DeviceBirthEventArgs(group, node, deviceIdentifier!, filtered.ToList());
+                    var args = new DeviceBirthEventArgs(group, node, deviceIdentifier!, filtered);
                     Enqueue(() => EventDispatcher.InvokeAsync(DeviceBirthPublishing, args));
                 }
                 else if (messageType == SparkplugMessageType.DeviceDeath)
                 {
-                    var args = new DeviceEventArgs(group, node, deviceIdentifier!);
+                    var args = new DeviceEventArgs(group, node, deviceIdentifier!, filtered);
                     Enqueue(() => EventDispatcher.InvokeAsync(DeviceDeathPublishing, args));
                 }
 
@@ -256,23 +242,17 @@ namespace SparkplugNet.Core.Node
             }
 
             if (!SparkplugTopic.TryParse(topic, Codec.Namespace, out var messageType, out var group, out var node,
-                    out var device) || group != options.GroupIdentifier || node != options.EdgeNodeIdentifier)
+                    out var device) || group != options.GroupIdentifier || node != options.EdgeNodeIdentifier
+                || messageType is not (SparkplugMessageType.NodeCommand or SparkplugMessageType.DeviceCommand))
             {
                 return;
             }
 
-            if (messageType == SparkplugMessageType.NodeCommand)
-            {
-                var metrics = FilterMetrics(Codec.Decode(payload), group, node, null, messageType);
-                await EventDispatcher.InvokeAsync(NodeCommandReceived, new NodeCommandEventArgs(group, node, metrics))
-                    .ConfigureAwait(false);
-            }
-            else if (messageType == SparkplugMessageType.DeviceCommand)
-            {
-                var metrics = FilterMetrics(Codec.Decode(payload), group, node, device, messageType);
-                await EventDispatcher.InvokeAsync(DeviceCommandReceived,
-                    new DeviceCommandEventArgs(group, node, device!, metrics)).ConfigureAwait(false);
-            }
+            var metrics = FilterMetrics(Codec.Decode(payload), group, node, device, messageType);
+            await (device is null
+                ? EventDispatcher.InvokeAsync(NodeCommandReceived, new NodeCommandEventArgs(group, node, metrics))
+                : EventDispatcher.InvokeAsync(DeviceCommandReceived, new DeviceCommandEventArgs(group, node, device, metrics)))
+                .ConfigureAwait(false);
         }
 
         private string NodeDeathTopic => SparkplugTopic.Build(Codec.Namespace, _nodeOptions!.GroupIdentifier,
@@ -292,14 +272,11 @@ namespace SparkplugNet.Core.Node
         /// </summary>
         public class NodeCommandEventArgs : NodeEventArgs
         {
-            internal NodeCommandEventArgs(string groupIdentifier, string edgeNodeIdentifier, IEnumerable<TMetric> metrics)
-                : base(groupIdentifier, edgeNodeIdentifier)
+            internal NodeCommandEventArgs(string groupIdentifier, string edgeNodeIdentifier,
+                IEnumerable<TMetric> metrics)
+                : base(groupIdentifier, edgeNodeIdentifier, metrics)
             {
-                Metrics = metrics;
             }
-
-            /// <summary>The command metrics.</summary>
-            public IEnumerable<TMetric> Metrics { get; }
         }
 
         /// <summary>
@@ -309,13 +286,9 @@ namespace SparkplugNet.Core.Node
         {
             internal DeviceCommandEventArgs(string groupIdentifier, string edgeNodeIdentifier, string deviceIdentifier,
                 IEnumerable<TMetric> metrics)
-                : base(groupIdentifier, edgeNodeIdentifier, deviceIdentifier)
+                : base(groupIdentifier, edgeNodeIdentifier, deviceIdentifier, metrics)
             {
-                Metrics = metrics;
             }
-
-            /// <summary>The command metrics.</summary>
-            public IEnumerable<TMetric> Metrics { get; }
         }
 
         /// <summary>

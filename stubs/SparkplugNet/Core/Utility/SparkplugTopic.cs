@@ -11,18 +11,21 @@ namespace SparkplugNet.Core.Utility
     /// </summary>
     internal static class SparkplugTopic
     {
-        /// <summary>The namespace of the Sparkplug 3.0 STATE topic.</summary>
-        private const string StateNamespace30 = "spBv1.0";
+        /// <summary>The topic tokens, in the order of <see cref="SparkplugMessageType"/>.</summary>
+        private static readonly string[] Tokens = { "NBIRTH", "NDEATH", "DBIRTH", "DDEATH", "NDATA", "DDATA", "NCMD", "DCMD" };
 
+        /// <summary>Builds a node topic, or a device topic for the device message types (D...).</summary>
         public static string Build(string topicNamespace, string groupIdentifier, SparkplugMessageType messageType,
             string edgeNodeIdentifier, string? deviceIdentifier)
         {
             ValidateIdentifier(groupIdentifier, nameof(groupIdentifier));
             ValidateIdentifier(edgeNodeIdentifier, nameof(edgeNodeIdentifier));
-            var topic = $"{topicNamespace}/{groupIdentifier}/{GetToken(messageType)}/{edgeNodeIdentifier}";
-            if (deviceIdentifier is not null)
+            var token = Tokens[(int)messageType];
+            var topic = $"{topicNamespace}/{groupIdentifier}/{token}/{edgeNodeIdentifier}";
+            if (IsDeviceToken(token))
             {
-                ValidateIdentifier(deviceIdentifier, nameof(deviceIdentifier));
+                ValidateIdentifier(deviceIdentifier ?? throw new ArgumentNullException(nameof(deviceIdentifier)),
+                    nameof(deviceIdentifier));
                 topic += "/" + deviceIdentifier;
             }
             return topic;
@@ -34,9 +37,7 @@ namespace SparkplugNet.Core.Utility
         public static string BuildState(SparkplugSpecificationVersion version, string hostIdentifier)
         {
             ValidateIdentifier(hostIdentifier, nameof(hostIdentifier));
-            return version == SparkplugSpecificationVersion.Version22
-                ? $"STATE/{hostIdentifier}"
-                : $"{StateNamespace30}/STATE/{hostIdentifier}";
+            return version == SparkplugSpecificationVersion.Version22 ? $"STATE/{hostIdentifier}" : $"spBv1.0/STATE/{hostIdentifier}";
         }
 
         /// <summary>
@@ -50,55 +51,22 @@ namespace SparkplugNet.Core.Utility
             groupIdentifier = edgeNodeIdentifier = "";
             deviceIdentifier = null;
             var parts = topic.Split('/');
-            if (parts.Length < 4 || parts.Length > 5 || parts[0] != topicNamespace)
+            var index = parts.Length is 4 or 5 && parts[0] == topicNamespace ? Array.IndexOf(Tokens, parts[2]) : -1;
+            if (index < 0 || IsDeviceToken(parts[2]) != (parts.Length == 5))
             {
                 return false;
             }
 
-            SparkplugMessageType? type = parts[2] switch
-            {
-                "NBIRTH" => SparkplugMessageType.NodeBirth,
-                "NDEATH" => SparkplugMessageType.NodeDeath,
-                "NDATA" => SparkplugMessageType.NodeData,
-                "NCMD" => SparkplugMessageType.NodeCommand,
-                "DBIRTH" => SparkplugMessageType.DeviceBirth,
-                "DDEATH" => SparkplugMessageType.DeviceDeath,
-                "DDATA" => SparkplugMessageType.DeviceData,
-                "DCMD" => SparkplugMessageType.DeviceCommand,
-                _ => null
-            };
-            if (type is null || IsDeviceMessage(type.Value) != (parts.Length == 5))
-            {
-                return false;
-            }
-
-            messageType = type.Value;
+            messageType = (SparkplugMessageType)index;
             groupIdentifier = parts[1];
             edgeNodeIdentifier = parts[3];
             deviceIdentifier = parts.Length == 5 ? parts[4] : null;
             return true;
         }
 
-        private static bool IsDeviceMessage(SparkplugMessageType messageType)
+        private static bool IsDeviceToken(string token)
         {
-            return messageType is SparkplugMessageType.DeviceBirth or SparkplugMessageType.DeviceDeath
-                or SparkplugMessageType.DeviceData or SparkplugMessageType.DeviceCommand;
-        }
-
-        private static string GetToken(SparkplugMessageType messageType)
-        {
-            return messageType switch
-            {
-                SparkplugMessageType.NodeBirth => "NBIRTH",
-                SparkplugMessageType.NodeDeath => "NDEATH",
-                SparkplugMessageType.NodeData => "NDATA",
-                SparkplugMessageType.NodeCommand => "NCMD",
-                SparkplugMessageType.DeviceBirth => "DBIRTH",
-                SparkplugMessageType.DeviceDeath => "DDEATH",
-                SparkplugMessageType.DeviceData => "DDATA",
-                SparkplugMessageType.DeviceCommand => "DCMD",
-                _ => throw new ArgumentOutOfRangeException(nameof(messageType))
-            };
+            return token[0] == 'D';
         }
 
         private static void ValidateIdentifier(string identifier, string parameterName)
