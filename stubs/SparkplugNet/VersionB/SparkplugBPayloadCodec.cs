@@ -59,7 +59,7 @@ namespace SparkplugNet.VersionB
                 Datatype = (uint)metric.DataType,
                 IsHistorical = metric.IsHistorical,
                 IsTransient = metric.IsTransient,
-                Metadata = EncodeMetaData(metric.MetaData),
+                Metadata = metric.MetaData,
                 Properties = EncodePropertySet(metric.Properties),
             };
             if (metric.Value is not { } value)
@@ -106,14 +106,14 @@ namespace SparkplugNet.VersionB
                     break;
                 case DataType.Template: wire.TemplateValue = EncodeTemplate((Template)value); break;
                 case DataType.Int8Array: wire.BytesValue = ((sbyte[])value).Select(v => unchecked((byte)v)).ToArray(); break;
-                case DataType.Int16Array: wire.BytesValue = Pack((short[])value, 2, (s, v) => BinaryPrimitives.WriteInt16LittleEndian(s, v)); break;
-                case DataType.Int32Array: wire.BytesValue = Pack((int[])value, 4, (s, v) => BinaryPrimitives.WriteInt32LittleEndian(s, v)); break;
-                case DataType.Int64Array: wire.BytesValue = Pack((long[])value, 8, (s, v) => BinaryPrimitives.WriteInt64LittleEndian(s, v)); break;
-                case DataType.UInt16Array: wire.BytesValue = Pack((ushort[])value, 2, (s, v) => BinaryPrimitives.WriteUInt16LittleEndian(s, v)); break;
-                case DataType.UInt32Array: wire.BytesValue = Pack((uint[])value, 4, (s, v) => BinaryPrimitives.WriteUInt32LittleEndian(s, v)); break;
-                case DataType.UInt64Array: wire.BytesValue = Pack((ulong[])value, 8, (s, v) => BinaryPrimitives.WriteUInt64LittleEndian(s, v)); break;
-                case DataType.FloatArray: wire.BytesValue = Pack((float[])value, 4, (s, v) => BinaryPrimitives.WriteSingleLittleEndian(s, v)); break;
-                case DataType.DoubleArray: wire.BytesValue = Pack((double[])value, 8, (s, v) => BinaryPrimitives.WriteDoubleLittleEndian(s, v)); break;
+                case DataType.Int16Array: wire.BytesValue = Pack((short[])value, 2, BinaryPrimitives.WriteInt16LittleEndian); break;
+                case DataType.Int32Array: wire.BytesValue = Pack((int[])value, 4, BinaryPrimitives.WriteInt32LittleEndian); break;
+                case DataType.Int64Array: wire.BytesValue = Pack((long[])value, 8, BinaryPrimitives.WriteInt64LittleEndian); break;
+                case DataType.UInt16Array: wire.BytesValue = Pack((ushort[])value, 2, BinaryPrimitives.WriteUInt16LittleEndian); break;
+                case DataType.UInt32Array: wire.BytesValue = Pack((uint[])value, 4, BinaryPrimitives.WriteUInt32LittleEndian); break;
+                case DataType.UInt64Array: wire.BytesValue = Pack((ulong[])value, 8, BinaryPrimitives.WriteUInt64LittleEndian); break;
+                case DataType.FloatArray: wire.BytesValue = Pack((float[])value, 4, BinaryPrimitives.WriteSingleLittleEndian); break;
+                case DataType.DoubleArray: wire.BytesValue = Pack((double[])value, 8, BinaryPrimitives.WriteDoubleLittleEndian); break;
                 case DataType.DateTimeArray:
                     wire.BytesValue = Pack((DateTimeOffset[])value, 8, (s, v) => BinaryPrimitives.WriteInt64LittleEndian(s, v.ToUnixTimeMilliseconds()));
                     break;
@@ -138,7 +138,7 @@ namespace SparkplugNet.VersionB
                 DataType = dataType,
                 IsHistorical = wire.IsHistorical,
                 IsTransient = wire.IsTransient,
-                MetaData = DecodeMetaData(wire.Metadata),
+                MetaData = wire.Metadata,
                 Value = wire.IsNull == true ? null : DecodeValue(dataType, wire),
             };
         }
@@ -186,8 +186,7 @@ namespace SparkplugNet.VersionB
                 case DataType.DateTimeArray:
                     return Unpack(bytes, 8, s => DateTimeOffset.FromUnixTimeMilliseconds(BinaryPrimitives.ReadInt64LittleEndian(s)));
                 case DataType.BooleanArray: return bytes is null ? null : UnpackBooleans(bytes);
-                case DataType.StringArray:
-                    return bytes is null ? null : SplitStrings(bytes);
+                case DataType.StringArray: return bytes is null ? null : SplitStrings(bytes);
                 default:
                     // Unknown type: whichever value field is present.
                     return (object?)wire.StringValue ?? integer ?? (object?)wire.DoubleValue ?? (object?)wire.FloatValue ??
@@ -284,41 +283,7 @@ namespace SparkplugNet.VersionB
 
         #endregion
 
-        #region Metadata, properties, templates
-
-        private static ProtoMetaData? EncodeMetaData(MetaData? metaData)
-        {
-            return metaData is null
-                ? null
-                : new ProtoMetaData
-                {
-                    IsMultiPart = metaData.IsMultiPart,
-                    ContentType = metaData.ContentType,
-                    Size = metaData.Size,
-                    Seq = metaData.Seq,
-                    FileName = metaData.FileName,
-                    FileType = metaData.FileType,
-                    Md5 = metaData.Md5,
-                    Description = metaData.Description,
-                };
-        }
-
-        private static MetaData? DecodeMetaData(ProtoMetaData? wire)
-        {
-            return wire is null
-                ? null
-                : new MetaData
-                {
-                    IsMultiPart = wire.IsMultiPart,
-                    ContentType = wire.ContentType,
-                    Size = wire.Size,
-                    Seq = wire.Seq,
-                    FileName = wire.FileName,
-                    FileType = wire.FileType,
-                    Md5 = wire.Md5,
-                    Description = wire.Description,
-                };
-        }
+        #region Properties and templates
 
         private static ProtoPropertySet? EncodePropertySet(PropertySet? propertySet)
         {

@@ -20,7 +20,7 @@ namespace SparkplugNet.VersionA.Data
 
         /// <summary>
         /// Initializes a metric. The value is converted to the CLR type of the data type; a value
-        /// that cannot be converted throws (Bytes accepts only a byte array).
+        /// that cannot be converted throws.
         /// </summary>
         public KuraMetric(string? name, DataType dataType, object? value)
         {
@@ -56,15 +56,9 @@ namespace SparkplugNet.VersionA.Data
                 DataType.Bytes => typeof(byte[]),
                 _ => throw new NotSupportedException($"Unknown Kura data type {dataType}.")
             };
-            if (clrType.IsInstanceOfType(value))
-            {
-                return value;
-            }
-            if (dataType == DataType.Bytes)
-            {
-                throw new InvalidCastException($"A {value.GetType()} is not a byte array.");
-            }
-            return Convert.ChangeType(value, clrType, CultureInfo.InvariantCulture);
+            // Convert.ChangeType throws InvalidCastException for a value that does not convert
+            // (for Bytes, anything but a byte array).
+            return clrType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, clrType, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -1,34 +1,37 @@
 // Stand-in replacement for SparkplugNet (written for this project).
 
+using ProtoBuf;
+
 namespace SparkplugNet.VersionB.Data
 {
     /// <summary>
-    /// The metadata of a Sparkplug B metric.
+    /// The metadata of a Sparkplug B metric; it is also its wire form.
     /// </summary>
+    [ProtoContract]
     public class MetaData
     {
         /// <summary>Whether the metric is one part of a multi-part value.</summary>
-        public bool? IsMultiPart { get; set; }
+        [ProtoMember(1)] public bool? IsMultiPart { get; set; }
 
         /// <summary>The content type (MIME type).</summary>
-        public string? ContentType { get; set; }
+        [ProtoMember(2)] public string? ContentType { get; set; }
 
         /// <summary>The size in bytes.</summary>
-        public ulong? Size { get; set; }
+        [ProtoMember(3)] public ulong? Size { get; set; }
 
         /// <summary>The sequence number of a multi-part value.</summary>
-        public ulong? Seq { get; set; }
+        [ProtoMember(4)] public ulong? Seq { get; set; }
 
         /// <summary>The file name.</summary>
-        public string? FileName { get; set; }
+        [ProtoMember(5)] public string? FileName { get; set; }
 
         /// <summary>The file type.</summary>
-        public string? FileType { get; set; }
+        [ProtoMember(6)] public string? FileType { get; set; }
 
         /// <summary>The MD5 sum.</summary>
-        public string? Md5 { get; set; }
+        [ProtoMember(7)] public string? Md5 { get; set; }
 
         /// <summary>A description.</summary>
-        public string? Description { get; set; }
+        [ProtoMember(8)] public string? Description { get; set; }
     }
 }

@@ -121,7 +121,7 @@ namespace SparkplugNet.VersionB.Data
                 case DataType.Bytes:
                 case DataType.File:
                 case DataType.UInt8Array:
-                    return value as byte[] ?? ToArray<byte>(value);
+                    return ToArray<byte>(value);
                 case DataType.Template: return Require<Template>(value);
                 case DataType.Int8Array: return ToArray<sbyte>(value);
                 case DataType.Int16Array: return ToArray<short>(value);
@@ -134,15 +134,7 @@ namespace SparkplugNet.VersionB.Data
                 case DataType.DoubleArray: return ToArray<double>(value);
                 case DataType.BooleanArray: return ToArray<bool>(value);
                 case DataType.StringArray: return ToArray<string>(value);
-                case DataType.DateTimeArray:
-                {
-                    var list = new List<DateTimeOffset>();
-                    foreach (var element in EnumerateArray(value))
-                    {
-                        list.Add(ToDateTimeOffset(element ?? throw new InvalidCastException("A DateTime array element is null.")));
-                    }
-                    return list.ToArray();
-                }
+                case DataType.DateTimeArray: return ConvertArray(value, ToDateTimeOffset);
                 case DataType.Unknown:
                     return value;
                 default:
@@ -165,27 +157,23 @@ namespace SparkplugNet.VersionB.Data
             return value is T typed ? typed : throw new InvalidCastException($"A {value.GetType()} is not a {typeof(T).Name}.");
         }
 
-        private static IEnumerable EnumerateArray(object value)
+        private static T[] ToArray<T>(object value)
+        {
+            return value as T[] ?? ConvertArray(value, ChangeType<T>);
+        }
+
+        private static T[] ConvertArray<T>(object value, Func<object, T> convert)
         {
             // A string is enumerable (of char) but is not an array value.
             if (value is string || value is not IEnumerable enumerable)
             {
                 throw new InvalidCastException($"A {value.GetType()} is not an array value.");
             }
-            return enumerable;
-        }
-
-        private static T[] ToArray<T>(object value)
-        {
-            if (value is T[] typed)
-            {
-                return typed;
-            }
 
             var list = new List<T>();
-            foreach (var element in EnumerateArray(value))
+            foreach (var element in enumerable)
             {
-                list.Add(ChangeType<T>(element ?? throw new InvalidCastException("An array element is null.")));
+                list.Add(convert(element ?? throw new InvalidCastException("An array element is null.")));
             }
             return list.ToArray();
         }

@@ -4,6 +4,7 @@
 
 using System.Collections.Generic;
 using ProtoBuf;
+using SparkplugNet.VersionB.Data;
 
 namespace SparkplugNet.VersionB.Protobuf
 {
@@ -25,7 +26,7 @@ namespace SparkplugNet.VersionB.Protobuf
         [ProtoMember(5)] public bool? IsHistorical { get; set; }
         [ProtoMember(6)] public bool? IsTransient { get; set; }
         [ProtoMember(7)] public bool? IsNull { get; set; }
-        [ProtoMember(8)] public ProtoMetaData? Metadata { get; set; }
+        [ProtoMember(8)] public MetaData? Metadata { get; set; }
         [ProtoMember(9)] public ProtoPropertySet? Properties { get; set; }
         [ProtoMember(10)] public uint? IntValue { get; set; }
         [ProtoMember(11)] public ulong? LongValue { get; set; }
@@ -36,19 +37,6 @@ namespace SparkplugNet.VersionB.Protobuf
         [ProtoMember(16)] public byte[]? BytesValue { get; set; }
         [ProtoMember(17)] public ProtoDataSet? DatasetValue { get; set; }
         [ProtoMember(18)] public ProtoTemplate? TemplateValue { get; set; }
-    }
-
-    [ProtoContract]
-    internal sealed class ProtoMetaData
-    {
-        [ProtoMember(1)] public bool? IsMultiPart { get; set; }
-        [ProtoMember(2)] public string? ContentType { get; set; }
-        [ProtoMember(3)] public ulong? Size { get; set; }
-        [ProtoMember(4)] public ulong? Seq { get; set; }
-        [ProtoMember(5)] public string? FileName { get; set; }
-        [ProtoMember(6)] public string? FileType { get; set; }
-        [ProtoMember(7)] public string? Md5 { get; set; }
-        [ProtoMember(8)] public string? Description { get; set; }
     }
 
     [ProtoContract]
