@@ -14,8 +14,7 @@ namespace SparkplugNet.VersionA
     public class SparkplugNode : SparkplugNodeBase<KuraMetric>
     {
         /// <summary>
-        /// Initializes the edge node; the storage factory (if any) receives the known metrics and its
-        /// storage filters every message.
+        /// Initializes the edge node; every message passes the filter of the storage the factory makes.
         /// </summary>
         public SparkplugNode(IEnumerable<KuraMetric> knownMetrics, SparkplugSpecificationVersion specificationVersion,
             Func<IEnumerable<KuraMetric>, KnownMetricStorage> knownMetricsStorageFactory)

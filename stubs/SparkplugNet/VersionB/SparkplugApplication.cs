@@ -14,8 +14,7 @@ namespace SparkplugNet.VersionB
     public class SparkplugApplication : SparkplugApplicationBase<Metric>
     {
         /// <summary>
-        /// Initializes the host application; the storage factory (if any) receives the known metrics and its
-        /// storage filters every message.
+        /// Initializes the host application; every message passes the filter of the storage the factory makes.
         /// </summary>
         public SparkplugApplication(IEnumerable<Metric> knownMetrics, SparkplugSpecificationVersion specificationVersion,
             Func<IEnumerable<Metric>, KnownMetricStorage> knownMetricsStorageFactory)

@@ -14,8 +14,7 @@ namespace SparkplugNet.VersionB
     public class SparkplugNode : SparkplugNodeBase<Metric>
     {
         /// <summary>
-        /// Initializes the edge node; the storage factory (if any) receives the known metrics and its
-        /// storage filters every message.
+        /// Initializes the edge node; every message passes the filter of the storage the factory makes.
         /// </summary>
         public SparkplugNode(IEnumerable<Metric> knownMetrics, SparkplugSpecificationVersion specificationVersion,
             Func<IEnumerable<Metric>, KnownMetricStorage> knownMetricsStorageFactory)

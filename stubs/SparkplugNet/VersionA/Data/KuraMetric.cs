@@ -30,7 +30,7 @@ namespace SparkplugNet.VersionA.Data
         }
 
         /// <summary>The metric name.</summary>
-        public string? Name { get; set; }
+        public string? Name { get; internal set; }
 
         /// <summary>The data type.</summary>
         public DataType DataType { get; internal set; }

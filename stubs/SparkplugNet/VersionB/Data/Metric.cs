@@ -25,7 +25,7 @@ namespace SparkplugNet.VersionB.Data
         /// <summary>
         /// Initializes a metric without a name (for example one that is sent by alias).
         /// </summary>
-        public Metric(DataType dataType, object? value, DateTimeOffset? timestamp = null)
+        public Metric(DataType dataType, object? value, DateTimeOffset? timestamp)
             : this(null, dataType, value, timestamp)
         {
         }

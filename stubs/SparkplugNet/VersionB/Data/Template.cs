@@ -10,10 +10,10 @@ namespace SparkplugNet.VersionB.Data
     public class Template
     {
         /// <summary>Whether this is a template definition.</summary>
-        public bool? IsDefinition { get; set; }
+        public bool? IsDefinition { get; internal set; }
 
         /// <summary>For an instance, the name of the template definition it refers to.</summary>
-        public string? TemplateRef { get; set; }
+        public string? TemplateRef { get; internal set; }
 
         internal string? Version { get; set; }
 
