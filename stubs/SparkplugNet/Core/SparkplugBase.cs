@@ -27,6 +27,7 @@ namespace SparkplugNet.Core
         #region Fields
 
         private readonly object _filterLock = new object();
+        private readonly KnownMetricStorage _knownMetricsStorage;
 
         private IMqttClient? _client;
         private EventDispatcher? _dispatcher;
@@ -45,7 +46,7 @@ namespace SparkplugNet.Core
         #region Construction
 
         private protected SparkplugBase(IEnumerable<TMetric> knownMetrics, SparkplugSpecificationVersion specificationVersion,
-            Func<IEnumerable<TMetric>, KnownMetricStorage>? knownMetricsStorageFactory, IPayloadCodec<TMetric> codec)
+            Func<IEnumerable<TMetric>, KnownMetricStorage> knownMetricsStorageFactory, IPayloadCodec<TMetric> codec)
         {
             if (knownMetrics is null)
             {
@@ -54,7 +55,7 @@ namespace SparkplugNet.Core
 
             SpecificationVersion = specificationVersion;
             Codec = codec;
-            KnownMetricsStorage = knownMetricsStorageFactory?.Invoke(knownMetrics) ?? new KnownMetricStorage(knownMetrics);
+            _knownMetricsStorage = knownMetricsStorageFactory(knownMetrics);
         }
 
         #endregion
@@ -107,8 +108,6 @@ namespace SparkplugNet.Core
 
         internal IPayloadCodec<TMetric> Codec { get; }
 
-        internal KnownMetricStorage KnownMetricsStorage { get; }
-
         /// <summary>The current time in Unix milliseconds.</summary>
         internal static ulong Now => (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
@@ -122,7 +121,7 @@ namespace SparkplugNet.Core
             var materialized = (metrics ?? throw new ArgumentNullException(nameof(metrics))).ToList();
             lock (_filterLock)
             {
-                return KnownMetricsStorage.FilterMetrics(materialized, groupIdentifier, edgeNodeIdentifier,
+                return _knownMetricsStorage.FilterMetrics(materialized, groupIdentifier, edgeNodeIdentifier,
                     deviceIdentifier, messageType).ToList();
             }
         }
@@ -194,10 +193,10 @@ namespace SparkplugNet.Core
         }
 
         /// <summary>
-        /// Publishes the role's death message, disconnects normally, stops reconnecting and raises
-        /// Disconnected before completing. Safe to call from an event handler.
+        /// Publishes the death message of the role (NDEATH, or STATE offline for a primary host),
+        /// disconnects, stops reconnecting and raises Disconnected. Safe to call from an event handler.
         /// </summary>
-        private protected async Task StopCoreAsync()
+        public async Task Stop()
         {
             var client = _client;
             if (client is null)
@@ -250,12 +249,9 @@ namespace SparkplugNet.Core
             var options = _options!;
             var builder = new MqttClientOptionsBuilder()
                 .WithClientId(options.ClientId)
-                .WithProtocolVersion(options.MqttProtocolVersion switch
-                {
-                    SparkplugMqttProtocolVersion.V310 => MqttProtocolVersion.V310,
-                    SparkplugMqttProtocolVersion.V500 => MqttProtocolVersion.V500,
-                    _ => MqttProtocolVersion.V311
-                })
+                .WithProtocolVersion(options.MqttProtocolVersion == SparkplugMqttProtocolVersion.V500
+                    ? MqttProtocolVersion.V500
+                    : MqttProtocolVersion.V311)
                 .WithCleanSession(true);
             if (!string.IsNullOrEmpty(options.UserName))
             {
@@ -393,30 +389,23 @@ namespace SparkplugNet.Core
         #region Nested types
 
         /// <summary>
-        /// The known-metric storage; derived storages filter and rewrite metrics (for example
-        /// names and aliases) on every outgoing and incoming message.
+        /// The known-metric storage: it filters and rewrites (for example names and aliases) the
+        /// metrics of every outgoing and incoming message.
         /// </summary>
-        public class KnownMetricStorage
+        public abstract class KnownMetricStorage
         {
             /// <summary>
             /// Initializes the storage.
             /// </summary>
-            public KnownMetricStorage(IEnumerable<TMetric> knownMetrics, ILogger<KnownMetricStorage>? logger = null)
+            protected KnownMetricStorage(IEnumerable<TMetric> knownMetrics, ILogger<KnownMetricStorage>? logger)
             {
-                if (knownMetrics is null)
-                {
-                    throw new ArgumentNullException(nameof(knownMetrics));
-                }
             }
 
             /// <summary>
-            /// Filters the metrics of a message; the base returns them unchanged.
+            /// Filters the metrics of a message.
             /// </summary>
-            public virtual IEnumerable<TMetric> FilterMetrics(IEnumerable<TMetric> metrics, string groupIdentifier,
-                string edgeNodeIdentifier, string? deviceIdentifier, SparkplugMessageType sparkplugMessageType)
-            {
-                return metrics;
-            }
+            public abstract IEnumerable<TMetric> FilterMetrics(IEnumerable<TMetric> metrics, string groupIdentifier,
+                string edgeNodeIdentifier, string? deviceIdentifier, SparkplugMessageType sparkplugMessageType);
         }
 
         /// <summary>
@@ -448,14 +437,15 @@ namespace SparkplugNet.Core
         }
 
         /// <summary>
-        /// Arguments of an event about an edge node.
+        /// Arguments of an event about an edge node and the metrics of its message.
         /// </summary>
         public class NodeEventArgs : SparkplugEventArgs
         {
-            internal NodeEventArgs(string groupIdentifier, string edgeNodeIdentifier)
+            internal NodeEventArgs(string groupIdentifier, string edgeNodeIdentifier, IEnumerable<TMetric> metrics)
             {
                 GroupIdentifier = groupIdentifier;
                 EdgeNodeIdentifier = edgeNodeIdentifier;
+                Metrics = metrics;
             }
 
             /// <summary>The group identifier.</summary>
@@ -463,6 +453,9 @@ namespace SparkplugNet.Core
 
             /// <summary>The edge node identifier.</summary>
             public string EdgeNodeIdentifier { get; }
+
+            /// <summary>The metrics of the message, after the known-metric filter.</summary>
+            public IEnumerable<TMetric> Metrics { get; }
         }
 
         /// <summary>
@@ -471,13 +464,9 @@ namespace SparkplugNet.Core
         public class NodeBirthEventArgs : NodeEventArgs
         {
             internal NodeBirthEventArgs(string groupIdentifier, string edgeNodeIdentifier, IEnumerable<TMetric> metrics)
-                : base(groupIdentifier, edgeNodeIdentifier)
+                : base(groupIdentifier, edgeNodeIdentifier, metrics)
             {
-                Metrics = metrics;
             }
-
-            /// <summary>The metrics, bdSeq included.</summary>
-            public IEnumerable<TMetric> Metrics { get; }
         }
 
         /// <summary>
@@ -486,13 +475,9 @@ namespace SparkplugNet.Core
         public class NodeDeathEventArgs : NodeEventArgs
         {
             internal NodeDeathEventArgs(string groupIdentifier, string edgeNodeIdentifier, IEnumerable<TMetric> metrics)
-                : base(groupIdentifier, edgeNodeIdentifier)
+                : base(groupIdentifier, edgeNodeIdentifier, metrics)
             {
-                Metrics = metrics;
             }
-
-            /// <summary>The metrics (bdSeq).</summary>
-            public IEnumerable<TMetric> Metrics { get; }
         }
 
         /// <summary>
@@ -500,8 +485,9 @@ namespace SparkplugNet.Core
         /// </summary>
         public class DeviceEventArgs : NodeEventArgs
         {
-            internal DeviceEventArgs(string groupIdentifier, string edgeNodeIdentifier, string deviceIdentifier)
-                : base(groupIdentifier, edgeNodeIdentifier)
+            internal DeviceEventArgs(string groupIdentifier, string edgeNodeIdentifier, string deviceIdentifier,
+                IEnumerable<TMetric> metrics)
+                : base(groupIdentifier, edgeNodeIdentifier, metrics)
             {
                 DeviceIdentifier = deviceIdentifier;
             }
@@ -517,13 +503,9 @@ namespace SparkplugNet.Core
         {
             internal DeviceBirthEventArgs(string groupIdentifier, string edgeNodeIdentifier, string deviceIdentifier,
                 IEnumerable<TMetric> metrics)
-                : base(groupIdentifier, edgeNodeIdentifier, deviceIdentifier)
+                : base(groupIdentifier, edgeNodeIdentifier, deviceIdentifier, metrics)
             {
-                Metrics = metrics;
             }
-
-            /// <summary>The metrics.</summary>
-            public IEnumerable<TMetric> Metrics { get; }
         }
 
         #endregion

@@ -4,6 +4,7 @@
 
 using System.Collections.Generic;
 using ProtoBuf;
+using SparkplugNet.VersionB.Data;
 
 namespace SparkplugNet.VersionB.Protobuf
 {
@@ -13,8 +14,6 @@ namespace SparkplugNet.VersionB.Protobuf
         [ProtoMember(1)] public ulong? Timestamp { get; set; }
         [ProtoMember(2)] public List<ProtoMetric> Metrics { get; set; } = new List<ProtoMetric>();
         [ProtoMember(3)] public ulong? Seq { get; set; }
-        [ProtoMember(4)] public string? Uuid { get; set; }
-        [ProtoMember(5)] public byte[]? Body { get; set; }
     }
 
     [ProtoContract]
@@ -27,7 +26,7 @@ namespace SparkplugNet.VersionB.Protobuf
         [ProtoMember(5)] public bool? IsHistorical { get; set; }
         [ProtoMember(6)] public bool? IsTransient { get; set; }
         [ProtoMember(7)] public bool? IsNull { get; set; }
-        [ProtoMember(8)] public ProtoMetaData? Metadata { get; set; }
+        [ProtoMember(8)] public MetaData? Metadata { get; set; }
         [ProtoMember(9)] public ProtoPropertySet? Properties { get; set; }
         [ProtoMember(10)] public uint? IntValue { get; set; }
         [ProtoMember(11)] public ulong? LongValue { get; set; }
@@ -41,19 +40,6 @@ namespace SparkplugNet.VersionB.Protobuf
     }
 
     [ProtoContract]
-    internal sealed class ProtoMetaData
-    {
-        [ProtoMember(1)] public bool? IsMultiPart { get; set; }
-        [ProtoMember(2)] public string? ContentType { get; set; }
-        [ProtoMember(3)] public ulong? Size { get; set; }
-        [ProtoMember(4)] public ulong? Seq { get; set; }
-        [ProtoMember(5)] public string? FileName { get; set; }
-        [ProtoMember(6)] public string? FileType { get; set; }
-        [ProtoMember(7)] public string? Md5 { get; set; }
-        [ProtoMember(8)] public string? Description { get; set; }
-    }
-
-    [ProtoContract]
     internal sealed class ProtoPropertyValue
     {
         [ProtoMember(1)] public uint? Type { get; set; }
@@ -64,8 +50,6 @@ namespace SparkplugNet.VersionB.Protobuf
         [ProtoMember(6)] public double? DoubleValue { get; set; }
         [ProtoMember(7)] public bool? BooleanValue { get; set; }
         [ProtoMember(8)] public string? StringValue { get; set; }
-        [ProtoMember(9)] public ProtoPropertySet? PropertysetValue { get; set; }
-        [ProtoMember(10)] public ProtoPropertySetList? PropertysetsValue { get; set; }
     }
 
     [ProtoContract]
@@ -73,12 +57,6 @@ namespace SparkplugNet.VersionB.Protobuf
     {
         [ProtoMember(1)] public List<string> Keys { get; set; } = new List<string>();
         [ProtoMember(2)] public List<ProtoPropertyValue> Values { get; set; } = new List<ProtoPropertyValue>();
-    }
-
-    [ProtoContract]
-    internal sealed class ProtoPropertySetList
-    {
-        [ProtoMember(1)] public List<ProtoPropertySet> Propertyset { get; set; } = new List<ProtoPropertySet>();
     }
 
     [ProtoContract]
