@@ -17,6 +17,7 @@ namespace BriviNex.EasySparkplug.Tests
             edgeNode.Add(new SparkplugMetric("Name").ReadWriteValue("abc"));
             var consumer = broker.Consumer(out var notifications);
             consumer.SubscribeEdgeNodeMetric("g1", "n1", "#");
+            notifications.WaitForConnect();
 
             edgeNode.Start();
             Broker.WaitFor(() => notifications.Count(e => e.NotificationType == SparkplugNotificationType.Birth) >= 2, what: "births");

@@ -132,10 +132,14 @@ namespace SparkplugNet.Core
             _dispatcher?.Enqueue(work);
         }
 
-        /// <summary>Queues the Connected event.</summary>
-        private protected void EnqueueConnected()
+        /// <summary>Queues the Connected event, raised once <paramref name="ready"/> gives true (the role's set-up stands).</summary>
+        private protected void EnqueueConnected(Task<bool> ready)
         {
-            Enqueue(() => EventDispatcher.InvokeAsync(Connected, new SparkplugEventArgs()));
+            Enqueue(async () =>
+            {
+                if (await ready.ConfigureAwait(false))
+                    await EventDispatcher.InvokeAsync(Connected, new SparkplugEventArgs()).ConfigureAwait(false);
+            });
         }
 
         /// <summary>Publishes a message; faults when not started or not connected.</summary>

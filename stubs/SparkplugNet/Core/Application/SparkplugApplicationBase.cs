@@ -139,9 +139,20 @@ namespace SparkplugNet.Core.Application
 
         private protected override async Task OnConnectedAsync(IMqttClient client, CancellationToken cancellationToken)
         {
-            EnqueueConnected();
-            await client.SubscribeAsync($"{Codec.Namespace}/#", MqttQualityOfServiceLevel.AtLeastOnce, cancellationToken)
-                .ConfigureAwait(false);
+            // Connected is queued ahead of every message, but raised only once the subscription stands,
+            // so a caller that reacts to it does not miss the births that follow.
+            var subscribed = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            EnqueueConnected(subscribed.Task);
+            try
+            {
+                await client.SubscribeAsync($"{Codec.Namespace}/#", MqttQualityOfServiceLevel.AtLeastOnce, cancellationToken)
+                    .ConfigureAwait(false);
+                subscribed.TrySetResult(true);
+            }
+            finally
+            {
+                subscribed.TrySetResult(false);
+            }
             if (IsPrimary)
             {
                 await PublishAsync(StateTopic,

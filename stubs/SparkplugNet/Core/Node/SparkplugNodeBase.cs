@@ -208,7 +208,7 @@ namespace SparkplugNet.Core.Node
                 MqttQualityOfServiceLevel.AtLeastOnce, cancellationToken).ConfigureAwait(false);
             await client.SubscribeAsync($"{prefix}/DCMD/{options.EdgeNodeIdentifier}/+",
                 MqttQualityOfServiceLevel.AtLeastOnce, cancellationToken).ConfigureAwait(false);
-            EnqueueConnected();
+            EnqueueConnected(Task.FromResult(true));
             if (_stateTopic is not null)
             {
                 // After Connected, so the retained STATE arrives after it.
