@@ -10,13 +10,6 @@ namespace BriviNex.BaseLib
     public class Exception2 : Exception
     {
         /// <summary>
-        /// Initializes a new instance of the <see cref="Exception2"/> class.
-        /// </summary>
-        public Exception2()
-        {
-        }
-
-        /// <summary>
         /// Initializes a new instance of the <see cref="Exception2"/> class with a message.
         /// </summary>
         /// <param name="message">The message that describes the error.</param>

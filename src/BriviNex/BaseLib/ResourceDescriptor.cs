@@ -106,10 +106,8 @@ namespace BriviNex.BaseLib
         public bool IsNull => _scheme.Length == 0 && IsEmptyExceptScheme;
 
         /// <summary>
-        /// Gets or sets the full URL. The getter uses <see cref="InitialScheme"/> when no scheme was given; it returns
-        /// an empty string when the descriptor is empty. The setter replaces all parts and does not validate the text.
+        /// Gets the full URL, with <see cref="InitialScheme"/> when no scheme was given; empty for an empty descriptor.
         /// </summary>
-        /// <exception cref="ArgumentNullException">The value set is <see langword="null"/>.</exception>
         public string UrlString
         {
             get
@@ -132,12 +130,6 @@ namespace BriviNex.BaseLib
                     builder.Append(':').Append(_port);
                 builder.Append(_rest);
                 return builder.ToString();
-            }
-            set
-            {
-                Always.RequiresNotNull(value, nameof(value));
-                _scheme = _userInfo = _host = _port = _rest = "";
-                Parse(value);
             }
         }
 

@@ -1,4 +1,3 @@
-using MQTTnet.Formatter;
 using BriviNex.BaseLib.Security.Internal;
 
 namespace BriviNex.MqttNet
@@ -16,11 +15,5 @@ namespace BriviNex.MqttNet
         /// client certificate.
         /// </summary>
         public ICertificateSecurityProvider CertificateSecurityProvider { get; set; }
-
-        /// <summary>
-        /// Gets or sets the MQTT protocol version the client connects with. The default is
-        /// <see cref="MqttProtocolVersion.V311"/>.
-        /// </summary>
-        public MqttProtocolVersion ProtocolVersion { get; set; } = MqttProtocolVersion.V311;
     }
 }

@@ -68,16 +68,6 @@ namespace BriviNex.BaseLib.Communication
         /// </summary>
         public TimeSpan ConnectedTime { get; }
 
-        /// <summary>
-        /// Returns a string that represents the statistics.
-        /// </summary>
-        /// <returns>The counts and the connected time.</returns>
-        public override string ToString()
-        {
-            return string.Format("Connections: {0}, disconnections: {1}, failures: {2}, connected time: {3}",
-                ConnectionCount, DisconnectionCount, FailureCount, ConnectedTime);
-        }
-
         #endregion
     }
 }

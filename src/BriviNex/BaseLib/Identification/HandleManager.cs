@@ -78,18 +78,6 @@ namespace BriviNex.BaseLib.Identification
         }
 
         /// <summary>
-        /// Gets the object of an allocated handle.
-        /// </summary>
-        /// <param name="handle">The handle.</param>
-        /// <returns>The object.</returns>
-        /// <exception cref="ArgumentException"><paramref name="handle"/> is not an allocated handle.</exception>
-        public T GetObject(int handle)
-        {
-            Always.Requires(_objectDictionary.TryGetValue(handle, out T obj), nameof(handle), "The handle is not allocated.");
-            return obj;
-        }
-
-        /// <summary>
         /// Returns the allocated handles and their objects, as a snapshot: later changes to the manager do not affect it.
         /// </summary>
         /// <returns>A new dictionary of the objects by their handles.</returns>

@@ -9,11 +9,6 @@ namespace BriviNex.BaseLib.Internal
     public enum ArrayFormattingParameters
     {
         /// <summary>
-        /// Only the number of elements is given.
-        /// </summary>
-        None = 0,
-
-        /// <summary>
         /// The first element is included.
         /// </summary>
         FirstElement = 1,

@@ -39,12 +39,6 @@ namespace BriviNex.BaseLib.OperationModel
         #region Public members
 
         /// <summary>
-        /// Gets the exception of a failed operation, or <c>null</c> if the operation succeeded.
-        /// </summary>
-        [CanBeNull]
-        public Exception Exception => _operationResult.Exception;
-
-        /// <summary>
         /// Gets a value indicating whether the operation succeeded.
         /// </summary>
         public bool Succeeded => _operationResult.Exception == null;

@@ -6,86 +6,11 @@ namespace BriviNex.BaseLib.Timing
 {
     /// <summary>
     /// Statistics about the executions of a periodic action (see <see cref="TimingExtension.BuildPeriodicTimer"/>).
+    /// Thread-safe.
     /// </summary>
-    /// <remarks>
-    /// The members are thread-safe.
-    /// </remarks>
     public class PeriodicActionStatistics
     {
         #region Public members
-
-        /// <summary>
-        /// Gets how many times the action has been executed.
-        /// </summary>
-        public long ExecutionCount
-        {
-            get
-            {
-                lock (_lock)
-                    return _executionCount;
-            }
-        }
-
-        /// <summary>
-        /// Gets how many executions of the action have thrown an exception.
-        /// </summary>
-        public long FailureCount
-        {
-            get
-            {
-                lock (_lock)
-                    return _failureCount;
-            }
-        }
-
-        /// <summary>
-        /// Gets how many executions of the action have taken longer than the period.
-        /// </summary>
-        public long OverrunCount
-        {
-            get
-            {
-                lock (_lock)
-                    return _overrunCount;
-            }
-        }
-
-        /// <summary>
-        /// Gets the longest duration of an execution.
-        /// </summary>
-        public TimeSpan MaximumDuration
-        {
-            get
-            {
-                lock (_lock)
-                    return _maximumDuration;
-            }
-        }
-
-        /// <summary>
-        /// Gets the total duration of all executions.
-        /// </summary>
-        public TimeSpan TotalDuration
-        {
-            get
-            {
-                lock (_lock)
-                    return _totalDuration;
-            }
-        }
-
-        /// <summary>
-        /// Gets the exception thrown by the last failed execution, or <c>null</c>.
-        /// </summary>
-        [CanBeNull]
-        public Exception LastException
-        {
-            get
-            {
-                lock (_lock)
-                    return _lastException;
-            }
-        }
 
         /// <summary>
         /// Returns a string that represents the statistics.
@@ -116,10 +41,7 @@ namespace BriviNex.BaseLib.Timing
                 if (isOverrun)
                     _overrunCount++;
                 if (exception != null)
-                {
                     _failureCount++;
-                    _lastException = exception;
-                }
                 if (duration > _maximumDuration)
                     _maximumDuration = duration;
                 _totalDuration += duration;
@@ -136,9 +58,6 @@ namespace BriviNex.BaseLib.Timing
         private long _overrunCount;
         private TimeSpan _maximumDuration;
         private TimeSpan _totalDuration;
-
-        [CanBeNull]
-        private Exception _lastException;
 
         #endregion
     }

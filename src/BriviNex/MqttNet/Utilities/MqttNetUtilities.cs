@@ -3,6 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using JetBrains.Annotations;
 using MQTTnet;
+using MQTTnet.Formatter;
 using BriviNex.BaseLib.Diagnostics;
 using BriviNex.BaseLib.Extensions.Internal;
 using BriviNex.BaseLib.OperationModel;
@@ -22,7 +23,7 @@ namespace BriviNex.MqttNet.Utilities
         /// <summary>
         /// Resolves a broker URL and a client configuration into MQTTnet client options.
         /// </summary>
-        /// <param name="configuration">The client configuration (protocol version, certificate security).</param>
+        /// <param name="configuration">The client configuration (certificate security).</param>
         /// <param name="brokerUrlString">
         /// The broker URL: <c>mqtt://</c> (TCP, default port 1883), <c>mqtts://</c> (TCP with TLS, 8883),
         /// <c>ws://</c> (WebSocket, 80) or <c>wss://</c> (WebSocket with TLS, 443). User name and password
@@ -76,7 +77,8 @@ namespace BriviNex.MqttNet.Utilities
 
                 MqttClientOptionsBuilder builder = new MqttClientOptionsBuilder()
                     .WithClientId(clientId ?? "")
-                    .WithProtocolVersion(configuration.ProtocolVersion)
+                    // MQTT 3.1.1, which every broker accepts (MQTTnet would default to 5.0).
+                    .WithProtocolVersion(MqttProtocolVersion.V311)
                     .WithCleanSession(!persistentSession);
 
                 if (useWebSocket)

@@ -37,16 +37,11 @@ namespace BriviNex.BaseLib.Communication.Internal
         #region Public members
 
         /// <summary>
-        /// Gets or sets the current condition. Setting a condition records it as a change in the <see cref="Statistics"/>.
+        /// Sets the current condition, recording it as a change in the <see cref="Statistics"/>.
         /// </summary>
         [NotNull]
         public ConnectedCondition ConnectedCondition
         {
-            get
-            {
-                lock (_lock)
-                    return _connectedCondition;
-            }
             set
             {
                 Always.RequiresNotNull(value, nameof(value));

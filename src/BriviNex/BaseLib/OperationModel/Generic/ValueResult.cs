@@ -40,14 +40,5 @@ namespace BriviNex.BaseLib.OperationModel.Generic
         /// Gets the value of a succeeded operation; the default value of <typeparamref name="T"/> on failure.
         /// </summary>
         public T Value { get; }
-
-        /// <summary>
-        /// Returns a string that represents the result.
-        /// </summary>
-        /// <returns>"Success: " followed by the value, or "Failure: " followed by the exception message.</returns>
-        public override string ToString()
-        {
-            return Succeeded ? "Success: " + Value : "Failure: " + Exception.Message;
-        }
     }
 }

@@ -2,8 +2,6 @@ using System.Threading.Tasks;
 
 using JetBrains.Annotations;
 
-using BriviNex.BaseLib.Threading.Tasks.Extensions;
-
 namespace BriviNex.BaseLib.Threading.Tasks.Extensions.Internal
 {
     /// <summary>
