@@ -114,24 +114,15 @@ namespace BriviNex.BaseLib.Communication
         /// The name of a state; the enum has aliases, so <see cref="Enum.ToString()"/> would not be deterministic.
         /// </summary>
         [NotNull]
-        private static string StateName(ConnectionState connectionState)
+        private static string StateName(ConnectionState connectionState) => connectionState switch
         {
-            switch (connectionState)
-            {
-                case ConnectionState.Disconnected:
-                    return "Disconnected";
-                case ConnectionState.Connecting:
-                    return "Connecting";
-                case ConnectionState.Connected:
-                    return "Connected";
-                case ConnectionState.Disconnecting:
-                    return "Disconnecting";
-                case ConnectionState.Stopped:
-                    return "Stopped";
-                default:
-                    return ((int)connectionState).ToString();
-            }
-        }
+            ConnectionState.Disconnected => "Disconnected",
+            ConnectionState.Connecting => "Connecting",
+            ConnectionState.Connected => "Connected",
+            ConnectionState.Disconnecting => "Disconnecting",
+            ConnectionState.Stopped => "Stopped",
+            _ => ((int)connectionState).ToString(),
+        };
 
         private readonly int _reconnectDelay;
 

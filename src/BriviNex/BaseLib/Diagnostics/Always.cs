@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace BriviNex.BaseLib.Diagnostics
 {
@@ -24,8 +25,7 @@ namespace BriviNex.BaseLib.Diagnostics
         /// <exception cref="ArgumentNullException"><paramref name="value"/> is <see langword="null"/>.</exception>
         public static T PassThroughNonNull<T>(T value, string parameterName) where T : class
         {
-            if (value == null)
-                throw new ArgumentNullException(parameterName);
+            RequiresNotNull(value, parameterName);
             return value;
         }
 
@@ -40,13 +40,7 @@ namespace BriviNex.BaseLib.Diagnostics
         /// <exception cref="ArgumentNullException"><paramref name="collection"/> or one of its elements is <see langword="null"/>.</exception>
         public static T PassThroughAllNonNull<T>(T collection, string parameterName) where T : class, IEnumerable
         {
-            if (collection == null)
-                throw new ArgumentNullException(parameterName);
-            foreach (object element in collection)
-            {
-                if (element == null)
-                    throw new ArgumentNullException(parameterName, "The collection contains a null element.");
-            }
+            RequiresAllNotNull(collection?.Cast<object>(), parameterName);
             return collection;
         }
 
@@ -89,8 +83,7 @@ namespace BriviNex.BaseLib.Diagnostics
         /// <exception cref="ArgumentException"><paramref name="condition"/> is <see langword="false"/>.</exception>
         public static void Requires(bool condition, string parameterName)
         {
-            if (!condition)
-                throw new ArgumentException("The argument does not meet the requirements.", parameterName);
+            Requires(condition, parameterName, ArgumentMessage);
         }
 
         /// <summary>
@@ -116,7 +109,7 @@ namespace BriviNex.BaseLib.Diagnostics
         public static void Requires<TException>(bool condition, string parameterName) where TException : Exception
         {
             if (!condition)
-                throw CreateException<TException>("The argument does not meet the requirements.", parameterName);
+                throw CreateException<TException>(ArgumentMessage, parameterName);
         }
 
         #endregion
@@ -130,8 +123,7 @@ namespace BriviNex.BaseLib.Diagnostics
         /// <exception cref="InvalidOperationException"><paramref name="condition"/> is <see langword="false"/>.</exception>
         public static void RequiresState(bool condition)
         {
-            if (!condition)
-                throw new InvalidOperationException("The operation is not valid in the current state of the object.");
+            RequiresState(condition, StateMessage);
         }
 
         /// <summary>
@@ -155,7 +147,7 @@ namespace BriviNex.BaseLib.Diagnostics
         public static void RequiresState<TException>(bool condition) where TException : Exception
         {
             if (!condition)
-                throw CreateException<TException>("The operation is not valid in the current state of the object.", null);
+                throw CreateException<TException>(StateMessage, null);
         }
 
         /// <summary>
@@ -173,29 +165,25 @@ namespace BriviNex.BaseLib.Diagnostics
 
         #endregion
 
-        #region Private methods
+        #region Private members
+
+        private const string ArgumentMessage = "The argument does not meet the requirements.";
+
+        private const string StateMessage = "The operation is not valid in the current state of the object.";
 
         /// <summary>
-        /// Creates an exception of a given type, passing on the message and the parameter name where the type takes them.
+        /// Creates an exception of a given type (the callers use <see cref="ArgumentOutOfRangeException"/> and
+        /// <see cref="ObjectDisposedException"/>), passing on the message and the parameter name where it takes them.
         /// </summary>
         private static TException CreateException<TException>(string message, string parameterName) where TException : Exception
         {
-            Type type = typeof(TException);
-            if (type == typeof(ArgumentNullException))
-                return (TException)(Exception)new ArgumentNullException(parameterName, message);
-            if (type == typeof(ArgumentOutOfRangeException))
-                return (TException)(Exception)new ArgumentOutOfRangeException(parameterName, message);
-            if (type == typeof(ArgumentException))
-                return (TException)(Exception)new ArgumentException(message, parameterName);
-            if (type == typeof(ObjectDisposedException))
-                // The single-string constructor takes the object name, which is not known here.
-                return (TException)(Exception)new ObjectDisposedException(null, "Cannot access a disposed object.");
-
-            if (parameterName != null)
-                message = message + " (Parameter '" + parameterName + "')";
-            if (type.GetConstructor(new[] { typeof(string) }) != null)
-                return (TException)Activator.CreateInstance(type, message);
-            return Activator.CreateInstance<TException>();
+            Exception exception = typeof(TException) == typeof(ArgumentOutOfRangeException)
+                ? new ArgumentOutOfRangeException(parameterName, message)
+                : typeof(TException) == typeof(ObjectDisposedException)
+                    // The single-string constructor takes the object name, which is not known here.
+                    ? new ObjectDisposedException(null, "Cannot access a disposed object.")
+                    : (Exception)Activator.CreateInstance(typeof(TException), message);
+            return (TException)exception;
         }
 
         #endregion

@@ -13,16 +13,13 @@ namespace BriviNex.BaseLib.Diagnostics
         /// </summary>
         /// <typeparam name="T">The type of the value.</typeparam>
         /// <param name="value">The value to check.</param>
-        /// <param name="parameterName">The name of the parameter the value comes from. When omitted, the text of the
-        /// argument expression is used.</param>
+        /// <param name="parameterName">The name of the parameter the value comes from; by default the argument expression.</param>
         /// <returns>The <paramref name="value"/>, unchanged.</returns>
         /// <exception cref="ArgumentNullException"><paramref name="value"/> is <see langword="null"/>.</exception>
         public static T PassThroughNonNull<T>(T value, [CallerArgumentExpression(nameof(value))] string parameterName = null)
             where T : class
         {
-            if (value == null)
-                throw new ArgumentNullException(parameterName);
-            return value;
+            return Always.PassThroughNonNull(value, parameterName);
         }
     }
 }

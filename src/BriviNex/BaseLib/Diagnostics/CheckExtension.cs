@@ -17,9 +17,7 @@ namespace BriviNex.BaseLib.Diagnostics
         /// <exception cref="ArgumentNullException"><paramref name="value"/> is <see langword="null"/>.</exception>
         public static T PassThroughNonNull<T>(this T value, string parameterName) where T : class
         {
-            if (value == null)
-                throw new ArgumentNullException(parameterName);
-            return value;
+            return Always.PassThroughNonNull(value, parameterName);
         }
 
         /// <summary>
@@ -31,8 +29,7 @@ namespace BriviNex.BaseLib.Diagnostics
         /// <exception cref="ArgumentNullException"><paramref name="value"/> is <see langword="null"/>.</exception>
         public static void RequiresNotNull<T>(this T value, string parameterName) where T : class
         {
-            if (value == null)
-                throw new ArgumentNullException(parameterName);
+            Always.RequiresNotNull(value, parameterName);
         }
     }
 }

@@ -14,19 +14,12 @@ namespace BriviNex.BaseLib.Extensions
         /// <param name="value">The flag value.</param>
         /// <returns><see langword="true"/> when <paramref name="value"/> passes <paramref name="filter"/>.</returns>
         /// <exception cref="InvalidEnumArgumentException"><paramref name="filter"/> is not a defined <see cref="BooleanFilter"/> value.</exception>
-        public static bool Pass(this BooleanFilter filter, bool value)
+        public static bool Pass(this BooleanFilter filter, bool value) => filter switch
         {
-            switch (filter)
-            {
-                case BooleanFilter.Any:
-                    return true;
-                case BooleanFilter.True:
-                    return value;
-                case BooleanFilter.False:
-                    return !value;
-                default:
-                    throw new InvalidEnumArgumentException(nameof(filter), (int)filter, typeof(BooleanFilter));
-            }
-        }
+            BooleanFilter.Any => true,
+            BooleanFilter.True => value,
+            BooleanFilter.False => !value,
+            _ => throw new InvalidEnumArgumentException(nameof(filter), (int)filter, typeof(BooleanFilter)),
+        };
     }
 }

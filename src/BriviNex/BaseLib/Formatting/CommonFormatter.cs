@@ -34,43 +34,13 @@ namespace BriviNex.BaseLib.Formatting
         /// <summary>
         /// A registered custom specifier.
         /// </summary>
-        private sealed class Specifier
-        {
-            public Specifier(string name, bool hasParameter, string defaultParameter, Func<T, string, IFormatProvider, string> function)
-            {
-                Name = name;
-                HasParameter = hasParameter;
-                DefaultParameter = defaultParameter;
-                Function = function;
-            }
-
-            public string Name { get; }
-
-            public bool HasParameter { get; }
-
-            public string DefaultParameter { get; }
-
-            public Func<T, string, IFormatProvider, string> Function { get; }
-        }
+        private sealed record Specifier(string Name, bool HasParameter, string DefaultParameter,
+            Func<T, string, IFormatProvider, string> Function);
 
         /// <summary>
         /// A part of a parsed section: either literal text, or a specifier with its parameter.
         /// </summary>
-        private readonly struct Element
-        {
-            public Element(string literal, Specifier specifier, string parameter)
-            {
-                Literal = literal;
-                Specifier = specifier;
-                Parameter = parameter;
-            }
-
-            public string Literal { get; }
-
-            public Specifier Specifier { get; }
-
-            public string Parameter { get; }
-        }
+        private readonly record struct Element(string Literal, Specifier Specifier, string Parameter);
 
         #endregion
 

@@ -117,13 +117,8 @@ namespace BriviNex.BaseLib.Internal
         /// </summary>
         private static bool IsNoticeResourceName([NotNull] string resourceName)
         {
-            foreach (string fileName in NoticeFileNames)
-            {
-                if (resourceName.Equals(fileName, StringComparison.OrdinalIgnoreCase) ||
-                    resourceName.EndsWith("." + fileName, StringComparison.OrdinalIgnoreCase))
-                    return true;
-            }
-            return false;
+            return NoticeFileNames.Any(fileName => resourceName.Equals(fileName, StringComparison.OrdinalIgnoreCase) ||
+                resourceName.EndsWith("." + fileName, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>

@@ -176,27 +176,18 @@ namespace BriviNex.BaseLib.Portable
         [CanBeNull]
         private string GetTokenValue([NotNull] string tokenName)
         {
-            string value;
-            switch (tokenName.Trim().ToLowerInvariant())
+            string value = tokenName.Trim().ToLowerInvariant() switch
             {
-                case "canonicalizedhostname":
-                    value = FindHostName()?.ToLowerInvariant();
-                    break;
-                case "modulename":
-                    value = _moduleName;
-                    break;
-                case "versioninfotokens":
-                    value = _versionInfo == null ? null : JoinTokens(_versionInfo.CompanyName, _versionInfo.ProductName, _versionInfo.FileDescription);
-                    break;
-                case "assemblytokens":
-                    value = _assembly == null ? null : JoinTokens(
-                        _assembly.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company,
-                        _assembly.GetCustomAttribute<AssemblyProductAttribute>()?.Product,
-                        _assembly.GetName().Name);
-                    break;
-                default:
-                    return null;
-            }
+                "canonicalizedhostname" => FindHostName()?.ToLowerInvariant(),
+                "modulename" => _moduleName,
+                "versioninfotokens" => _versionInfo == null ? null
+                    : JoinTokens(_versionInfo.CompanyName, _versionInfo.ProductName, _versionInfo.FileDescription),
+                "assemblytokens" => _assembly == null ? null : JoinTokens(
+                    _assembly.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company,
+                    _assembly.GetCustomAttribute<AssemblyProductAttribute>()?.Product,
+                    _assembly.GetName().Name),
+                _ => null,
+            };
             return value == null ? null : MakeTopicLevelSafe(value.Trim());
         }
 

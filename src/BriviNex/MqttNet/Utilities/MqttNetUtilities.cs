@@ -61,7 +61,7 @@ namespace BriviNex.MqttNet.Utilities
                         new CustomException($"The broker URL \"{brokerUrlString}\" is not a valid absolute URL.")
                             .SetErrorId("BriviNex.{6B0E2D41}"));
 
-                if (!TryGetSchemeDefaults(brokerUri.Scheme, out bool useWebSocket, out bool useTls, out int defaultPort))
+                if (GetSchemeDefaults(brokerUri.Scheme) is not (bool useWebSocket, bool useTls, int defaultPort))
                     return ValueResult.Failure<MqttClientOptions>(
                         new CustomException($"The scheme \"{brokerUri.Scheme}\" of broker URL \"{brokerUrlString}\" is not supported; use mqtt, mqtts, ws or wss.")
                             .SetErrorId("BriviNex.{9C3A7F52}"));
@@ -99,8 +99,10 @@ namespace BriviNex.MqttNet.Utilities
 
                 if (!string.IsNullOrEmpty(brokerUri.UserInfo))
                 {
-                    SplitUserInfo(brokerUri.UserInfo, out string userName, out string password);
-                    builder = builder.WithCredentials(userName, password == null ? null : Encoding.UTF8.GetBytes(password));
+                    // The password follows the first ':'; without one, there is no password.
+                    string[] userInfoParts = brokerUri.UserInfo.Split(':', 2);
+                    builder = builder.WithCredentials(Uri.UnescapeDataString(userInfoParts[0]),
+                        userInfoParts.Length < 2 ? null : Encoding.UTF8.GetBytes(Uri.UnescapeDataString(userInfoParts[1])));
                 }
 
                 if (owner is IMqttClientOptionsBuilderModifier modifier)
@@ -119,46 +121,18 @@ namespace BriviNex.MqttNet.Utilities
         #region Private methods
 
         /// <summary>
-        /// Gives the transport, TLS use and default port of a broker URL scheme; <c>false</c> for an
-        /// unsupported scheme.
+        /// Gives the transport, TLS use and default port of a broker URL scheme; <c>null</c> for an unsupported scheme.
         /// </summary>
-        private static bool TryGetSchemeDefaults([NotNull] string scheme, out bool useWebSocket, out bool useTls, out int defaultPort)
+        private static (bool UseWebSocket, bool UseTls, int DefaultPort)? GetSchemeDefaults([NotNull] string scheme)
         {
-            switch (scheme.ToLowerInvariant())
+            return scheme.ToLowerInvariant() switch
             {
-                case "mqtt":
-                    useWebSocket = false; useTls = false; defaultPort = 1883;
-                    return true;
-                case "mqtts":
-                    useWebSocket = false; useTls = true; defaultPort = 8883;
-                    return true;
-                case "ws":
-                    useWebSocket = true; useTls = false; defaultPort = 80;
-                    return true;
-                case "wss":
-                    useWebSocket = true; useTls = true; defaultPort = 443;
-                    return true;
-                default:
-                    useWebSocket = false; useTls = false; defaultPort = 0;
-                    return false;
-            }
-        }
-
-        /// <summary>
-        /// Splits the URL user info into the decoded user name and password; the password is <c>null</c>
-        /// when the user info has no colon.
-        /// </summary>
-        private static void SplitUserInfo([NotNull] string userInfo, [NotNull] out string userName, [CanBeNull] out string password)
-        {
-            int colonIndex = userInfo.IndexOf(':');
-            if (colonIndex < 0)
-            {
-                userName = Uri.UnescapeDataString(userInfo);
-                password = null;
-                return;
-            }
-            userName = Uri.UnescapeDataString(userInfo.Substring(0, colonIndex));
-            password = Uri.UnescapeDataString(userInfo.Substring(colonIndex + 1));
+                "mqtt" => (false, false, 1883),
+                "mqtts" => (false, true, 8883),
+                "ws" => (true, false, 80),
+                "wss" => (true, true, 443),
+                _ => null,
+            };
         }
 
         /// <summary>

@@ -29,17 +29,11 @@ namespace BriviNex.BaseLib.Extensions.Internal
 
             foreach (Delegate handler in d.GetInvocationList())
             {
-                if (exceptionHandler == null)
-                {
-                    invoker(handler);
-                    continue;
-                }
-
                 try
                 {
                     invoker(handler);
                 }
-                catch (Exception exception)
+                catch (Exception exception) when (exceptionHandler != null)
                 {
                     exceptionHandler(exception);
                 }

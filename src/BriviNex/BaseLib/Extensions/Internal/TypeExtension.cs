@@ -30,17 +30,12 @@ namespace BriviNex.BaseLib.Extensions.Internal
         {
             Always.RequiresNotNull(type, nameof(type));
 
-            switch (format)
+            return format switch
             {
-                case null:
-                case "":
-                case "F":
-                    return type.FullName ?? type.Name;
-                case "N":
-                    return type.Name;
-                default:
-                    throw new FormatException($"The type format \"{format}\" is not supported.");
-            }
+                null or "" or "F" => type.FullName ?? type.Name,
+                "N" => type.Name,
+                _ => throw new FormatException($"The type format \"{format}\" is not supported."),
+            };
         }
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using System.Text;
+using System.Linq;
 using JetBrains.Annotations;
 using BriviNex.BaseLib.Annotations;
 
@@ -34,16 +34,7 @@ namespace BriviNex.BaseLib.Utilities.Internal
                 case null:
                     return "";
                 case Array array:
-                    var builder = new StringBuilder("[");
-                    bool first = true;
-                    foreach (object element in array)
-                    {
-                        if (!first)
-                            builder.Append(", ");
-                        builder.Append(FormatValue(formatProvider, format, element));
-                        first = false;
-                    }
-                    return builder.Append(']').ToString();
+                    return "[" + string.Join(", ", array.Cast<object>().Select(element => FormatValue(formatProvider, format, element))) + "]";
                 case IFormattable formattable:
                     return formattable.ToString(format, formatProvider) ?? "";
                 case IConvertible convertible:

@@ -31,30 +31,26 @@ namespace BriviNex.BaseLib.Utilities.Internal
         [NotNull]
         [Pure]
         [Throws(typeof(ArgumentOutOfRangeException))]
-        public static Type GetTypeNotNull(TypeCode typeCode)
+        public static Type GetTypeNotNull(TypeCode typeCode) => typeCode switch
         {
-            switch (typeCode)
-            {
-                case TypeCode.Object: return typeof(object);
-                case TypeCode.DBNull: return typeof(DBNull);
-                case TypeCode.Boolean: return typeof(bool);
-                case TypeCode.Char: return typeof(char);
-                case TypeCode.SByte: return typeof(sbyte);
-                case TypeCode.Byte: return typeof(byte);
-                case TypeCode.Int16: return typeof(short);
-                case TypeCode.UInt16: return typeof(ushort);
-                case TypeCode.Int32: return typeof(int);
-                case TypeCode.UInt32: return typeof(uint);
-                case TypeCode.Int64: return typeof(long);
-                case TypeCode.UInt64: return typeof(ulong);
-                case TypeCode.Single: return typeof(float);
-                case TypeCode.Double: return typeof(double);
-                case TypeCode.Decimal: return typeof(decimal);
-                case TypeCode.DateTime: return typeof(DateTime);
-                case TypeCode.String: return typeof(string);
-                default:
-                    throw new ArgumentOutOfRangeException(nameof(typeCode), typeCode, "The type code does not stand for a type.");
-            }
-        }
+            TypeCode.Object => typeof(object),
+            TypeCode.DBNull => typeof(DBNull),
+            TypeCode.Boolean => typeof(bool),
+            TypeCode.Char => typeof(char),
+            TypeCode.SByte => typeof(sbyte),
+            TypeCode.Byte => typeof(byte),
+            TypeCode.Int16 => typeof(short),
+            TypeCode.UInt16 => typeof(ushort),
+            TypeCode.Int32 => typeof(int),
+            TypeCode.UInt32 => typeof(uint),
+            TypeCode.Int64 => typeof(long),
+            TypeCode.UInt64 => typeof(ulong),
+            TypeCode.Single => typeof(float),
+            TypeCode.Double => typeof(double),
+            TypeCode.Decimal => typeof(decimal),
+            TypeCode.DateTime => typeof(DateTime),
+            TypeCode.String => typeof(string),
+            _ => throw new ArgumentOutOfRangeException(nameof(typeCode), typeCode, "The type code does not stand for a type."),
+        };
     }
 }

@@ -55,28 +55,11 @@ namespace BriviNex.BaseLib.Collections.Generic.Extensions
             Always.RequiresNotNull(collection, nameof(collection));
             Always.RequiresNotNull(predicate, nameof(predicate));
 
-            int removedCount = 0;
-            if (collection is IList<T> indexedList)
-            {
-                // Removing by index removes exactly the matching occurrences, also when equal items repeat.
-                for (int index = indexedList.Count - 1; index >= 0; index--)
-                {
-                    if (predicate(indexedList[index]))
-                    {
-                        indexedList.RemoveAt(index);
-                        removedCount++;
-                    }
-                }
-                return removedCount;
-            }
-
             // The items are collected first, because a collection cannot be changed while it is enumerated.
-            foreach (T item in collection.Where(element => predicate(element)).ToList())
-            {
-                if (collection.Remove(item))
-                    removedCount++;
-            }
-            return removedCount;
+            List<T> items = collection.Where(item => predicate(item)).ToList();
+            foreach (T item in items)
+                collection.Remove(item);
+            return items.Count;
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel.Design;
 using JetBrains.Annotations;
 using BriviNex.BaseLib.Diagnostics;
@@ -12,13 +11,11 @@ namespace BriviNex.BaseLib.ComponentModel.Design.Extensions
     public static class ServiceContainerExtension
     {
         /// <summary>
-        /// Returns a view of the container in which services accumulate: adding a service of a type that is
-        /// already present does not throw, but puts the new service in front (it is what
-        /// <see cref="IServiceProvider.GetService"/> returns), and removing it brings the previous one back.
-        /// The view is safe for use from several threads.
+        /// Returns a thread-safe view of the container in which adding a service of a type that is already present
+        /// does not throw, but replaces the service.
         /// </summary>
         /// <param name="serviceContainer">The container that holds the services.</param>
-        /// <returns>The accumulating view.</returns>
+        /// <returns>The view.</returns>
         [NotNull]
         public static IServiceContainer AsAutoAccumulating([NotNull] this IServiceContainer serviceContainer)
         {
@@ -27,8 +24,7 @@ namespace BriviNex.BaseLib.ComponentModel.Design.Extensions
         }
 
         /// <summary>
-        /// Keeps, per service type, the services added through it (instances or creator callbacks) and lets
-        /// the inner container hold the most recent one.
+        /// Passes the calls on to the inner container, removing a service of the same type before adding one.
         /// </summary>
         private sealed class AutoAccumulatingServiceContainer : IServiceContainer
         {
@@ -37,56 +33,29 @@ namespace BriviNex.BaseLib.ComponentModel.Design.Extensions
                 _innerServiceContainer = innerServiceContainer;
             }
 
-            #region IServiceContainer Members
-
-            public void AddService(Type serviceType, object serviceInstance)
-            {
-                AddService(serviceType, serviceInstance, false);
-            }
+            public void AddService(Type serviceType, object serviceInstance) => AddService(serviceType, serviceInstance, false);
 
             public void AddService(Type serviceType, object serviceInstance, bool promote)
             {
-                Always.RequiresNotNull(serviceType, nameof(serviceType));
                 Always.RequiresNotNull(serviceInstance, nameof(serviceInstance));
-                Accumulate(serviceType, serviceInstance, promote);
+                Replace(serviceType, promote, () => _innerServiceContainer.AddService(serviceType, serviceInstance, promote));
             }
 
-            public void AddService(Type serviceType, ServiceCreatorCallback callback)
-            {
-                AddService(serviceType, callback, false);
-            }
+            public void AddService(Type serviceType, ServiceCreatorCallback callback) => AddService(serviceType, callback, false);
 
             public void AddService(Type serviceType, ServiceCreatorCallback callback, bool promote)
             {
-                Always.RequiresNotNull(serviceType, nameof(serviceType));
                 Always.RequiresNotNull(callback, nameof(callback));
-                Accumulate(serviceType, callback, promote);
+                Replace(serviceType, promote, () => _innerServiceContainer.AddService(serviceType, callback, promote));
             }
 
-            public void RemoveService(Type serviceType)
-            {
-                RemoveService(serviceType, false);
-            }
+            public void RemoveService(Type serviceType) => RemoveService(serviceType, false);
 
             public void RemoveService(Type serviceType, bool promote)
             {
-                Always.RequiresNotNull(serviceType, nameof(serviceType));
                 lock (_serialize)
-                {
                     _innerServiceContainer.RemoveService(serviceType, promote);
-                    if (!_accumulatedServices.TryGetValue(serviceType, out List<object> services) || services.Count == 0)
-                        return;
-                    services.RemoveAt(services.Count - 1);
-                    if (services.Count == 0)
-                        _accumulatedServices.Remove(serviceType);
-                    else
-                        AddToInner(serviceType, services[services.Count - 1], promote);
-                }
             }
-
-            #endregion
-
-            #region IServiceProvider Members
 
             public object GetService(Type serviceType)
             {
@@ -94,48 +63,21 @@ namespace BriviNex.BaseLib.ComponentModel.Design.Extensions
                 if (serviceType == typeof(IServiceContainer))
                     return this;
                 lock (_serialize)
-                {
                     return _innerServiceContainer.GetService(serviceType);
-                }
             }
 
-            #endregion
-
-            #region Private methods
-
-            private void Accumulate([NotNull] Type serviceType, [NotNull] object service, bool promote)
+            private void Replace([NotNull] Type serviceType, bool promote, [NotNull] Action add)
             {
+                Always.RequiresNotNull(serviceType, nameof(serviceType));
                 lock (_serialize)
                 {
-                    if (!_accumulatedServices.TryGetValue(serviceType, out List<object> services))
-                    {
-                        services = new List<object>();
-                        _accumulatedServices.Add(serviceType, services);
-                    }
-                    if (services.Count != 0)
-                        _innerServiceContainer.RemoveService(serviceType, promote);
-                    AddToInner(serviceType, service, promote);
-                    services.Add(service);
+                    _innerServiceContainer.RemoveService(serviceType, promote);
+                    add();
                 }
             }
 
-            private void AddToInner([NotNull] Type serviceType, [NotNull] object service, bool promote)
-            {
-                if (service is ServiceCreatorCallback callback)
-                    _innerServiceContainer.AddService(serviceType, callback, promote);
-                else
-                    _innerServiceContainer.AddService(serviceType, service, promote);
-            }
-
-            #endregion
-
-            #region Private fields
-
             [NotNull] private readonly IServiceContainer _innerServiceContainer;
-            [NotNull] private readonly Dictionary<Type, List<object>> _accumulatedServices = new Dictionary<Type, List<object>>();
             [NotNull] private readonly object _serialize = new object();
-
-            #endregion
         }
     }
 }
