@@ -10,15 +10,8 @@ namespace BriviNex.BaseLib
     /// Base class of value-like, cloneable information objects (descriptors, arguments, parameters, data).
     /// </summary>
     /// <remarks>
-    /// <para>
-    /// <see cref="Info"/> has no state of its own. Its <see cref="Equals(object)"/> compares the part it owns: two
-    /// instances of the same runtime type are equal in that part. Derived classes that define value equality override
-    /// <see cref="Equals(object)"/> and combine <c>base.Equals(other)</c> with their own fields.
-    /// </para>
-    /// <para>
-    /// A class that does not override <see cref="Equals(object)"/> anywhere below <see cref="Info"/> keeps reference
-    /// equality, as for <see cref="object"/>.
-    /// </para>
+    /// <see cref="Equals(object)"/> requires the same runtime type; derived classes with value equality override it and
+    /// combine <c>base.Equals(other)</c> with their fields. A class with no such override keeps reference equality.
     /// </remarks>
     [Serializable]
     public class Info : ICloneable

@@ -5,11 +5,5 @@ namespace BriviNex.BaseLib
     /// </summary>
     public class Object2
     {
-        /// <summary>
-        /// Initializes a new instance of the <see cref="Object2"/> class.
-        /// </summary>
-        public Object2()
-        {
-        }
     }
 }

@@ -8,11 +8,5 @@ namespace BriviNex.BaseLib
     [Serializable]
     public class Parameters : Info
     {
-        /// <summary>
-        /// Initializes a new instance of the <see cref="Parameters"/> class.
-        /// </summary>
-        public Parameters()
-        {
-        }
     }
 }

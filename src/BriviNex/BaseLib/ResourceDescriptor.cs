@@ -8,16 +8,9 @@ namespace BriviNex.BaseLib
     /// Describes a resource by its URL (scheme, user information, host, port and the rest of the URL).
     /// </summary>
     /// <remarks>
-    /// <para>
-    /// The descriptor string is taken apart without validation: a string without <c>"://"</c> has no scheme of its own
-    /// (e.g. <c>"localhost"</c> or <c>"127.0.0.1:1883"</c>), and <see cref="InitialScheme"/> is used for it when the URL
-    /// is composed. Malformed text is kept as given, so it shows up in <see cref="UrlString"/> and fails where the URL
-    /// is resolved, not here.
-    /// </para>
-    /// <para>
-    /// Two descriptors are equal when they have the same runtime type and the same URL parts; the scheme and the host
-    /// are compared case-insensitively.
-    /// </para>
+    /// The descriptor string is taken apart without validation (malformed text fails where the URL is resolved); a
+    /// string without <c>"://"</c> gets <see cref="InitialScheme"/>. Descriptors of the same runtime type are equal when
+    /// their URL parts are, the scheme and the host compared case-insensitively.
     /// </remarks>
     [Serializable]
     public class ResourceDescriptor : Info

@@ -12,19 +12,11 @@ namespace BriviNex.BaseLib.Formatting
     /// </summary>
     /// <typeparam name="T">The type of the objects to format.</typeparam>
     /// <remarks>
-    /// <para>
-    /// A format is the name of a standard format (see <see cref="DefineStandardFormat"/>), or else a pattern. A null or
-    /// empty format stands for <see cref="DefaultFormat"/>.
-    /// </para>
-    /// <para>
-    /// A pattern consists of one or more sections separated by ';'; <see cref="SelectSection"/> chooses the section
-    /// used for an object. A section is read from left to right: where a custom specifier starts (the longest one that
-    /// matches, case-sensitive), it is replaced by the text its function gives. A specifier that takes a parameter may
-    /// be followed by the parameter in parentheses, e.g. "Vt(N)"; parentheses nest, and quoted text inside them may
-    /// hold any character. Without the parentheses, the default parameter given at registration is used. Everything
-    /// else is literal text: text in single or double quotes is copied without the quotes, '\' copies the next
-    /// character, and any other character is copied as it is.
-    /// </para>
+    /// A format is a standard format name (<see cref="DefineStandardFormat"/>) or a pattern; null or empty stands for
+    /// <see cref="DefaultFormat"/>. A pattern has sections separated by ';' (<see cref="SelectSection"/> picks one). In a
+    /// section the longest matching specifier is replaced by its text, with an optional parameter in (nestable)
+    /// parentheses, e.g. "Vt(N)"; quoted text is copied without the quotes, '\' copies the next character, and anything
+    /// else is copied as it is.
     /// </remarks>
     [ExceptionContractAnnotation(true)]
     public abstract class CommonFormatter<T>

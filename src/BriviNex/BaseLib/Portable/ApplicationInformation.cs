@@ -88,26 +88,18 @@ namespace BriviNex.BaseLib.Portable
         #region Public methods
 
         /// <summary>
-        /// Replaces the <c>$(Token)</c> placeholders of a template with information about the application.
-        /// The template may hold alternatives separated by ';': the first alternative whose tokens all have
-        /// a value is used. A template without placeholders is returned unchanged.
+        /// Replaces the <c>$(Token)</c> placeholders of a template with information about the application, using the
+        /// first of the ';'-separated alternatives whose tokens all have a value.
         /// </summary>
         /// <remarks>
-        /// Tokens (names are case-insensitive):
-        /// <list type="bullet">
-        /// <item><c>CanonicalizedHostName</c>: the host name, in lower case.</item>
-        /// <item><c>ModuleName</c>: the module name given at construction.</item>
-        /// <item><c>VersionInfoTokens</c>: company name, product name and file description from the version
-        /// information, without repeats, separated by ':'.</item>
-        /// <item><c>AssemblyTokens</c>: company, product and simple name of the assembly, without repeats,
-        /// separated by ':'.</item>
-        /// </list>
-        /// Values are made usable as MQTT topic levels: '/', '+', '#' and control characters become '_'.
+        /// Tokens (case-insensitive): <c>CanonicalizedHostName</c> (lower case), <c>ModuleName</c>,
+        /// <c>VersionInfoTokens</c> (company, product, file description) and <c>AssemblyTokens</c> (company, product,
+        /// name); the last two join their distinct parts with ':'. '/', '+', '#' and control characters become '_'.
         /// </remarks>
-        /// <param name="template">The template.</param>
+        /// <param name="template">The template; returned unchanged when it has no placeholder.</param>
         /// <param name="throwOnError">
-        /// <c>true</c> to throw a <see cref="FormatException"/> when no alternative can be filled; <c>false</c>
-        /// to return the last alternative with the unavailable tokens left empty.
+        /// <c>true</c> to throw a <see cref="FormatException"/> when no alternative can be filled; <c>false</c> to
+        /// return the last alternative with the missing tokens left empty.
         /// </param>
         /// <returns>The formatted string.</returns>
         [NotNull]

@@ -22,10 +22,8 @@ namespace BriviNex.BaseLib.Timing
         /// <param name="statistics">Receives a record of each execution, or <c>null</c>.</param>
         /// <returns>The timer; disposing it stops further executions.</returns>
         /// <remarks>
-        /// The next execution is scheduled only once the current one has finished, <paramref name="period"/> after the
-        /// start of the current one. An execution that takes longer than the period is followed at once by the next one
-        /// (it is not overlapped, and the missed periods are not made up) and is counted as an overrun. An exception
-        /// thrown by the action is recorded in <paramref name="statistics"/> and does not stop the timer.
+        /// Each execution is scheduled <paramref name="period"/> after the start of the previous one, but not before it
+        /// has finished (an overrun; missed periods are not made up). An exception of the action does not stop the timer.
         /// </remarks>
         [NotNull]
         public static ITimerAbstraction BuildPeriodicTimer([NotNull] this ITiming timing, [NotNull] Action action,

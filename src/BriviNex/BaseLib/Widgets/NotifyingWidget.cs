@@ -13,15 +13,11 @@ namespace BriviNex.BaseLib.Widgets
     public class NotifyingWidget : Widget, IComponentCallback
     {
         /// <summary>
-        /// Runs an action that calls one event handler.
+        /// Runs an action that calls one event handler, synchronously; an exception of the handler is traced and does
+        /// not propagate, so it cannot break the component or stop the other handlers.
         /// </summary>
         /// <param name="eventName">The name of the event being raised.</param>
         /// <param name="action">The action that calls the handler.</param>
-        /// <remarks>
-        /// This is the one place that decides how event handlers are called. The handler runs synchronously on the
-        /// calling thread. An exception thrown by the handler is isolated: it is traced and does not propagate to the
-        /// code that raised the event, so a failing handler cannot break the component or stop the other handlers.
-        /// </remarks>
         void IComponentCallback.CallbackAction(string eventName, Action action)
         {
             Always.RequiresNotNull(action, nameof(action));

@@ -25,23 +25,14 @@ namespace BriviNex.MqttNet.Utilities
         /// </summary>
         /// <param name="configuration">The client configuration (certificate security).</param>
         /// <param name="brokerUrlString">
-        /// The broker URL: <c>mqtt://</c> (TCP, default port 1883), <c>mqtts://</c> (TCP with TLS, 8883),
-        /// <c>ws://</c> (WebSocket, 80) or <c>wss://</c> (WebSocket with TLS, 443). User name and password
-        /// may be given in the user info part (<c>mqtt://user:password@host</c>, percent-encoded).
+        /// The broker URL: mqtt (TCP, port 1883), mqtts (TLS, 8883), ws (WebSocket, 80) or wss (WebSocket with TLS,
+        /// 443), optionally with percent-encoded <c>user:password@</c>.
         /// </param>
         /// <param name="clientId">The MQTT client identifier.</param>
-        /// <param name="persistentSession">
-        /// <c>true</c> to ask the broker to keep the session; <c>false</c> connects with a clean session.
-        /// </param>
-        /// <param name="owner">
-        /// The owner of the connection. When it implements <see cref="IMqttClientOptionsBuilderModifier"/>,
-        /// it adjusts the options (for example the keep-alive period) before they are built.
-        /// </param>
+        /// <param name="persistentSession"><c>false</c> connects with a clean session.</param>
+        /// <param name="owner">Adjusts the options when it is an <see cref="IMqttClientOptionsBuilderModifier"/>.</param>
         /// <param name="connectionState">The context of the connection the options are for.</param>
-        /// <returns>
-        /// A successful result with the options, or a failed result with the exception when the URL or the
-        /// options are not valid.
-        /// </returns>
+        /// <returns>The options, or a failed result when the URL or the options are not valid.</returns>
         [NotNull]
         public static ValueResult<MqttClientOptions> ResolveMqttClientOptions(
             [NotNull] MqttClientConfiguration configuration,

@@ -18,12 +18,9 @@ namespace BriviNex.BaseLib.ComponentModel.Linking.Internal
         #region Public methods
 
         /// <summary>
-        /// Sets properties of <paramref name="target"/> from the entries whose key starts with
-        /// <paramref name="prefix"/>. The rest of the key names the property (case-insensitive); a dotted
-        /// rest ("Part.Name") navigates through the values of the properties named before the last dot.
-        /// Values are converted to the property type: strings by the type's converter (invariant culture),
-        /// numbers by <see cref="Convert.ChangeType(object, Type, IFormatProvider)"/>, integers to enumerations.
-        /// Entries with other keys are ignored.
+        /// Sets properties of <paramref name="target"/> from the entries whose key starts with <paramref name="prefix"/>;
+        /// the rest of the key names the property (case-insensitive, dots navigate into property values). Values are
+        /// converted to the property type (invariant culture).
         /// </summary>
         /// <param name="target">The object whose properties are set.</param>
         /// <param name="propertyValueDictionary">The keys and values.</param>
