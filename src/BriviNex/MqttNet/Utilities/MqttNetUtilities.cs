@@ -3,6 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using JetBrains.Annotations;
 using MQTTnet;
+using MQTTnet.Formatter;
 using BriviNex.BaseLib.Diagnostics;
 using BriviNex.BaseLib.Extensions.Internal;
 using BriviNex.BaseLib.OperationModel;
@@ -22,25 +23,16 @@ namespace BriviNex.MqttNet.Utilities
         /// <summary>
         /// Resolves a broker URL and a client configuration into MQTTnet client options.
         /// </summary>
-        /// <param name="configuration">The client configuration (protocol version, certificate security).</param>
+        /// <param name="configuration">The client configuration (certificate security).</param>
         /// <param name="brokerUrlString">
-        /// The broker URL: <c>mqtt://</c> (TCP, default port 1883), <c>mqtts://</c> (TCP with TLS, 8883),
-        /// <c>ws://</c> (WebSocket, 80) or <c>wss://</c> (WebSocket with TLS, 443). User name and password
-        /// may be given in the user info part (<c>mqtt://user:password@host</c>, percent-encoded).
+        /// The broker URL: mqtt (TCP, port 1883), mqtts (TLS, 8883), ws (WebSocket, 80) or wss (WebSocket with TLS,
+        /// 443), optionally with percent-encoded <c>user:password@</c>.
         /// </param>
         /// <param name="clientId">The MQTT client identifier.</param>
-        /// <param name="persistentSession">
-        /// <c>true</c> to ask the broker to keep the session; <c>false</c> connects with a clean session.
-        /// </param>
-        /// <param name="owner">
-        /// The owner of the connection. When it implements <see cref="IMqttClientOptionsBuilderModifier"/>,
-        /// it adjusts the options (for example the keep-alive period) before they are built.
-        /// </param>
+        /// <param name="persistentSession"><c>false</c> connects with a clean session.</param>
+        /// <param name="owner">Adjusts the options when it is an <see cref="IMqttClientOptionsBuilderModifier"/>.</param>
         /// <param name="connectionState">The context of the connection the options are for.</param>
-        /// <returns>
-        /// A successful result with the options, or a failed result with the exception when the URL or the
-        /// options are not valid.
-        /// </returns>
+        /// <returns>The options, or a failed result when the URL or the options are not valid.</returns>
         [NotNull]
         public static ValueResult<MqttClientOptions> ResolveMqttClientOptions(
             [NotNull] MqttClientConfiguration configuration,
@@ -60,7 +52,7 @@ namespace BriviNex.MqttNet.Utilities
                         new CustomException($"The broker URL \"{brokerUrlString}\" is not a valid absolute URL.")
                             .SetErrorId("BriviNex.{6B0E2D41}"));
 
-                if (!TryGetSchemeDefaults(brokerUri.Scheme, out bool useWebSocket, out bool useTls, out int defaultPort))
+                if (GetSchemeDefaults(brokerUri.Scheme) is not (bool useWebSocket, bool useTls, int defaultPort))
                     return ValueResult.Failure<MqttClientOptions>(
                         new CustomException($"The scheme \"{brokerUri.Scheme}\" of broker URL \"{brokerUrlString}\" is not supported; use mqtt, mqtts, ws or wss.")
                             .SetErrorId("BriviNex.{9C3A7F52}"));
@@ -76,7 +68,8 @@ namespace BriviNex.MqttNet.Utilities
 
                 MqttClientOptionsBuilder builder = new MqttClientOptionsBuilder()
                     .WithClientId(clientId ?? "")
-                    .WithProtocolVersion(configuration.ProtocolVersion)
+                    // MQTT 3.1.1, which every broker accepts (MQTTnet would default to 5.0).
+                    .WithProtocolVersion(MqttProtocolVersion.V311)
                     .WithCleanSession(!persistentSession);
 
                 if (useWebSocket)
@@ -97,8 +90,10 @@ namespace BriviNex.MqttNet.Utilities
 
                 if (!string.IsNullOrEmpty(brokerUri.UserInfo))
                 {
-                    SplitUserInfo(brokerUri.UserInfo, out string userName, out string password);
-                    builder = builder.WithCredentials(userName, password == null ? null : Encoding.UTF8.GetBytes(password));
+                    // The password follows the first ':'; without one, there is no password.
+                    string[] userInfoParts = brokerUri.UserInfo.Split(':', 2);
+                    builder = builder.WithCredentials(Uri.UnescapeDataString(userInfoParts[0]),
+                        userInfoParts.Length < 2 ? null : Encoding.UTF8.GetBytes(Uri.UnescapeDataString(userInfoParts[1])));
                 }
 
                 if (owner is IMqttClientOptionsBuilderModifier modifier)
@@ -117,46 +112,18 @@ namespace BriviNex.MqttNet.Utilities
         #region Private methods
 
         /// <summary>
-        /// Gives the transport, TLS use and default port of a broker URL scheme; <c>false</c> for an
-        /// unsupported scheme.
+        /// Gives the transport, TLS use and default port of a broker URL scheme; <c>null</c> for an unsupported scheme.
         /// </summary>
-        private static bool TryGetSchemeDefaults([NotNull] string scheme, out bool useWebSocket, out bool useTls, out int defaultPort)
+        private static (bool UseWebSocket, bool UseTls, int DefaultPort)? GetSchemeDefaults([NotNull] string scheme)
         {
-            switch (scheme.ToLowerInvariant())
+            return scheme.ToLowerInvariant() switch
             {
-                case "mqtt":
-                    useWebSocket = false; useTls = false; defaultPort = 1883;
-                    return true;
-                case "mqtts":
-                    useWebSocket = false; useTls = true; defaultPort = 8883;
-                    return true;
-                case "ws":
-                    useWebSocket = true; useTls = false; defaultPort = 80;
-                    return true;
-                case "wss":
-                    useWebSocket = true; useTls = true; defaultPort = 443;
-                    return true;
-                default:
-                    useWebSocket = false; useTls = false; defaultPort = 0;
-                    return false;
-            }
-        }
-
-        /// <summary>
-        /// Splits the URL user info into the decoded user name and password; the password is <c>null</c>
-        /// when the user info has no colon.
-        /// </summary>
-        private static void SplitUserInfo([NotNull] string userInfo, [NotNull] out string userName, [CanBeNull] out string password)
-        {
-            int colonIndex = userInfo.IndexOf(':');
-            if (colonIndex < 0)
-            {
-                userName = Uri.UnescapeDataString(userInfo);
-                password = null;
-                return;
-            }
-            userName = Uri.UnescapeDataString(userInfo.Substring(0, colonIndex));
-            password = Uri.UnescapeDataString(userInfo.Substring(colonIndex + 1));
+                "mqtt" => (false, false, 1883),
+                "mqtts" => (false, true, 8883),
+                "ws" => (true, false, 80),
+                "wss" => (true, true, 443),
+                _ => null,
+            };
         }
 
         /// <summary>
