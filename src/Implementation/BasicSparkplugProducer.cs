@@ -271,14 +271,23 @@ namespace BriviNex.EasySparkplug.Implementation
         private SparkplugPayload _lockedPayload;
 
         /// <summary>
+        /// Guards PublishingLockCount and _lockedPayload: the publishing timer and the caller's
+        /// threads lock, unlock and report at the same time.
+        /// </summary>
+        private readonly object _serializePublishingLock = new object();
+
+        /// <summary>
         /// Calls may nest. Only the first lock makes a new batch payload, so inner locks add to the
         /// same batch.
         /// </summary>
         public void LockPublishing()
         {
-            PublishingLockCount++;
-            if (PublishingLockCount == 1)
-                _lockedPayload = new SparkplugPayload();
+            lock (_serializePublishingLock)
+            {
+                PublishingLockCount++;
+                if (PublishingLockCount == 1)
+                    _lockedPayload = new SparkplugPayload();
+            }
         }
 
         /// <summary>
@@ -288,20 +297,24 @@ namespace BriviNex.EasySparkplug.Implementation
         /// </summary>
         public void UnlockPublishing()
         {
-            PublishingLockCount--;
-            if (PublishingLockCount == 0)
+            SparkplugPayload lockedPayload;
+            lock (_serializePublishingLock)
             {
-                StartableReaderWriterLockSlim.EnterReadLock();
-                try
-                {
-                    if (IsStarted)
-                        PublishDataPayload(_lockedPayload);
-                }
-                finally
-                {
-                    StartableReaderWriterLockSlim.ExitReadLock();
-                }
+                PublishingLockCount--;
+                if (PublishingLockCount != 0)
+                    return;
+                lockedPayload = _lockedPayload;
                 _lockedPayload = null;
+            }
+            StartableReaderWriterLockSlim.EnterReadLock();
+            try
+            {
+                if (IsStarted)
+                    PublishDataPayload(lockedPayload);
+            }
+            finally
+            {
+                StartableReaderWriterLockSlim.ExitReadLock();
             }
         }
 
@@ -758,14 +771,15 @@ namespace BriviNex.EasySparkplug.Implementation
 
                 // With no publishing lock the report goes out alone at once. Otherwise it joins
                 // the current batch and waits for the last unlock.
-                if (PublishingLockCount == 0)
+                lock (_serializePublishingLock)
                 {
-                    PublishDataPayload(new SparkplugPayload(metricName, sparkplugMetricElement));
+                    if (PublishingLockCount != 0)
+                    {
+                        _lockedPayload.Add(metricName, sparkplugMetricElement);
+                        return;
+                    }
                 }
-                else
-                {
-                    _lockedPayload.Add(metricName, sparkplugMetricElement);
-                }
+                PublishDataPayload(new SparkplugPayload(metricName, sparkplugMetricElement));
             }
             finally
             {
