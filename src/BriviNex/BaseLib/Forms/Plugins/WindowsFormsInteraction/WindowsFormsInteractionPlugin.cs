@@ -1,3 +1,6 @@
+// Stand-in: only the name and parameters of the Windows Forms interaction plugin, which is loaded by name at run time
+// and is absent on Linux (written for this project).
+
 using System;
 using System.ComponentModel.Design;
 using BriviNex.BaseLib.Configuration.Abstract;
