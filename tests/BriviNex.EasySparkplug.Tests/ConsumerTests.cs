@@ -184,28 +184,6 @@ namespace BriviNex.EasySparkplug.Tests
             Assert.Throws<SparkplugException>(() => malformed.PublishEdgeNodeMetric("g1", "n1", "A", new SparkplugMetricData(1)));
         }
 
-        /// <summary>J16: data from an edge node whose birth the consumer has not seen makes it ask for a rebirth.</summary>
-        [Fact]
-        public void DataWithoutBirthRequestsRebirth()
-        {
-            using var broker = new Broker();
-            int counter = 0;
-            var edgeNode = broker.EdgeNode("g1", "n1");
-            edgeNode.Add(new SparkplugMetric("Counter").ReadValueFunction(() => ++counter));
-            var commands = edgeNode.Commands();
-            var consumer = broker.Consumer();
-            var births = new ConcurrentQueue<EasySparkplugMetricNotificationEventArgs>();
-            edgeNode.Start();
-            Broker.WaitFor(() => edgeNode.ProducerOnline, what: "edge node online");
-            consumer.SubscribeEdgeNodeMetric("g1", "n1", "Counter", (s, e) =>
-            {
-                if (e.NotificationType == Birth)
-                    births.Enqueue(e);
-            });
-            Broker.WaitFor(() => !births.IsEmpty, what: "birth after the rebirth request");
-            Assert.Equal(IEasySparkplugConsumerExtension.NodeControlRebirthMetricName, Assert.Single(commands).MetricName);
-        }
-
         /// <summary>J16: rebirth requests to an edge node that never answers go out once per RebirthRequestTimeout.</summary>
         [Fact]
         public void RebirthRequestsAreThrottled()

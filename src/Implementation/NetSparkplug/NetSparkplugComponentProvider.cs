@@ -24,7 +24,7 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug;
 /// and the start/stop life cycle of one component record at a time.
 /// </summary>
 internal abstract class NetSparkplugComponentProvider :
-    ISparkplugComponentProvider, IMqttClientOptionsBuilderModifier
+    ISparkplugComponentProvider
 {
     #region Construction
 

@@ -8,7 +8,6 @@ using JetBrains.Annotations;
 using Microsoft.Extensions.Logging;
 
 using MQTTnet;
-using MQTTnet;
 
 using SparkplugNet.Core;
 using SparkplugNet.Core.Enumerations;

@@ -30,7 +30,7 @@ namespace BriviNex.MqttNet.Utilities
         /// </param>
         /// <param name="clientId">The MQTT client identifier.</param>
         /// <param name="persistentSession"><c>false</c> connects with a clean session.</param>
-        /// <param name="owner">Adjusts the options when it is an <see cref="IMqttClientOptionsBuilderModifier"/>.</param>
+        /// <param name="owner">The owner of the connection.</param>
         /// <param name="connectionState">The context of the connection the options are for.</param>
         /// <returns>The options, or a failed result when the URL or the options are not valid.</returns>
         [NotNull]
@@ -95,9 +95,6 @@ namespace BriviNex.MqttNet.Utilities
                     builder = builder.WithCredentials(Uri.UnescapeDataString(userInfoParts[0]),
                         userInfoParts.Length < 2 ? null : Encoding.UTF8.GetBytes(Uri.UnescapeDataString(userInfoParts[1])));
                 }
-
-                if (owner is IMqttClientOptionsBuilderModifier modifier)
-                    builder = modifier.ModifyMqttClientOptionsBuilder(builder) ?? builder;
 
                 return ValueResult.Success(builder.Build());
             }
