@@ -476,6 +476,8 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
 
     private void PublishNodeBirthPayload([NotNull] SparkplugPayload payload, bool isRebirth)
     {
+        // The birth is filtered on this thread, so the identification mode is set here as for data.
+        NetSparkplug.VersionBDynamicKnownMetricStorage.ThreadMetricIdentificationMode = MetricIdentificationMode;
         // A publish failure is reported but does not prevent the birth or rebirth notification.
         var exception = EdgeNodeProvider?.PublishNodeBirth(payload);
         if (exception != null)

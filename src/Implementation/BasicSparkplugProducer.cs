@@ -626,6 +626,8 @@ namespace BriviNex.EasySparkplug.Implementation
 
         protected void PublishDeviceBirthPayload([NotNull] SparkplugPayload payload, bool isRebirth)
         {
+            // The birth is filtered on this thread, so the identification mode is set here as for data.
+            NetSparkplug.VersionBDynamicKnownMetricStorage.ThreadMetricIdentificationMode = MetricIdentificationMode;
             // Device must be set, which is only the case on a started device-level producer;
             // Device.DeviceId has no null check. Birth or Rebirth is raised even when publishing
             // fails.

@@ -231,6 +231,7 @@ namespace BriviNex.EasySparkplug.Tests
     public sealed class BMetric
     {
         [ProtoMember(1)] public string Name { get; set; }
+        [ProtoMember(2)] public ulong? Alias { get; set; }
         [ProtoMember(4)] public uint Datatype { get; set; }
         [ProtoMember(8)] public BMetaData Metadata { get; set; }
         [ProtoMember(9)] public BPropertySet Properties { get; set; }

@@ -16,7 +16,7 @@ namespace BriviNex.EasySparkplug.Tests
     /// <summary>Consumer jobs through a broker: metric and payload subscriptions, commands, rebirth, unsubscribe (J13-J17).</summary>
     public class ConsumerTests
     {
-        /// <summary>J13: metric-name and wildcard id filters; a subscription made after the birth gets the last birth.</summary>
+        /// <summary>J13: metric-name and wildcard id filters on birth and death; a subscription made after the birth gets the last birth.</summary>
         [Fact]
         public void MetricSubscriptionFiltersSelectMetrics()
         {
@@ -50,6 +50,14 @@ namespace BriviNex.EasySparkplug.Tests
             consumer.SubscribeEdgeNodeMetric("g1", "n1", "B", (s, e) => late.Add(e));
             consumer.SubscribeEdgeNodeMetric("+", "n1", "B", (s, e) => late.Add(e));
             Assert.Equal(new object[] { "y", "y" }, Values(late, Birth));
+
+            // A death reaches each subscription for the metric names its filter selects.
+            edgeNode.Stop();
+            Broker.WaitFor(() => anyGroup.Count(e => e.NotificationType == Death) >= 3 && byName.Any(e => e.NotificationType == Death)
+                && anyNode.Any(e => e.NotificationType == Death), what: "deaths");
+            Assert.Equal(new[] { "A" }, byName.Names(Death));
+            Assert.Equal(new[] { "A", "B", "Node Control/Rebirth" }, anyGroup.Names(Death));
+            Assert.Equal(new[] { "B" }, anyNode.Names(Death));
         }
 
         /// <summary>J13: historical and transient filters, and AllowUnknownMetrics = false, on data.</summary>

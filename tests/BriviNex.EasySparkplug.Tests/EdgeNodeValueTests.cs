@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BriviNex.EasySparkplug.Generic;
 using BriviNex.EasySparkplug.OperationModel;
+using ProtoBuf;
 using Xunit;
 
 namespace BriviNex.EasySparkplug.Tests
@@ -72,16 +74,24 @@ namespace BriviNex.EasySparkplug.Tests
             Assert.Equal(9, Read(writeValueFunction).Value);
         }
 
-        [Fact]
-        public void ConsumerWritesReachEdgeNodeAndDeviceAndAreEchoed()
+        /// <summary>Also J26: what carries name and alias on the wire, per the producers' metric identification mode.</summary>
+        [Theory]
+        [InlineData(SparkplugMetricIdentificationMode.Alias, "DBIRTH name alias|DCMD alias|DDATA alias|NBIRTH name|NBIRTH name alias|NCMD alias|NDATA alias")]
+        [InlineData(SparkplugMetricIdentificationMode.Name, "DBIRTH name|DCMD name|DDATA name|NBIRTH name|NCMD name|NDATA name")]
+        [InlineData(SparkplugMetricIdentificationMode.NameAndAlias,
+            "DBIRTH name alias|DCMD alias|DDATA name alias|NBIRTH name|NBIRTH name alias|NCMD alias|NDATA name alias")]
+        public void ConsumerWritesReachEdgeNodeAndDeviceAndAreEchoed(SparkplugMetricIdentificationMode mode, string wireForms)
         {
             using var broker = new Broker();
+            var wire = broker.Wire("spBv1.0/g3/#");
             var edgeNode = broker.EdgeNode("g3", "n3");
+            edgeNode.MetricIdentificationMode = mode;
             edgeNode.Add(new SparkplugMetric("Setpoint").ValueType<double>());
             var nodeWrites = new ConcurrentQueue<object>();
             edgeNode.Write += (sender, e) => { nodeWrites.Enqueue(e.Data.Value); e.HandleAndReturn(true); };
             var deviceWrites = new ConcurrentQueue<int>();
-            edgeNode.Devices.Add(new SparkplugDevice("d3", new[] { new SparkplugMetric("Limit").WriteValueAction<int>(deviceWrites.Enqueue) }));
+            edgeNode.Devices.Add(new SparkplugDevice("d3", new[] { new SparkplugMetric("Limit").WriteValueAction<int>(deviceWrites.Enqueue) })
+                { MetricIdentificationMode = mode });
             var consumer = broker.Consumer(out var notifications);
             consumer.SubscribeEdgeNodeMetric("g3", "n3", "#");
             consumer.SubscribeDeviceMetric("g3", "n3", "d3", "#");
@@ -97,6 +107,13 @@ namespace BriviNex.EasySparkplug.Tests
             // The write of the wrong data type never reached the handler.
             Assert.Equal(new object[] { 42.5 }, nodeWrites);
             Assert.Equal(new[] { 7 }, deviceWrites);
+
+            // Each message type with the fields its metrics carry (bdSeq left out; the NBIRTH "name" only is Node Control/Rebirth).
+            Broker.WaitFor(() => wire.Count("spBv1.0/g3/NDATA/n3") > 0 && wire.Count("spBv1.0/g3/DDATA/n3/d3") > 0, what: "data on the wire");
+            var forms = wire.Messages.SelectMany(m => Serializer.Deserialize<BPayload>(new MemoryStream(m.Payload)).Metrics
+                .Where(metric => metric.Name != "bdSeq")
+                .Select(metric => $"{m.Topic.Split('/')[2]}{(metric.Name != null ? " name" : "")}{(metric.Alias != null ? " alias" : "")}"));
+            Assert.Equal(wireForms, string.Join("|", forms.Distinct().OrderBy(f => f, StringComparer.Ordinal)));
         }
 
         [Fact]

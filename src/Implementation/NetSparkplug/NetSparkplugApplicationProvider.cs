@@ -665,9 +665,9 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
             // we need to detect with TryGet..., and update with "AddNew".
             var id = (componentType, groupId, edgeNodeId, deviceId);
 
-            // A null record list marks a death: every metric path remembered for this ID is
-            // reported as dead to each matching metric subscriber, then the remembered set is
-            // discarded.
+            // A null record list marks a death: each metric path remembered for this ID is
+            // reported as dead to each metric subscriber whose filter matches it, then the
+            // remembered set is discarded.
             if (metricRecords is null)
             {
                 foreach (var keyValuePair in _metricSubscriptionDictionary)
@@ -683,7 +683,8 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                             if (_receivedDataMetricNameSetDictionary.TryGetValue(id, out var metricNameSetForTheID))
                             {
                                 foreach (var metricPath in metricNameSetForTheID)
-                                    metricCallbackAction.Invoke(applicationMetricCallbacks, metricPath, null, null);
+                                    if (keyValuePair.Value.Match(componentType, groupId, edgeNodeId, deviceId, metricPath))
+                                        metricCallbackAction.Invoke(applicationMetricCallbacks, metricPath, null, null);
                             }
                         }
                     }
@@ -706,8 +707,8 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                     lock (_receivedDataMetricNameSetDictionary)
                     {
                         // Paths are remembered before the subscription filter is applied, so a
-                        // later death reports every path seen, including ones no current
-                        // subscriber matched.
+                        // later death can report each path seen to the subscribers that match it
+                        // then.
                         if (!_receivedDataMetricNameSetDictionary
                             .TryGetValue(id, out var metricPathSetForTheID))
                         {

@@ -57,13 +57,11 @@ using SparkplugNet.VersionB.Data;
         var key = (groupIdentifier, edgeNodeIdentifier, deviceIdentifier);
         if (!_aliasManagerDictionary.TryGetValue(key, out var aliasManager))
         {
-            GetAliasManagerParameters(key, out var metricIdentificationMode);
-            aliasManager = new SparkplugAliasManager()
-            {
-                MetricIdentificationMode = metricIdentificationMode
-            };
+            aliasManager = new SparkplugAliasManager();
             _aliasManagerDictionary.AddNew(key, aliasManager);
         }
+        GetAliasManagerParameters(key, out var metricIdentificationMode);
+        aliasManager.MetricIdentificationMode = metricIdentificationMode;
         
         if (shouldClearMetrics == true)
         {
