@@ -233,21 +233,23 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
         StartableReaderWriterLockSlim.EnterWriteLock();
         try
         {
-            // Devices are stopped and detached first, while the provider still exists, and the
-            // system is released only afterwards.
-            Devices.ForAll(device =>
-            {
-                var basicDevice = device.BasicDevice;
-                basicDevice.Stop();
-                basicDevice.BasicEdgeNode = null;
-                basicDevice.EdgeNode = null;
-                basicDevice.ParentBasicProducer = null;
-            });
+            // Devices are stopped first, while the provider still exists, and the system is
+            // released afterwards; devices are detached last, because the system's disconnection
+            // still reaches their data sources.
+            Devices.ForAll(device => device.BasicDevice.Stop());
 
             if (AutoConnectSystem)
             {
                 InternalPerformDisconnectSystem();
             }
+
+            Devices.ForAll(device =>
+            {
+                var basicDevice = device.BasicDevice;
+                basicDevice.BasicEdgeNode = null;
+                basicDevice.EdgeNode = null;
+                basicDevice.ParentBasicProducer = null;
+            });
 
             base.Stop();
         }
@@ -445,6 +447,9 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
     private void InternalPerformConnectSystem()
     {
         RequestSystemAndEdgeNodeProvider();
+        // The devices publish through the node's provider, and already copied the earlier one
+        // when they started.
+        Devices.ForAll(device => device.BasicDevice.EdgeNodeProvider = EdgeNodeProvider);
         // A failed system lookup still leaves a provider set, so the non-null assertion holds
         // after the request.
         EdgeNodeProvider!.Start();
@@ -454,6 +459,7 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
     {
         EdgeNodeProvider!.Stop();
         ReleaseSystemAndEdgeNodeProvider();
+        Devices.ForAll(device => device.BasicDevice.EdgeNodeProvider = null);
     }
 
     private void NodeControlRebirthMetric_WriteValue(bool value)

@@ -91,6 +91,11 @@ internal class BasicSparkplugDevice : BasicSparkplugProducer, ISparkplugDevice
         UpdateIsAlive();
     }
 
+    /// <summary>
+    /// A device's birth and death follow <see cref="IsAlive" />.
+    /// </summary>
+    protected override bool IsBorn => IsAlive;
+
     protected override void OnProducerOnlineChanged()
     {
         // The base handler runs first so ProducerOnline is current when liveness is recomputed.
@@ -234,6 +239,8 @@ internal class BasicSparkplugDevice : BasicSparkplugProducer, ISparkplugDevice
         try
         {
             base.Stop();
+            // A stopped device is not alive, whatever its data source connection mode.
+            UpdateIsAlive();
             // The provider is dropped after the base stop so stopping can still use it.
             EdgeNodeProvider = null;
         }
@@ -275,9 +282,9 @@ internal class BasicSparkplugDevice : BasicSparkplugProducer, ISparkplugDevice
 
     private void UpdateIsAlive()
     {
-        // A device is alive only when its node is online, its data source is connected and it is
-        // not frozen; any one failing produces a device death.
-        IsAlive = ProducerOnline && DataSourceCondition.ConnectionState == ConnectionState.Connected && !IsFrozen;
+        // A device is alive only when it is started, its node is online, its data source is
+        // connected and it is not frozen; any one failing produces a device death.
+        IsAlive = IsStarted && ProducerOnline && DataSourceCondition.ConnectionState == ConnectionState.Connected && !IsFrozen;
     }
     #endregion
 

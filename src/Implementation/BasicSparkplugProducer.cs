@@ -44,7 +44,7 @@ namespace BriviNex.EasySparkplug.Implementation
         /// A converter object assigned to this producer.
         /// </summary>
         [CanBeNull]
-        public ISparkplugEdgeNodeProvider EdgeNodeProvider { get; protected set; }
+        public ISparkplugEdgeNodeProvider EdgeNodeProvider { get; internal set; }
 
         /// <summary>
         /// Reference to a parent producer - used when the producer is used as a device level.
@@ -217,6 +217,10 @@ namespace BriviNex.EasySparkplug.Implementation
 
         private void InternalPerformDisconnectDataSource()
         {
+            // A data source that is disconnected or disconnecting is left as it is, so
+            // DisconnectDataSource is raised once per disconnection.
+            if (_dataSourceCondition.ConnectionState is ConnectionState.Disconnected or ConnectionState.Disconnecting)
+                return;
             // If no DisconnectDataSource handler sets Handled, the disconnection completes at
             // once; otherwise the handler must call DataSourceDisconnectionSuccess.
             DataSourceCondition = new ConnectedCondition(ConnectionState.Disconnecting);
@@ -669,6 +673,11 @@ namespace BriviNex.EasySparkplug.Implementation
         }
 
         /// <summary>
+        /// Indicates that the producer's Birth stands, so it may publish data.
+        /// </summary>
+        protected virtual bool IsBorn => ProducerOnline;
+
+        /// <summary>
         /// Indicates the producer is online, i.e. its Birth message has been sent.
         /// </summary>
         /// <remarks>
@@ -804,9 +813,9 @@ namespace BriviNex.EasySparkplug.Implementation
                 {
                     if (_sendingDataMessagesPaused)
                         return;
-                    // Data is only published after Birth has made the producer online; anything
-                    // sent before that is dropped, not queued.
-                    if (!ProducerOnline)
+                    // Data is only published while the producer's Birth stands; anything sent
+                    // before that or after its Death is dropped, not queued.
+                    if (!IsBorn)
                         return;
 
                     var exception =

@@ -237,6 +237,7 @@ namespace BriviNex.EasySparkplug.Tests
         [ProtoMember(9)] public BPropertySet Properties { get; set; }
         [ProtoMember(10)] public uint? IntValue { get; set; }
         [ProtoMember(11)] public ulong? LongValue { get; set; }
+        [ProtoMember(13)] public double? DoubleValue { get; set; }
         [ProtoMember(15)] public string StringValue { get; set; }
         [ProtoMember(18)] public BTemplate TemplateValue { get; set; }
     }

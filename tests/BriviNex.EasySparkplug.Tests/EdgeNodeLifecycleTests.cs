@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using BriviNex.BaseLib.Communication;
 using BriviNex.EasySparkplug.OperationModel;
 using BriviNex.EasySparkplug.Services;
@@ -10,8 +11,9 @@ using Xunit;
 
 namespace BriviNex.EasySparkplug.Tests
 {
-    /// <summary>Edge node lifecycle jobs: data source (J8), system connection and primary host (J9), rebirth, also on a
-    /// consumer's request (J10, J16), command/connection notifications (J11), producer monitoring (J12).</summary>
+    /// <summary>Edge node lifecycle jobs: data source, also following the system or the birth (J8), manual system connection
+    /// and primary host (J9), rebirth, also on a consumer's request (J10, J16), command/connection notifications (J11),
+    /// producer monitoring (J12).</summary>
     public class EdgeNodeLifecycleTests
     {
         [Fact]
@@ -54,6 +56,60 @@ namespace BriviNex.EasySparkplug.Tests
                 conditions.Select(c => c.ConnectionState));
             Assert.Equal("source down", conditions.ElementAt(1).Exception?.Message);
             Assert.Equal((1, 1, 1), (statistics.ConnectionCount, statistics.DisconnectionCount, statistics.FailureCount));
+        }
+
+        [Fact]
+        public void SystemConnectedDataSourceDisconnectsOnceAndStopReturns()
+        {
+            using var broker = new Broker();
+            var wire = broker.Wire("spBv1.0/g8s/#");
+            int counter = 0, connects = 0, disconnects = 0;
+            var edgeNode = broker.EdgeNode("g8s", "n");
+            edgeNode.PublishingInterval = 150;
+            edgeNode.DataSourceConnectionMode = SparkplugDataSourceConnectionMode.WhenSystemConnected;
+            edgeNode.Add(new SparkplugMetric("Counter").ReadValueFunction(() => ++counter));
+            edgeNode.ConnectDataSource += (sender, e) => connects++;
+            edgeNode.DisconnectDataSource += (sender, e) => disconnects++;
+            edgeNode.Start();
+            Broker.WaitFor(() => wire.Count("spBv1.0/g8s/NDATA/n") > 0, what: "NDATA");
+
+            Assert.True(Task.Run(edgeNode.Stop).Wait(10000), "Stop did not return");
+            wire.WaitFor("spBv1.0/g8s/NDEATH/n");
+            Assert.Equal((1, 1), (connects, disconnects));
+        }
+
+        [Fact]
+        public void DevicesFollowingSystemOrBirthSendDeathsOnStop()
+        {
+            using var broker = new Broker();
+            var wire = broker.Wire("spBv1.0/g8d/#");
+            var edgeNode = broker.EdgeNode("g8d", "n");
+            edgeNode.Devices.Add(new SparkplugDevice("d1") { DataSourceConnectionMode = SparkplugDataSourceConnectionMode.WhenSystemConnected });
+            edgeNode.Devices.Add(new SparkplugDevice("d2") { DataSourceConnectionMode = SparkplugDataSourceConnectionMode.WhenProducerOnline });
+            edgeNode.Start();
+            Broker.WaitFor(() => wire.Count("spBv1.0/g8d/DBIRTH/n/d1") + wire.Count("spBv1.0/g8d/DBIRTH/n/d2") == 2, what: "DBIRTHs");
+
+            edgeNode.Stop();
+            wire.WaitFor("spBv1.0/g8d/NDEATH/n");
+            Assert.Equal(new[] { "DDEATH", "DDEATH", "NDEATH" }, wire.Messages.Select(m => m.Topic.Split('/')[2]).Skip(3));
+        }
+
+        [Fact]
+        public void ManuallyConnectedSystemCarriesDevices()
+        {
+            using var broker = new Broker();
+            var wire = broker.Wire("spBv1.0/g9m/#");
+            int counter = 0;
+            var edgeNode = broker.EdgeNode("g9m", "n");
+            edgeNode.AutoConnectSystem = false;
+            edgeNode.Devices.Add(new SparkplugDevice("d1", new[] { new SparkplugMetric("X").ReadValueFunction(() => ++counter) }) { PublishingInterval = 100 });
+            edgeNode.Start();
+            edgeNode.PerformConnectSystem();
+            wire.WaitFor("spBv1.0/g9m/DDATA/n/d1");
+
+            edgeNode.PerformDisconnectSystem();
+            wire.WaitFor("spBv1.0/g9m/NDEATH/n");
+            Assert.Equal(new[] { "NBIRTH", "DBIRTH", "DDATA", "DDEATH", "NDEATH" }, wire.Messages.Select(m => m.Topic.Split('/')[2]).Distinct());
         }
 
         [Fact]

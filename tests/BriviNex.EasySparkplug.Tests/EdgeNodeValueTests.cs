@@ -261,7 +261,8 @@ namespace BriviNex.EasySparkplug.Tests
         {
             using var broker = new Broker();
             // The message types on the wire for the edge node, with the device id for device messages.
-            var wire = broker.Wire("spBv1.0/g7/#").Messages.Select(m => m.Topic.Split('/')).Select(parts => parts.Length > 4 ? $"{parts[2]} {parts[4]}" : parts[2]);
+            var raw = broker.Wire("spBv1.0/g7/#");
+            var wire = raw.Messages.Select(m => m.Topic.Split('/')).Select(parts => parts.Length > 4 ? $"{parts[2]} {parts[4]}" : parts[2]);
             var edgeNode = broker.EdgeNode("g7", "n7");
             var temperature = new SparkplugMetric("Temperature").ValueType<double>();
             var device = new SparkplugDevice("d7", new[] { temperature });
@@ -280,12 +281,18 @@ namespace BriviNex.EasySparkplug.Tests
             Assert.True(device.IsFrozen);
             Assert.False(device.IsAlive);
             Broker.WaitFor(() => wire.Contains("DDEATH d7"), what: "device death on freeze");
+            // A frozen device sends no data; its rebirth on thaw carries the current value, and data follows again.
+            temperature.UpdateReadData(22.5);
             device.Thaw();
             Broker.WaitFor(() => wire.Count(type => type == "DBIRTH d7") == 2, what: "device rebirth on thaw");
+            var rebirth = Serializer.Deserialize<BPayload>(new MemoryStream(raw.Messages.Last(m => m.Topic.Contains("DBIRTH")).Payload));
+            Assert.Equal(22.5, rebirth.Metrics.Single(m => m.Name == "Temperature").DoubleValue);
+            temperature.UpdateReadData(23.5);
+            Broker.WaitFor(() => wire.Count(type => type == "DDATA d7") == 2, what: "device data after thaw");
 
             edgeNode.Stop();
             Broker.WaitFor(() => wire.Contains("NDEATH"), what: "node death");
-            Assert.Equal(new[] { "NBIRTH", "DBIRTH d7", "DDATA d7", "DDEATH d7", "DBIRTH d7", "DDEATH d7", "NDEATH" }, wire);
+            Assert.Equal(new[] { "NBIRTH", "DBIRTH d7", "DDATA d7", "DDEATH d7", "DBIRTH d7", "DDATA d7", "DDEATH d7", "NDEATH" }, wire);
             Assert.Equal(new[] { "alive=True", "frozen=True", "alive=False", "frozen=False", "alive=True", "alive=False" }, changes);
         }
 

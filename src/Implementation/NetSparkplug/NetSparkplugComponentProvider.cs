@@ -151,19 +151,26 @@ internal abstract class NetSparkplugComponentProvider :
 
     public void Stop()
     {
-        IsStarted = false;
-
         NetSparkplugComponentRecord netSparkplugComponentRecord = NetSparkplugComponentRecord;
         if (netSparkplugComponentRecord == null)
         {
+            IsStarted = false;
             return;
         }
 
         // The SDK stop runs only when the start task finished without fault; the condition is set
-        // to stopped first so the disconnection that follows is not reported as an error.
-        if (_startTask.TryWait() == null)
+        // to stopped first so the disconnection that follows is not reported as an error, and
+        // while the component still counts as started, so the deaths it brings about (devices
+        // going offline) are published before the SDK stop.
+        bool sdkStarted = _startTask.TryWait() == null;
+        if (sdkStarted)
         {
             ConnectedCondition = new ConnectedCondition(ConnectionState.Stopped, ConnectedCondition.Exception);
+        }
+
+        IsStarted = false;
+        if (sdkStarted)
+        {
             netSparkplugComponentRecord.StopAsync().SafeWait();
         }
 
