@@ -234,8 +234,9 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
         try
         {
             // Devices are stopped first, while the provider still exists, and the system is
-            // released afterwards; devices are detached last, because the system's disconnection
-            // still reaches their data sources.
+            // released afterwards; devices are detached only once the system is released, because
+            // its disconnection still reaches their data sources. A manually connected system that
+            // is still there detaches them when PerformDisconnectSystem releases it.
             Devices.ForAll(device => device.BasicDevice.Stop());
 
             if (AutoConnectSystem)
@@ -243,13 +244,10 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
                 InternalPerformDisconnectSystem();
             }
 
-            Devices.ForAll(device =>
+            if (EdgeNodeProvider is null)
             {
-                var basicDevice = device.BasicDevice;
-                basicDevice.BasicEdgeNode = null;
-                basicDevice.EdgeNode = null;
-                basicDevice.ParentBasicProducer = null;
-            });
+                DetachDevices();
+            }
 
             base.Stop();
         }
@@ -460,6 +458,21 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
         EdgeNodeProvider!.Stop();
         ReleaseSystemAndEdgeNodeProvider();
         Devices.ForAll(device => device.BasicDevice.EdgeNodeProvider = null);
+        if (!IsStarted)
+        {
+            DetachDevices();
+        }
+    }
+
+    private void DetachDevices()
+    {
+        Devices.ForAll(device =>
+        {
+            var basicDevice = device.BasicDevice;
+            basicDevice.BasicEdgeNode = null;
+            basicDevice.EdgeNode = null;
+            basicDevice.ParentBasicProducer = null;
+        });
     }
 
     private void NodeControlRebirthMetric_WriteValue(bool value)

@@ -218,9 +218,14 @@ namespace BriviNex.EasySparkplug.Implementation
         private void InternalPerformDisconnectDataSource()
         {
             // A data source that is disconnected or disconnecting is left as it is, so
-            // DisconnectDataSource is raised once per disconnection.
+            // DisconnectDataSource is raised once per disconnection; a reconnect pending after a
+            // failure is still cancelled, since this disconnection is on purpose.
             if (_dataSourceCondition.ConnectionState is ConnectionState.Disconnected or ConnectionState.Disconnecting)
+            {
+                _reconnectionTimer?.Dispose();
+                _reconnectionTimer = null;
                 return;
+            }
             // If no DisconnectDataSource handler sets Handled, the disconnection completes at
             // once; otherwise the handler must call DataSourceDisconnectionSuccess.
             DataSourceCondition = new ConnectedCondition(ConnectionState.Disconnecting);

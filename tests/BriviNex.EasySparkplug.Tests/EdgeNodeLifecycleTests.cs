@@ -56,6 +56,13 @@ namespace BriviNex.EasySparkplug.Tests
                 conditions.Select(c => c.ConnectionState));
             Assert.Equal("source down", conditions.ElementAt(1).Exception?.Message);
             Assert.Equal((1, 1, 1), (statistics.ConnectionCount, statistics.DisconnectionCount, statistics.FailureCount));
+
+            // Disconnecting on purpose cancels a reconnect pending after a failure.
+            edgeNode.PerformConnectDataSource();
+            edgeNode.DataSourceConnectionFailure(new InvalidOperationException("source down"), 300);
+            edgeNode.PerformDisconnectDataSource();
+            Thread.Sleep(600);
+            Assert.Equal((3, 1), (connects, disconnects));
         }
 
         [Fact]
@@ -103,6 +110,8 @@ namespace BriviNex.EasySparkplug.Tests
             var edgeNode = broker.EdgeNode("g9m", "n");
             edgeNode.AutoConnectSystem = false;
             edgeNode.Devices.Add(new SparkplugDevice("d1", new[] { new SparkplugMetric("X").ReadValueFunction(() => ++counter) }) { PublishingInterval = 100 });
+            edgeNode.Devices.Add(new SparkplugDevice("d2") { DataSourceConnectionMode = SparkplugDataSourceConnectionMode.WhenSystemConnected });
+            edgeNode.Devices.Add(new SparkplugDevice("d3") { DataSourceConnectionMode = SparkplugDataSourceConnectionMode.WhenProducerOnline });
             edgeNode.Start();
             edgeNode.PerformConnectSystem();
             wire.WaitFor("spBv1.0/g9m/DDATA/n/d1");
@@ -110,6 +119,13 @@ namespace BriviNex.EasySparkplug.Tests
             edgeNode.PerformDisconnectSystem();
             wire.WaitFor("spBv1.0/g9m/NDEATH/n");
             Assert.Equal(new[] { "NBIRTH", "DBIRTH", "DDATA", "DDEATH", "NDEATH" }, wire.Messages.Select(m => m.Topic.Split('/')[2]).Distinct());
+
+            // Stopping first leaves the system connected; disconnecting it afterwards still ends the node's session.
+            edgeNode.PerformConnectSystem();
+            Broker.WaitFor(() => wire.Count("spBv1.0/g9m/DBIRTH/n/d3") == 2, what: "second DBIRTH");
+            edgeNode.Stop();
+            edgeNode.PerformDisconnectSystem();
+            Broker.WaitFor(() => wire.Count("spBv1.0/g9m/NDEATH/n") == 2, what: "second NDEATH");
         }
 
         [Fact]
