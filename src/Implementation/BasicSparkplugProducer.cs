@@ -217,15 +217,14 @@ namespace BriviNex.EasySparkplug.Implementation
 
         private void InternalPerformDisconnectDataSource()
         {
+            // A pending reconnect is cancelled so it cannot reconnect a data source that is being
+            // disconnected on purpose.
+            _reconnectionTimer?.Dispose();
+            _reconnectionTimer = null;
             // A data source that is disconnected or disconnecting is left as it is, so
-            // DisconnectDataSource is raised once per disconnection; a reconnect pending after a
-            // failure is still cancelled, since this disconnection is on purpose.
+            // DisconnectDataSource is raised once per disconnection.
             if (_dataSourceCondition.ConnectionState is ConnectionState.Disconnected or ConnectionState.Disconnecting)
-            {
-                _reconnectionTimer?.Dispose();
-                _reconnectionTimer = null;
                 return;
-            }
             // If no DisconnectDataSource handler sets Handled, the disconnection completes at
             // once; otherwise the handler must call DataSourceDisconnectionSuccess.
             DataSourceCondition = new ConnectedCondition(ConnectionState.Disconnecting);
@@ -467,10 +466,6 @@ namespace BriviNex.EasySparkplug.Implementation
 
         protected virtual void OnDataSourceDisconnecting()
         {
-            // A pending reconnect is cancelled so it cannot reconnect a data source that is being
-            // disconnected on purpose.
-            _reconnectionTimer?.Dispose();
-            _reconnectionTimer = null;
             StopPublishing();
         }
 
