@@ -190,6 +190,7 @@ namespace BriviNex.EasySparkplug.Implementation
                     OnDataSourceConnected();
                     break;
 
+                case ConnectionState.Disconnected:
                 case ConnectionState.Disconnecting:
                     OnDataSourceDisconnecting();
                     break;
@@ -560,10 +561,11 @@ namespace BriviNex.EasySparkplug.Implementation
             if (reconnectIntervalMilliseconds >= 0)
             {
                 // The timer fires once after the interval, and only tries again if nothing has
-                // changed the condition from Disconnected in the meantime.
+                // changed the condition from Disconnected in the meantime. The lock is upgradeable,
+                // so a ConnectDataSource handler may report success or failure at once.
                 _reconnectionTimer = _timing.CreateTimer(_ =>
                 {
-                    DataSourceConnectionReaderWriterLockSlim.EnterReadLock();
+                    DataSourceConnectionReaderWriterLockSlim.EnterUpgradeableReadLock();
                     try
                     {
                         if (_dataSourceCondition.ConnectionState == ConnectionState.Disconnected)
@@ -571,7 +573,7 @@ namespace BriviNex.EasySparkplug.Implementation
                     }
                     finally
                     {
-                        DataSourceConnectionReaderWriterLockSlim.ExitReadLock();
+                        DataSourceConnectionReaderWriterLockSlim.ExitUpgradeableReadLock();
                     }
                 }, null, reconnectIntervalMilliseconds);
             }

@@ -25,9 +25,16 @@ namespace BriviNex.EasySparkplug.Tests
             var edgeNode = broker.EdgeNode("g8", "n8");
             edgeNode.PublishingInterval = 50;
             edgeNode.DataSourceConnectionMode = SparkplugDataSourceConnectionMode.Manual;
-            edgeNode.Add(new SparkplugMetric("Counter").ReadValueFunction(() => counter));
+            edgeNode.Add(new SparkplugMetric("Counter").ReadValueFunction(() => counter++));
             var conditions = new ConcurrentQueue<ConnectedCondition>();
-            edgeNode.ConnectDataSource += (sender, e) => { e.Handled = true; Interlocked.Increment(ref connects); };
+            // The first connection is reported later; the first retry fails again from within its handler, later ones succeed at once.
+            edgeNode.ConnectDataSource += (sender, e) =>
+            {
+                int attempt = Interlocked.Increment(ref connects);
+                e.Handled = attempt <= 2;
+                if (attempt == 2)
+                    edgeNode.DataSourceConnectionFailure(new InvalidOperationException("still down"), 300);
+            };
             edgeNode.DisconnectDataSource += (sender, e) => Interlocked.Increment(ref disconnects);
             ConnectedConditionStatistics statistics = null;
             edgeNode.DataSourceConditionChanged += (sender, e) => { conditions.Enqueue(e.ConnectedCondition); statistics = e.Statistics; };
@@ -38,12 +45,9 @@ namespace BriviNex.EasySparkplug.Tests
 
             edgeNode.PerformConnectDataSource();
             Assert.Equal(1, connects);
-            counter = 2;
             edgeNode.DataSourceConnectionFailure(new InvalidOperationException("source down"), 300);
             Broker.WaitFor(() => connects == 2, what: "reconnect attempt");
             Assert.Equal(0, wire.Count(ndata));
-
-            edgeNode.DataSourceConnectionSuccess();
             Broker.WaitFor(() => wire.Count(ndata) > 0, what: "NDATA");
 
             edgeNode.PerformDisconnectDataSource();
@@ -51,18 +55,23 @@ namespace BriviNex.EasySparkplug.Tests
             Assert.Equal(new[]
                 {
                     ConnectionState.Connecting, ConnectionState.Disconnected, ConnectionState.Connecting,
-                    ConnectionState.Connected, ConnectionState.Disconnecting, ConnectionState.Disconnected,
+                    ConnectionState.Disconnected, ConnectionState.Connecting, ConnectionState.Connected,
+                    ConnectionState.Disconnecting, ConnectionState.Disconnected,
                 },
                 conditions.Select(c => c.ConnectionState));
             Assert.Equal("source down", conditions.ElementAt(1).Exception?.Message);
-            Assert.Equal((1, 1, 1), (statistics.ConnectionCount, statistics.DisconnectionCount, statistics.FailureCount));
+            Assert.Equal("still down", conditions.ElementAt(3).Exception?.Message);
+            Assert.Equal((1, 1, 2), (statistics.ConnectionCount, statistics.DisconnectionCount, statistics.FailureCount));
 
-            // Disconnecting on purpose cancels a reconnect pending after a failure.
+            // A failure of a connected data source stops publishing, and disconnecting on purpose
+            // cancels the reconnect pending after it.
             edgeNode.PerformConnectDataSource();
             edgeNode.DataSourceConnectionFailure(new InvalidOperationException("source down"), 300);
             edgeNode.PerformDisconnectDataSource();
-            Thread.Sleep(600);
-            Assert.Equal((3, 1), (connects, disconnects));
+            Thread.Sleep(300);
+            int sent = wire.Count(ndata);
+            Thread.Sleep(300);
+            Assert.Equal((4, 1, sent), (connects, disconnects, wire.Count(ndata)));
         }
 
         [Fact]
