@@ -389,13 +389,20 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
         }
 
         // With a primary host, going offline restarts the provider so the node reconnects and is
-        // reborn once the host returns.
-        if (!string.IsNullOrEmpty(PrimaryHostId) && !ProducerOnline)
+        // reborn once the host returns. No restart runs while another thread stops the node.
+        if (!string.IsNullOrEmpty(PrimaryHostId) && !ProducerOnline && StartableReaderWriterLockSlim.TryEnterReadLock(0))
         {
-            EdgeNodeProvider?.Stop();
-            OnDeath();
-            EdgeNodeProvider?.Start();
-            OnBirth();
+            try
+            {
+                EdgeNodeProvider?.Stop();
+                OnDeath();
+                EdgeNodeProvider?.Start();
+                OnBirth();
+            }
+            finally
+            {
+                StartableReaderWriterLockSlim.ExitReadLock();
+            }
         }
     }
 
