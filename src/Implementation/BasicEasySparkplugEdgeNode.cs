@@ -261,17 +261,16 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
 
     /// <summary>
     /// A timestamp older than the last one seen is ignored as stale; a DateTime.MinValue timestamp
-    /// always applies. The last timestamp is recorded either way, so a MinValue payload resets the
-    /// ordering.
+    /// always applies. The last timestamp is recorded with each payload that applies, so a MinValue
+    /// payload resets the ordering, and a stale one does not lower it.
     /// </summary>
     public void OnApplicationStatePayload(bool online, DateTime timestamp)
     {
         if ((timestamp == DateTime.MinValue) || (timestamp >= _lastApplicationStateTimestamp))
         {
             ApplicationOnline = online;
+            _lastApplicationStateTimestamp = timestamp;
         }
-
-        _lastApplicationStateTimestamp = timestamp;
     }
 
     public void OnCommandMetric(SparkplugComponentTypes componentType, string deviceId, string metricName,
@@ -286,8 +285,9 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
         }
 
         // Notification is raised before the value is written, so listeners see the command before
-        // the metric's write action runs.
-        var eventArgs = new EasySparkplugMetricNotificationEventArgs(CommandMetricSubscriptionArguments, componentType,
+        // the metric's write action runs. Like payload commands, it carries the target producer's
+        // own subscription arguments.
+        var eventArgs = new EasySparkplugMetricNotificationEventArgs(producer.CommandMetricSubscriptionArguments, componentType,
             SparkplugNotificationType.Command, SystemDescriptor, GroupId, ResolvedEdgeNodeId, deviceId, metricName,
             null, metricData);
         producer.RaiseMetricNotification(eventArgs);

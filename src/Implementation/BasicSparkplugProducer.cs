@@ -373,6 +373,10 @@ namespace BriviNex.EasySparkplug.Implementation
             StartableReaderWriterLockSlim.EnterReadLock();
             try
             {
+                // A timer that already runs is kept, so a second connection makes no second timer
+                // and takes no second publishing lock.
+                if (_publishingTimer != null)
+                    return;
                 // With no timer, ReportByException sends each report on its own, since nothing
                 // holds the publishing lock.
                 if (_publishingInterval == Timeout.Infinite)
@@ -411,8 +415,13 @@ namespace BriviNex.EasySparkplug.Implementation
                     var timerDisposedEvent = new ManualResetEvent(false);
                     if (_publishingTimer.Dispose(timerDisposedEvent))
                     {
+                        // A handle not waited on is left to the finalizer, as the timer may still
+                        // signal it.
                         if (!StartableReaderWriterLockSlim.IsWriteLockHeld)
+                        {
                             timerDisposedEvent.WaitOne();
+                            timerDisposedEvent.Dispose();
+                        }
                         UnlockPublishing();
                     }
                 }

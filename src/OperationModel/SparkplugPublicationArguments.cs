@@ -118,7 +118,9 @@ namespace BriviNex.EasySparkplug.OperationModel
             [Throws(typeof(InvalidEnumArgumentException))]
             set
             {
-                // Stores the value as given.
+                // Only a single component type, Edge Node or Device, can be published to.
+                Always.Requires<InvalidEnumArgumentException>(
+                    value is SparkplugComponentTypes.EdgeNode or SparkplugComponentTypes.Device, nameof(value));
                 _componentType = value;
             }
         }

@@ -772,10 +772,9 @@ namespace BriviNex.EasySparkplug.System
 			Always.RequiresNotNull(serviceType, "serviceType");
 			#endregion
 
-			// This reads the container directly and does not call EnsureStaticActivation. The
-			// plugin-management and timing services appear here only after SharedServiceProvider
-			// has been read at least once.
-			return SharedServiceContainer.GetService(serviceType);
+			// Read through SharedServiceProvider, so the static activation that adds the
+			// plugin-management and timing services has run.
+			return SharedServiceProvider.GetService(serviceType);
 		}
 
 		#endregion

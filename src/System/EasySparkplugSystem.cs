@@ -78,9 +78,8 @@ namespace BriviNex.EasySparkplug.System
             if (system is null)
                 return null;
 
-            // Unlike ToSystemDescriptor, this overload does not pass SparkplugVersion, so the
-            // resulting descriptor takes whatever version its constructor defaults to.
-            return new SparkplugSystemDescriptor(system.SystemId, system.ConnectionDescriptor);
+            // Like ToSystemDescriptor, the system's SparkplugVersion is carried over.
+            return new SparkplugSystemDescriptor(system.SystemId, system.ConnectionDescriptor, system.SparkplugVersion);
         }
 
         #endregion
@@ -395,7 +394,7 @@ namespace BriviNex.EasySparkplug.System
         [ThrowsNothing]
         public SparkplugSystemDescriptor ToSystemDescriptor()
         {
-            // This carries SparkplugVersion as well, unlike the static converter.
+            // This carries SparkplugVersion as well, like the static converter.
             return new SparkplugSystemDescriptor(this.SystemId, this.ConnectionDescriptor, this.SparkplugVersion);
         }
 

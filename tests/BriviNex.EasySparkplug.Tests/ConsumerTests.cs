@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
@@ -162,7 +163,21 @@ namespace BriviNex.EasySparkplug.Tests
                 { "B", new SparkplugMetricData("y") },
             });
             consumer.PublishDeviceMetric("g1", "n1", "d1", "X", new SparkplugMetricData(3.5));
-            consumer.PublishDevicePayload(new SparkplugDeviceDescriptor("g1", "n1", "d1"), new SparkplugPayload("X", new SparkplugMetricData(4.5)));
+            // A timestamp of Local kind is sent also where the local time is not UTC.
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Prague");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                consumer.PublishDevicePayload(new SparkplugDeviceDescriptor("g1", "n1", "d1"),
+                    new SparkplugPayload("X", new SparkplugMetricData(4.5, new DateTime(2026, 1, 1, 12, 0, 0, DateTimeKind.Local))));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+            Assert.Throws<InvalidEnumArgumentException>(() => new SparkplugMetricPublicationArguments { ComponentType = SparkplugComponentTypes.Any });
             consumer.PublishMetric(new SparkplugMetricPublicationArguments(edgeNodeDescriptor, new SparkplugMetricData(4)) { MetricName = "A" });
             Broker.WaitFor(() => commands.Count >= 6, what: "commands");
 

@@ -63,15 +63,16 @@ namespace BriviNex.EasySparkplug.Tests
             Assert.Equal("still down", conditions.ElementAt(3).Exception?.Message);
             Assert.Equal((1, 1, 2), (statistics.ConnectionCount, statistics.DisconnectionCount, statistics.FailureCount));
 
-            // A failure of a connected data source stops publishing, and disconnecting on purpose
-            // cancels the reconnect pending after it.
+            // A failure of a connected data source stops publishing, also after a second connection,
+            // and disconnecting on purpose cancels the reconnect pending after it.
+            edgeNode.PerformConnectDataSource();
             edgeNode.PerformConnectDataSource();
             edgeNode.DataSourceConnectionFailure(new InvalidOperationException("source down"), 300);
             edgeNode.PerformDisconnectDataSource();
             Thread.Sleep(300);
             int sent = wire.Count(ndata);
             Thread.Sleep(300);
-            Assert.Equal((4, 1, sent), (connects, disconnects, wire.Count(ndata)));
+            Assert.Equal((5, 1, sent), (connects, disconnects, wire.Count(ndata)));
         }
 
         [Fact]
@@ -227,7 +228,7 @@ namespace BriviNex.EasySparkplug.Tests
             var nodeLog = new ConcurrentQueue<string>();
             var deviceLog = new ConcurrentQueue<string>();
             string Metric(EasySparkplugMetricNotificationEventArgs e) =>
-                $"metric {e.NotificationType} {e.DeviceId}:{e.MetricName}={e.MetricData?.Value}";
+                $"metric {e.NotificationType} {e.Arguments.DeviceId}:{e.MetricName}={e.MetricData?.Value}";
             string Payload(EasySparkplugPayloadNotificationEventArgs e) =>
                 $"payload {e.NotificationType} {e.DeviceId}:{string.Join(",", e.Payload?.Select(p => p.Key) ?? [])}";
             edgeNode.MetricNotification += (sender, e) => nodeLog.Enqueue(Metric(e));

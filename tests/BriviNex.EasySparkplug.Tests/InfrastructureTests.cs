@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Loader;
 using System.Threading;
+using BriviNex.BaseLib.Timing;
 using BriviNex.EasySparkplug.Internal;
 using BriviNex.EasySparkplug.OperationModel;
 using BriviNex.EasySparkplug.System;
@@ -18,11 +20,20 @@ namespace BriviNex.EasySparkplug.Tests
         [Fact]
         public void SystemsAreFoundOrCreatedByDescriptor()
         {
+            // In a fresh load of the library, the instance serves the shared services before anything has read them.
+            var context = new AssemblyLoadContext("fresh", isCollectible: true);
+            var assembly = context.LoadFromAssemblyPath(typeof(EasySparkplugInfrastructure).Assembly.Location);
+            var fresh = (IServiceProvider)assembly.GetType(typeof(EasySparkplugInfrastructure).FullName).GetField("Instance").GetValue(null);
+            Assert.NotNull(fresh.GetService(assembly.GetType(typeof(ITiming).FullName)));
+            context.Unload();
+
             var infrastructure = EasySparkplugInfrastructure.Instance;
             var descriptor = new SparkplugSystemDescriptor("j18", Connection("j18.test"));
             EasySparkplugSystem system = infrastructure.FindOrCreateSystem(descriptor);
             Assert.Same(system, infrastructure.FindOrCreateSystem(new SparkplugSystemDescriptor(descriptor)));
             Assert.Throws<SparkplugException>(() => infrastructure.FindOrCreateSystem("j18", Connection("other.test")));
+            system.SparkplugVersion = SparkplugVersions.PayloadA;
+            Assert.Equal(SparkplugVersions.PayloadA, ((SparkplugSystemDescriptor)system).SparkplugVersion);
 
             infrastructure.AutoCreateSystem = false;
             try

@@ -16,6 +16,7 @@ using BriviNex.EasySparkplug.OperationModel;
 using SparkplugNet.VersionB.Data;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -167,6 +168,9 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
             {
                 return SparkplugEngine.CreateUnexpectedSdkExceptionException(exception1);
             }
+            if (task is null)
+                return new InvalidEnumArgumentException(nameof(payloadPublicationArguments.ComponentType),
+                    (int)payloadPublicationArguments.ComponentType, typeof(SparkplugComponentTypes));
 
             // The call blocks until the SDK finishes the publish; SDK failures are wrapped, while
             // synchronous throws above become unexpected-SDK exceptions.

@@ -316,7 +316,7 @@ private static DateTimeOffset? NullableDateTimeOffsetFromDateTime(DateTime dateT
     if (dateTime == DateTime.MinValue)
         return null;
 
-    return new DateTimeOffset(dateTime, TimeSpan.Zero);
+    return new DateTimeOffset(DateTime.SpecifyKind(dateTime, DateTimeKind.Utc), TimeSpan.Zero);
 }
 
 [NotNull]
