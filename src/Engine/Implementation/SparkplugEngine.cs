@@ -16,7 +16,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		public static SparkplugEngineException CreateApplicationDisconnectedException([NotNull] string reasonDisplayName)
 		{
 			// If the reason is null, string concatenation puts an empty string in its place.
-			return new SparkplugEngineException(6002,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.ApplicationDisconnected,
 				"The Sparkplug application has disconnected. Reason: " + reasonDisplayName + ".");
 		}
 
@@ -25,7 +25,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		public static SparkplugEngineException CreateApplicationDisconnectedOrDisconnectingException([CanBeNull] Exception innerException)
 		{
 			// The inner exception may be null, and then no cause is attached.
-			return new SparkplugEngineException(6003,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.ApplicationDisconnectedOrDisconnecting,
 				"The Sparkplug application is disconnecting, or it has disconnected.", innerException);
 		}
 
@@ -33,7 +33,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		[NotNull]
 		public static SparkplugEngineException CreateApplicationNotStartedException()
 		{
-			return new SparkplugEngineException(6001,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.ApplicationNotStarted,
 				"The Sparkplug application is not started.");
 		}
 
@@ -41,7 +41,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		[NotNull]
 		public static SparkplugEngineException CreateComponentNotConnectedException()
 		{
-			return new SparkplugEngineException(2001,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.ComponentNotConnected,
 				"The Sparkplug component is not connected.");
 		}
 
@@ -50,14 +50,14 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		public static SparkplugEngineException CreateCustomDataSourceConnectionFailureException([NotNull] string message)
 		{
 			// The message the caller supplies is used as it is, with no text added.
-			return new SparkplugEngineException(3001, message);
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.CustomDataSourceConnectionFailure, message);
 		}
 
 		[MustUseReturnValue]
 		[NotNull]
 		public static SparkplugEngineException CreateMetricNotFoundException([NotNull] string metricName)
 		{
-			return new SparkplugEngineException(3002,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.MetricNotFound,
 				"Sparkplug metric \"" + metricName + "\" not found.");
 		}
 
@@ -65,7 +65,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		[NotNull]
 		public static SparkplugEngineException CreateEdgeNodeNotStartedException()
 		{
-			return new SparkplugEngineException(4001,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.EdgeNodeNotStarted,
 				"The Sparkplug edge node is not started.");
 		}
 
@@ -79,7 +79,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 			string errorId = innerException.GetErrorId();
 			// When the inner message is null, the concatenation below adds nothing for it.
 			string firstLineOfMessage = innerException.Message?.FirstLine();
-			return new SparkplugEngineException(1,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.ExceptionFromSdk,
 				"Sparkplug SDK error (" + errorId + ") in '" + name + "'. " + firstLineOfMessage,
 				innerException);
 		}
@@ -88,7 +88,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		[NotNull]
 		public static SparkplugEngineException CreateDeviceNotFoundException([NotNull] string deviceName)
 		{
-			return new SparkplugEngineException(4002,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.DeviceNotFound,
 				"Sparkplug device \"" + deviceName + "\" not found.");
 		}
 
@@ -96,7 +96,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		[NotNull]
 		public static SparkplugEngineException CreateMetricNotReadableException([NotNull] string metricName)
 		{
-			return new SparkplugEngineException(3003,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.MetricNotReadable,
 				"Attempt to read from Sparkplug metric \"" + metricName + "\" that is not readable.");
 		}
 
@@ -104,7 +104,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		[NotNull]
 		public static SparkplugEngineException CreateMetricNotWritableException([NotNull] string metricName)
 		{
-			return new SparkplugEngineException(3004,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.MetricNotWritable,
 				"Attempt to write to Sparkplug metric \"" + metricName + "\" that is not writable.");
 		}
 
@@ -112,7 +112,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		[NotNull]
 		public static SparkplugEngineException CreateSystemConnectionDescriptorMismatchException([NotNull] string systemId)
 		{
-			return new SparkplugEngineException(1003,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.SystemConnectionDescriptorMismatch,
 				"Found Sparkplug system with system Id \"" + systemId + "\", but the connection descriptor of the system is different from the requested connection descriptor.");
 		}
 
@@ -122,7 +122,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 			SparkplugVersions sparkplugVersion)
 		{
 			// The descriptor is written into the message through its ToString.
-			return new SparkplugEngineException(1002,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.SystemNotFoundByConnectionDescriptor,
 				$"Sparkplug system with connection descriptor \"{connectionDescriptor}\" and Sparkplug version '{sparkplugVersion}' not found in Sparkplug infrastructure, and auto-creation of systems is not enabled.");
 		}
 
@@ -130,7 +130,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		[NotNull]
 		public static SparkplugEngineException CreateSystemNotFoundBySystemIdException([NotNull] string systemId)
 		{
-			return new SparkplugEngineException(1001,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.SystemNotFoundBySystemId,
 				"Sparkplug system with system Id \"" + systemId + "\" not found in Sparkplug infrastructure, and auto-creation of systems is not enabled.");
 		}
 
@@ -140,7 +140,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		{
 			// Only the type name is put in the message; the SDK message itself is left to the
 			// inner exception.
-			return new SparkplugEngineException(2,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.UnexpectedSdkException,
 				$"UNEXPECTED SPARKPLUG SDK EXCEPTION ({innerException.GetType()}).", innerException);
 		}
 
@@ -148,7 +148,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		[NotNull]
 		public static SparkplugEngineException CreateMetricWriteFailureException([NotNull] string metricName)
 		{
-			return new SparkplugEngineException(3007,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.MetricWriteFailure,
 				"Generic failure writing to Sparkplug metric \"" + metricName + "\".");
 		}
 
@@ -158,7 +158,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 			SparkplugDataType writeDataType, SparkplugDataType metricDataType)
 		{
 			// Both data types are included so the caller can see which side failed to match.
-			return new SparkplugEngineException(3006,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.WriteDataTypeMismatch,
 				$"Data type mismatch writing '{writeDataType}' to Sparkplug metric \"{metricName}\" with data type '{metricDataType}'.");
 		}
 
@@ -166,7 +166,7 @@ namespace BriviNex.EasySparkplug.Engine.Implementation
 		[NotNull]
 		public static SparkplugEngineException CreateWriteHistoricalDataException([NotNull] string metricName)
 		{
-			return new SparkplugEngineException(3005,
+			return new SparkplugEngineException(SparkplugEngineErrorCodes.WriteHistoricalData,
 				"Attempt to write historical data to Sparkplug metric \"" + metricName + "\".");
 		}
 	}
