@@ -125,11 +125,11 @@ public sealed class EasySparkplugHostApplication : Object2,
     public SparkplugConnectionParameters ConnectionParameters
     {
         [ThrowsNothing]
-        get => ((ISparkplugComponentProvider)_innerApplicationProvider).ConnectionParameters;
+        get => _innerApplicationProvider.ConnectionParameters;
         // A null value throws ArgumentNullException before anything is assigned, so the inner
         // provider keeps its previous parameters.
         [Throws(typeof(ArgumentNullException))]
-        set => ((ISparkplugComponentProvider) _innerApplicationProvider).ConnectionParameters =
+        set => _innerApplicationProvider.ConnectionParameters =
             Always.PassThroughNonNull(value, nameof(value));
     }
 
@@ -142,10 +142,10 @@ public sealed class EasySparkplugHostApplication : Object2,
     public SparkplugSystemDescriptor SystemDescriptor
     {
         [ThrowsNothing]
-        get => ((ISparkplugComponentProvider)_innerApplicationProvider).SystemDescriptor;
+        get => _innerApplicationProvider.SystemDescriptor;
         // As with ConnectionParameters, a null descriptor is rejected before assignment.
         [Throws(typeof(ArgumentNullException))]
-        set => ((ISparkplugComponentProvider)_innerApplicationProvider).SystemDescriptor = Check.PassThroughNonNull(value, nameof(value));
+        set => _innerApplicationProvider.SystemDescriptor = Check.PassThroughNonNull(value, nameof(value));
     }
 
     ////////////////////////////////////////////////////////////////////////////////
@@ -258,9 +258,8 @@ public sealed class EasySparkplugHostApplication : Object2,
     [ThrowsNothing]
     ConnectedCondition ISparkplugComponentProvider.GetSteadyConnectedCondition()
     {
-        // Explicit interface forwarding; the cast is needed because the member belongs to
-        // ISparkplugComponentProvider.
-        return ((ISparkplugComponentProvider)_innerApplicationProvider).GetSteadyConnectedCondition();
+        // Explicit interface forwarding to the inner provider.
+        return _innerApplicationProvider.GetSteadyConnectedCondition();
     }
 
     #endregion
@@ -311,7 +310,7 @@ public sealed class EasySparkplugHostApplication : Object2,
         // checks IsStarted before calling them.
         Always.RequiresState(!IsStarted, "Cannot start a Sparkplug host application that is already started.");
 
-        ((ISparkplugComponentProvider) _innerApplicationProvider).Start();
+        _innerApplicationProvider.Start();
     }
 
     [Throws(typeof(InvalidOperationException))]
@@ -319,7 +318,7 @@ public sealed class EasySparkplugHostApplication : Object2,
     {
         Always.RequiresState(IsStarted, "Cannot stop a Sparkplug host application that is not started.");
 
-        ((ISparkplugComponentProvider) _innerApplicationProvider).Stop();
+        _innerApplicationProvider.Stop();
     }
 
     [ThrowsNothing]
