@@ -74,13 +74,12 @@ namespace BriviNex.EasySparkplug.System
 		[NotNull]
 		private static PluginManager CreateSharedPluginManager()
 		{
-			PluginManager pluginManager =
+			return
 				new PluginManager(SharedPluginResolveService)
 				{
 					PluginSetups = _sharedParameters.PluginSetups,
 					ConfigurationService = { ConfigurationParts = _sharedParameters.PluginConfigurations },
 				};
-			return pluginManager;
 		}
 
 		/// <summary>
@@ -344,8 +343,7 @@ namespace BriviNex.EasySparkplug.System
 			#endregion
 
 			// SparkplugVersions.None is resolved to PayloadB inside the overload below.
-			EasySparkplugSystem result = CreateSystem(systemId, connectionDescriptor, SparkplugVersions.None);
-			return result;
+			return CreateSystem(systemId, connectionDescriptor, SparkplugVersions.None);
 		}
 
 		/// <summary>
@@ -430,8 +428,7 @@ namespace BriviNex.EasySparkplug.System
 
 			// Passing None makes the version irrelevant, so the first system with an equal
 			// descriptor is returned.
-			EasySparkplugSystem result = FindSystemByConnectionDescriptor(connectionDescriptor, SparkplugVersions.None);
-			return result;
+			return FindSystemByConnectionDescriptor(connectionDescriptor, SparkplugVersions.None);
 		}
 
 		/// <summary>
@@ -465,7 +462,7 @@ namespace BriviNex.EasySparkplug.System
 			// Serialize to prevent simultaneous creation of the same system by different threads
 			lock (SharedSerialize)
 			{
-				EasySparkplugSystem system =
+				return
 					SharedSystems.FirstOrDefault(
 						delegate(EasySparkplugSystem candidateSystem)
 						{
@@ -477,7 +474,6 @@ namespace BriviNex.EasySparkplug.System
 								candidateSystem.ConnectionDescriptor == connectionDescriptor &&
 								(sparkplugVersion == SparkplugVersions.None || candidateSystem.SparkplugVersion == sparkplugVersion);
 						});
-				return system;
 			}
 		}
 
@@ -512,8 +508,7 @@ namespace BriviNex.EasySparkplug.System
 				EasySparkplugSystem system;
 				// This is an exact-key lookup on SystemId. An empty id is looked up like any other
 				// key.
-				EasySparkplugSystem result = SharedSystems.TryGetValue(systemId, out system) ? system : null;
-				return result;
+				return SharedSystems.TryGetValue(systemId, out system) ? system : null;
 			}
 		}
 
@@ -550,8 +545,7 @@ namespace BriviNex.EasySparkplug.System
 			EasySparkplugSystem system = FindOrCreateSystem(hostDescriptor);
 			// The system is found or created first, subject to AutoCreateSystem, and the host is
 			// then looked up by HostId within that system only.
-			EasySparkplugHostApplication hostApplication = system.FindOrCreateHostApplication(hostDescriptor.HostId);
-			return hostApplication;
+			return system.FindOrCreateHostApplication(hostDescriptor.HostId);
 		}
 
 		/// <summary>
@@ -586,8 +580,7 @@ namespace BriviNex.EasySparkplug.System
 
 			// The descriptor's SystemId, ConnectionDescriptor and SparkplugVersion drive the same
 			// find-or-create rules as the explicit overload.
-			EasySparkplugSystem result = FindOrCreateSystem(systemDescriptor.SystemId, systemDescriptor.ConnectionDescriptor, systemDescriptor.SparkplugVersion);
-			return result;
+			return FindOrCreateSystem(systemDescriptor.SystemId, systemDescriptor.ConnectionDescriptor, systemDescriptor.SparkplugVersion);
 		}
 
 		/// <summary>
@@ -626,8 +619,7 @@ namespace BriviNex.EasySparkplug.System
 
 			// None lets an existing system of any version match. A newly created system gets
 			// PayloadB.
-			EasySparkplugSystem result = FindOrCreateSystem(systemId, connectionDescriptor, SparkplugVersions.None);
-			return result;
+			return FindOrCreateSystem(systemId, connectionDescriptor, SparkplugVersions.None);
 		}
 
 		/// <summary>
@@ -720,8 +712,7 @@ namespace BriviNex.EasySparkplug.System
 				// CreateSystem takes SharedSerialize again. The monitor is re-entrant for this
 				// thread, so lookup and creation form one atomic step and no other thread can add
 				// the same id in between.
-				EasySparkplugSystem result = CreateSystem(systemId, connectionDescriptor, sparkplugVersion);
-				return result;
+				return CreateSystem(systemId, connectionDescriptor, sparkplugVersion);
 			} // lock (SharedSerialize)
 		}
 
