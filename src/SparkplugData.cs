@@ -298,8 +298,7 @@ namespace BriviNex.EasySparkplug
                 // Only Value feeds the hash. Instances that differ only in Timestamp or
                 // IsTransient share a hash, which is permitted. Changing Value changes the hash,
                 // so an instance must not be mutated while it sits in a hashed collection.
-                var result = Value?.GetHashCode() ?? 0;
-                return result;
+                return Value?.GetHashCode() ?? 0;
             }
         }
 
