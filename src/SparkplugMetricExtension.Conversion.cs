@@ -28,10 +28,9 @@ partial class SparkplugMetricExtension
 [ThrowsNothing]
 private static bool ConvertValue<TValue>([CanBeNull] object value, [CanBeNull] out TValue convertedValue)
 {
-	Type type = typeof(TValue);
 	object resultValue;
 	// A non-null result from TryChangeType means the conversion failed; only null means success.
-	if (ObjectUtilities.TryChangeType(value, type, out resultValue) != null)
+	if (ObjectUtilities.TryChangeType(value, typeof(TValue), out resultValue) != null)
 	{
 		// On failure the out value is reset to default so callers never see a partial result.
 		convertedValue = default;

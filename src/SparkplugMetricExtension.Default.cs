@@ -61,7 +61,7 @@ private static object GetDefaultValue(SparkplugDataType dataType)
 		case SparkplugDataType.Double:
 			return (double)0;
 		case SparkplugDataType.Boolean:
-			return (bool)false;
+			return false;
 		case SparkplugDataType.String:
 			return string.Empty;
 		case SparkplugDataType.DateTime:
