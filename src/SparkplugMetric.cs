@@ -631,11 +631,10 @@ namespace BriviNex.EasySparkplug
             // returned.
             if (metricReadEventArgs.Handled)
             {
-                SparkplugData metricData = metricReadEventArgs.Result;
                 // If a handler marks the event handled but leaves Result null, the setter throws
                 // ArgumentNullException. A non-null result that differs in value is reported
                 // through OnReadDataChanged.
-                ReadData = metricData;
+                ReadData = metricReadEventArgs.Result;
             }
 
             // Whether this metric was handled or not, return the read data.
