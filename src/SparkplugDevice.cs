@@ -53,41 +53,40 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
         InnerDevice = CreateInnerDevice();
 
         // Connect event bubbling
-        ((ISparkplugProducerEvents)InnerDevice).ApplicationOnlineChanged +=
+        InnerDevice.ApplicationOnlineChanged +=
             (sender, args) => OnApplicationOnlineChanged(args);
-        ((ISparkplugProducerEvents)InnerDevice).ConnectDataSource +=
+        InnerDevice.ConnectDataSource +=
             (sender, args) => OnConnectDataSource(args);
-        ((ISparkplugProducerEvents)InnerDevice).DataSourceConditionChanged +=
+        InnerDevice.DataSourceConditionChanged +=
             (sender, args) => OnDataSourceConditionChanged(args);
-        ((ISparkplugProducerEvents)InnerDevice).DisconnectDataSource +=
+        InnerDevice.DisconnectDataSource +=
             (sender, args) => OnDisconnectDataSource(args);
-        // IsAliveChanged and IsFrozenChanged are subscribed without a cast because
-        // ISparkplugDevice itself exposes them. The other events come from the narrower interfaces
-        // cast to above and below. Each handler re-raises through an On method, so subscribers see
-        // this wrapper as sender rather than the inner device.
+        // IsAliveChanged and IsFrozenChanged are declared by ISparkplugDevice itself. The other
+        // events come from the narrower interfaces it extends. Each handler re-raises through an
+        // On method, so subscribers see this wrapper as sender rather than the inner device.
         InnerDevice.IsAliveChanged +=
             (sender, args) => OnIsAliveChanged(args);
         InnerDevice.IsFrozenChanged +=
             (sender, args) => OnIsFrozenChanged(args);
-        ((IEasySparkplugNotificationEvents)InnerDevice).MetricNotification +=
+        InnerDevice.MetricNotification +=
             (sender, args) => OnMetricNotification(args);
-        ((ISparkplugProducerEvents)InnerDevice).ProducerOnlineChanged +=
+        InnerDevice.ProducerOnlineChanged +=
             (sender, args) => OnProducerOnlineChanged(args);
-        ((IEasySparkplugNotificationEvents)InnerDevice).PayloadNotification +=
+        InnerDevice.PayloadNotification +=
             (sender, args) => OnPayloadNotification(args);
-        ((ISparkplugProducerEvents)InnerDevice).Poll +=
+        InnerDevice.Poll +=
             (sender, args) => OnPoll(args);
-        ((ISparkplugProducerEvents)InnerDevice).PublishingError +=
+        InnerDevice.PublishingError +=
             (sender, args) => OnPublishingError(args);
-        ((ISparkplugMetricEvents)InnerDevice).Read +=
+        InnerDevice.Read +=
             (sender, args) => OnRead(args);
-        ((IStartableEvents)InnerDevice).Starting +=
+        InnerDevice.Starting +=
             (sender, args) => OnStarting(args);
-        ((IStartableEvents)InnerDevice).Stopped +=
+        InnerDevice.Stopped +=
             (sender, args) => OnStopped(args);
-        ((ISparkplugSystemConnectionMonitoring)InnerDevice).SystemConnectionStateChanged +=
+        InnerDevice.SystemConnectionStateChanged +=
             (sender, args) => OnSystemConnectionStateChanged(args);
-        ((ISparkplugMetricEvents)InnerDevice).Write +=
+        InnerDevice.Write +=
             (sender, args) => OnWrite(args);
     }
 
@@ -155,7 +154,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
 
         // The inner device decides what to return for all other types, including whether unknown
         // types yield null.
-        return ((IServiceProvider)InnerDevice).GetService(serviceType);
+        return InnerDevice.GetService(serviceType);
     }
 
 
@@ -288,7 +287,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     {
         // Started state is read only from the inner device. PerformPolling and PublishDataPayload
         // both check it before acting.
-        get { return ((IReadOnlyStartable)InnerDevice).IsStarted; }
+        get { return InnerDevice.IsStarted; }
     }
 
     ////////////////////////////////////////
@@ -325,9 +324,9 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     [ThrowsNothing]
     public bool ApplicationOnline
     {
-        // The value is read through the ISparkplugProducer view of the inner device, and its
-        // changes are reported by ApplicationOnlineChanged.
-        get { return ((ISparkplugProducer)InnerDevice).ApplicationOnline; }
+        // The value is read from the inner device, and its changes are reported by
+        // ApplicationOnlineChanged.
+        get { return InnerDevice.ApplicationOnline; }
     }
 
     ////////////////////////////////////////
@@ -337,7 +336,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     {
         // The value is read from the inner device, and its changes are reported by
         // DataSourceConditionChanged.
-        get { return ((ISparkplugProducer)InnerDevice).DataSourceCondition; }
+        get { return InnerDevice.DataSourceCondition; }
     }
 #endregion
 
@@ -349,11 +348,11 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     {
         // Reads pass straight through to the inner device without any check.
         [ThrowsNothing]
-        get { return ((ISparkplugProducer)InnerDevice).DataSourceConnectionMode; }
+        get { return InnerDevice.DataSourceConnectionMode; }
         // Enum validation is not done here. Per the attribute, the inner device is the one that
         // throws InvalidEnumArgumentException for undefined values.
         [Throws(typeof(InvalidEnumArgumentException))]
-        set { ((ISparkplugProducer)InnerDevice).DataSourceConnectionMode = value; }
+        set { InnerDevice.DataSourceConnectionMode = value; }
     }
 
     ////////////////////////////////////////
@@ -363,7 +362,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     {
         // This returns the inner device's live collection, not a copy. Add, the metrics
         // constructor and enumeration all operate on this same instance.
-        get { return ((ISparkplugProducer)InnerDevice).Metrics; }
+        get { return InnerDevice.Metrics; }
     }
 
 
@@ -381,7 +380,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     {
         // The value is read from the inner device, and its changes are reported by
         // ProducerOnlineChanged.
-        get { return ((ISparkplugProducer)InnerDevice).ProducerOnline; }
+        get { return InnerDevice.ProducerOnline; }
     }
 
     ////////////////////////////////////////
@@ -390,9 +389,9 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     public bool PublishLastDataOnly
     {
         // This setting is stored only in the inner device. The wrapper keeps no copy.
-        get { return ((ISparkplugProducer)InnerDevice).PublishLastDataOnly; }
+        get { return InnerDevice.PublishLastDataOnly; }
         // The value is passed through without validation, so any bool is accepted.
-        set { ((ISparkplugProducer)InnerDevice).PublishLastDataOnly = value; }
+        set { InnerDevice.PublishLastDataOnly = value; }
     }
 
     ////////////////////////////////////////
@@ -401,9 +400,9 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     public SparkplugMetricIdentificationMode MetricIdentificationMode
     {
         // This setting is stored only in the inner device. The wrapper keeps no copy.
-        get { return ((ISparkplugProducer)InnerDevice).MetricIdentificationMode; }
+        get { return InnerDevice.MetricIdentificationMode; }
         // The value is passed through without a range or enum check at this level.
-        set { ((ISparkplugProducer)InnerDevice).MetricIdentificationMode = value; }
+        set { InnerDevice.MetricIdentificationMode = value; }
     }
 
     ////////////////////////////////////////
@@ -412,9 +411,9 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     public bool ReportByException
     {
         // This setting is stored only in the inner device. The wrapper keeps no copy.
-        get { return ((ISparkplugProducer)InnerDevice).ReportByException; }
+        get { return InnerDevice.ReportByException; }
         // The value is passed through without validation, so any bool is accepted.
-        set { ((ISparkplugProducer)InnerDevice).ReportByException = value; }
+        set { InnerDevice.ReportByException = value; }
     }
 
     ////////////////////////////////////////
@@ -432,7 +431,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     {
         // Reads pass straight through to the inner device.
         [ThrowsNothing]
-        get { return ((ISparkplugProducer)InnerDevice).PublishingInterval; }
+        get { return InnerDevice.PublishingInterval; }
         [Throws(typeof(ArgumentOutOfRangeException))]
         set
         {
@@ -441,7 +440,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
             // interval. The value is in milliseconds, so the default of 1000 means one second.
             TimeoutUtilities.ValidateTimeout(value, nameof(value));
 
-            ((ISparkplugProducer)InnerDevice).PublishingInterval = value;
+            InnerDevice.PublishingInterval = value;
         }
     }
 
@@ -452,7 +451,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     {
         // This counts outstanding LockPublishing calls. UnlockPublishing relies on it being above
         // zero.
-        get { return ((ISparkplugProducer)InnerDevice).PublishingLockCount; }
+        get { return InnerDevice.PublishingLockCount; }
     }
 
 #endregion
@@ -479,20 +478,20 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
         // PublishingInterval.
         TimeoutUtilities.ValidateTimeout(reconnectIntervalMilliseconds, nameof(reconnectIntervalMilliseconds));
 
-        ((ISparkplugProducer)InnerDevice).DataSourceConnectionFailure(exception,
+        InnerDevice.DataSourceConnectionFailure(exception,
             reconnectIntervalMilliseconds);
     }
 
     ////////////////////////////////////////
     public void DataSourceConnectionSuccess()
     {
-        ((ISparkplugProducer)InnerDevice).DataSourceConnectionSuccess();
+        InnerDevice.DataSourceConnectionSuccess();
     }
 
     ////////////////////////////////////////
     public void DataSourceDisconnectionSuccess()
     {
-        ((ISparkplugProducer)InnerDevice).DataSourceDisconnectionSuccess();
+        InnerDevice.DataSourceDisconnectionSuccess();
     }
 
 #region 'Poll' event and related members
@@ -515,7 +514,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
         // Polling a device that is not started throws here and never reaches the inner device.
         Always.RequiresState(IsStarted, "Cannot perform polling on a Sparkplug device that is not started.");
 
-        ((ISparkplugProducer)InnerDevice).PerformPolling();
+        InnerDevice.PerformPolling();
     }
 
     ////////////////////////////////////////
@@ -528,7 +527,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
         // anything.
         Always.RequiresState(IsStarted, "Cannot publish data payload on a Sparkplug device that is not started.");
 
-        ((ISparkplugProducer)InnerDevice).PublishDataPayload(payload);
+        InnerDevice.PublishDataPayload(payload);
     }
 
     #region SystemConnectionStateChanged
@@ -557,7 +556,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
     ////////////////////////////////////////
     public void LockPublishing()
     {
-        ((ISparkplugProducer)InnerDevice).LockPublishing();
+        InnerDevice.LockPublishing();
     }
 
     ////////////////////////////////////////
@@ -567,7 +566,7 @@ public class SparkplugDevice : Widget, IEnumerable<SparkplugMetric>, ISparkplugD
         // inner device can decrement the count. LockPublishing has no matching check.
         Always.RequiresState(PublishingLockCount > 0);
 
-        ((ISparkplugProducer)InnerDevice).UnlockPublishing();
+        InnerDevice.UnlockPublishing();
     }
 
 
