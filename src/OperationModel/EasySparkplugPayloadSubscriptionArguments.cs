@@ -96,7 +96,7 @@ namespace BriviNex.EasySparkplug.OperationModel
         /// <param name="arguments">Copy of the arguments will be used.</param>
         [Throws(typeof(ArgumentNullException))]
         public EasySparkplugPayloadSubscriptionArguments([NotNull] EasySparkplugPayloadSubscriptionArguments arguments)
-            : base((SparkplugPayloadSubscriptionArguments) Always.PassThroughNonNull(arguments, "arguments"))
+            : base(Always.PassThroughNonNull(arguments, "arguments"))
         {
             // The callback delegate is copied by reference, so the original and the copy invoke
             // the same handler. Replacing Callback on one later does not affect the other.

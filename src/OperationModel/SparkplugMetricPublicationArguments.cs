@@ -149,7 +149,7 @@ namespace BriviNex.EasySparkplug.OperationModel
         /// <param name="arguments">Copy of the arguments will be used.</param>
         [Throws(typeof(ArgumentNullException))]
         public SparkplugMetricPublicationArguments([NotNull] SparkplugMetricPublicationArguments arguments)
-            : base((SparkplugPublicationArguments) Always.PassThroughNonNull(arguments, "arguments"))
+            : base(Always.PassThroughNonNull(arguments, "arguments"))
         {
             // Unlike the other constructors, this one copies the metric data. The clone therefore
             // does not share metric data with its source.
