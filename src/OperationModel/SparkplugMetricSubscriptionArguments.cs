@@ -264,9 +264,8 @@ namespace BriviNex.EasySparkplug.OperationModel
         private SparkplugMetricSubscriptionArguments DeepClone()
         {
             // Use copy constructor
-            var result = new SparkplugMetricSubscriptionArguments(this);
             // The copy holds independent filter values, because BooleanFilter is copied by value.
-            return result;
+            return new SparkplugMetricSubscriptionArguments(this);
         }
     }
 }

@@ -158,10 +158,9 @@ namespace BriviNex.EasySparkplug.OperationModel
         private SparkplugPublicationArguments DeepClone()
         {
             // Use copy constructor
-            var result = new SparkplugPublicationArguments(this);
             // The result is a new object whose settings match this instance at the time of the
             // call.
-            return result;
+            return new SparkplugPublicationArguments(this);
         }
     }
 }
