@@ -34,13 +34,13 @@ namespace BriviNex.EasySparkplug.OperationModel
         /// Backing field for HistoricalFilter. It starts as default(BooleanFilter), the same value
         /// as DefaultHistoricalFilter, so a new instance and the published default agree.
         /// </summary>
-        private BooleanFilter _byPassHistoricalFilter;
+        private BooleanFilter _historicalFilter;
 
         /// <summary>
         /// Backing field for TransientFilter. It starts as default(BooleanFilter), the same value
         /// as DefaultTransientFilter.
         /// </summary>
-        private BooleanFilter _byPassTransientFilter;
+        private BooleanFilter _transientFilter;
 
         #endregion
 
@@ -164,13 +164,13 @@ namespace BriviNex.EasySparkplug.OperationModel
         public BooleanFilter HistoricalFilter
         {
             // Returns the stored filter unchanged.
-            [ThrowsNothing] get { return _byPassHistoricalFilter; }
+            [ThrowsNothing] get { return _historicalFilter; }
 
             [Throws(typeof(InvalidEnumArgumentException))]
             set
             {
                 // Stores the value as given.
-                _byPassHistoricalFilter = value;
+                _historicalFilter = value;
             }
         }
 
@@ -180,13 +180,13 @@ namespace BriviNex.EasySparkplug.OperationModel
         public BooleanFilter TransientFilter
         {
             // Returns the stored filter unchanged.
-            [ThrowsNothing] get { return _byPassTransientFilter; }
+            [ThrowsNothing] get { return _transientFilter; }
 
             [Throws(typeof(InvalidEnumArgumentException))]
             set
             {
                 // Stores the value as given.
-                _byPassTransientFilter = value;
+                _transientFilter = value;
             }
         }
 
