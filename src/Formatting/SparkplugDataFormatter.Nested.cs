@@ -45,8 +45,6 @@ internal class SparkplugDataFormatter : CommonFormatter<SparkplugData>
 
 		// With 2 sections: no timestamp gives 2-0-1 = 1, the section without "@T"; a timestamp
 		// gives 2-1-1 = 0. Math.Max keeps the index at 0 or above when there is only one section.
-		int selectedSectionIndex = Math.Max(0, count - timestampIndex - 1);
-
-		return selectedSectionIndex;
+		return Math.Max(0, count - timestampIndex - 1);
 	}
 }
