@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using JetBrains.Annotations;   // Resharper
 using BriviNex.BaseLib.Annotations;
 using BriviNex.BaseLib.Diagnostics;
@@ -82,10 +83,10 @@ public static class ISparkplugProducerExtension
         [JetBrains.Annotations.NotNull] this ISparkplugProducer producer,
         [JetBrains.Annotations.NotNull] Exception exception)
     {
-        // Passing -1 as the reconnect interval leaves the producer to use its own default; unlike
+        // Passing Timeout.Infinite as the reconnect interval schedules no reconnect; unlike
         // the message overloads, this overload does not validate the interval.
         Always.PassThroughNonNull(producer, nameof(producer))
-            .DataSourceConnectionFailure(exception, -1);
+            .DataSourceConnectionFailure(exception, Timeout.Infinite);
     }
 
     /// <summary>
