@@ -72,10 +72,10 @@ namespace BriviNex.BaseLib.Collections.Generic.Extensions
         /// <param name="source">The sequence.</param>
         /// <param name="formatProvider">The format provider for the number and for an <see cref="IFormattable"/>
         /// element; <see langword="null"/> for the current culture.</param>
-        /// <param name="p">The formatting options.</param>
+        /// <param name="parameters">The formatting options.</param>
         /// <returns>The text.</returns>
         /// <exception cref="ArgumentNullException"><paramref name="source"/> is <see langword="null"/>.</exception>
-        public static string ToStringWithCount<T>(this IEnumerable<T> source, IFormatProvider formatProvider, ArrayFormattingParameters p)
+        public static string ToStringWithCount<T>(this IEnumerable<T> source, IFormatProvider formatProvider, ArrayFormattingParameters parameters)
         {
             Always.RequiresNotNull(source, nameof(source));
 
@@ -84,7 +84,7 @@ namespace BriviNex.BaseLib.Collections.Generic.Extensions
             string firstText = null;
             foreach (T element in source)
             {
-                if (count == 0 && (p & ArrayFormattingParameters.FirstElement) != 0)
+                if (count == 0 && (parameters & ArrayFormattingParameters.FirstElement) != 0)
                     firstText = FormatElement(element, formatProvider);
                 count++;
             }
