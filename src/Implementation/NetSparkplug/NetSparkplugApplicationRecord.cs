@@ -69,10 +69,10 @@ internal abstract class NetSparkplugApplicationRecord : NetSparkplugComponentRec
             NetSparkplugApplicationProvider.HostId,
             out var host,
             out var port,
-            out var username,
-            out var password,
             out var clientId,
-            out var timeout,
+            out var userName,
+            out var password,
+            out var reconnectInterval,
             out var sparkplugMqttProtocolVersion,
             out var mqttClientTlsOptions,
             out var mqttClientWebSocketOptions);
@@ -82,7 +82,7 @@ internal abstract class NetSparkplugApplicationRecord : NetSparkplugComponentRec
             return getSdkSparkplugOptionsDataException;
 
         // Override defaults with application provider options specifics.
-        var sdkId = NetSparkplugApplicationProvider.HostId;
+        var hostId = NetSparkplugApplicationProvider.HostId;
         // The primary flag comes only from the application provider; the shared option data does
         // not cover it.
         var isPrimaryApplication = NetSparkplugApplicationProvider.IsPrimary;
@@ -91,11 +91,11 @@ internal abstract class NetSparkplugApplicationRecord : NetSparkplugComponentRec
         sdkSparkplugApplicationOptions = new SparkplugNet.Core.Application.SparkplugApplicationOptions(
             host,
             port,
-            username,
-            password,
             clientId,
-            sdkId,
-            timeout,
+            userName,
+            password,
+            hostId,
+            reconnectInterval,
             sparkplugMqttProtocolVersion,
             mqttClientTlsOptions,
             mqttClientWebSocketOptions,

@@ -42,12 +42,12 @@ internal abstract class NetSparkplugNodeRecord : NetSparkplugComponentRecord
 
 		// Get the connection parameters
 		Exception e = GetSdkSparkplugOptionsData(this.NetSparkplugEdgeNodeProvider.EdgeNodeId,
-			out var clientId,
+			out var brokerAddress,
 			out var port,
+			out var clientId,
 			out var userName,
 			out var password,
-			out var topics,
-			out var clientConnectionTimeout,
+			out var reconnectInterval,
 			out var mqttProtocolVersion,
 			out var tlsOptions,
 			out var webSocketOptions);
@@ -64,8 +64,8 @@ internal abstract class NetSparkplugNodeRecord : NetSparkplugComponentRecord
 		// Rebirth on reconnect is turned off in the SDK options, so the SDK does not republish the
 		// node birth or the known device metrics on its own after a reconnect.
 		sdkSparkplugNodeOptions = new SparkplugNodeOptions(
-			clientId, port, userName, password, topics,
-			hostId, clientConnectionTimeout, mqttProtocolVersion,
+			brokerAddress, port, clientId, userName, password,
+			hostId, reconnectInterval, mqttProtocolVersion,
 			tlsOptions, webSocketOptions,
 			groupId, edgeNodeId,
 			cancellationToken: CancellationTokenSource.Token)
