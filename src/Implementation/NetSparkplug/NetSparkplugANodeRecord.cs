@@ -35,7 +35,7 @@ internal class NetSparkplugANodeRecord : NetSparkplugNodeRecord
     public override NetSparkplugMetricRecord CreateMetricRecord(string name, SparkplugNet.VersionB.Data.DataType dataType, object value)
     {
         // If the data type is not supported by NET Sparkplug version A, return null.
-        if (!NetSparkplugUtilities.IsSdkBDateTimeSupportedInA(dataType))
+        if (!NetSparkplugUtilities.IsSdkBDataTypeSupportedInA(dataType))
             return null;
 
         // Remap NET Sparkplug version B data type to A (only differences are time, and date-time).

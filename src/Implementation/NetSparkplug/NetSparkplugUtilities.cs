@@ -225,7 +225,7 @@ public static ulong? SdkTimestampFromNullableDateTimeOffset(DateTimeOffset? date
 /// mapped explicitly below.
 /// </summary>
 [ThrowsNothing]
-public static bool IsSdkBDateTimeSupportedInA(DataType sdkBDataType)
+public static bool IsSdkBDataTypeSupportedInA(DataType sdkBDataType)
 {
     return sdkBDataType == DataType.Int32 || sdkBDataType == DataType.Int64 ||
         sdkBDataType == DataType.Float || sdkBDataType == DataType.Double ||
@@ -245,7 +245,7 @@ public static VersionAData.DataType SdkADataTypeFromSdkBDataType(DataType sdkBDa
         case DataType.Bytes: return VersionAData.DataType.Bytes;
         case DataType.String: return VersionAData.DataType.String;
         case DataType.Float: return VersionAData.DataType.Float;
-        // B types without an A counterpart fall back to Bytes. Check IsSdkBDateTimeSupportedInA
+        // B types without an A counterpart fall back to Bytes. Check IsSdkBDataTypeSupportedInA
         // first if that is not wanted.
         default: return VersionAData.DataType.Bytes;
     }
