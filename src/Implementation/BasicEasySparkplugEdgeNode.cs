@@ -51,7 +51,7 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
 
         // The rebirth metric lives in the node's own Metrics, so every node birth payload carries
         // it; writes reach the handler through the command path.
-        var rebirthMetric = new SparkplugMetric("Node Control/Rebirth")
+        var rebirthMetric = new SparkplugMetric(SparkplugUtilities.NodeControlRebirthMetricName)
             .WriteValueAction<bool>(NodeControlRebirthMetric_WriteValue);
         // Starts as false so the birth payload reports a defined value before any rebirth command
         // arrives.

@@ -96,7 +96,7 @@ namespace BriviNex.EasySparkplug.Implementation
 
 			// The rebirth command always goes out by name with no alias, whatever the
 			// identification mode.
-			if (name == "Node Control/Rebirth")
+			if (name == SparkplugUtilities.NodeControlRebirthMetricName)
 			{
 				// We do not translate the "Node Control/Rebirth" metric
 				nullableAlias = null;

@@ -454,7 +454,7 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                             // Perform the actual request
                             var payload = new SparkplugPayload
                             {
-                                {"Node Control/Rebirth", SparkplugUtilities.NodeControlRebirthCommandMetricData},
+                                {SparkplugUtilities.NodeControlRebirthMetricName, SparkplugUtilities.NodeControlRebirthCommandMetricData},
                             };
                             // PublishPayload is called while the subscription lock is held and may
                             // block up to the publish connection timeout while waiting for the
@@ -704,7 +704,7 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                     var metricPath = metricRecord.Name ?? "";
 
                     // We are not going to report "bdSeq"
-                    if (metricPath == "bdSeq")
+                    if (metricPath == SparkplugUtilities.BirthDeathSequenceMetricName)
                         continue;
 
                     // Store

@@ -317,7 +317,7 @@ internal class NetSparkplugEdgeNodeProvider :
         foreach (NetSparkplugMetricRecord metricRecord in metricRecords)
         {
             string metricName = metricRecord.Name ?? "";
-            if (metricName != "bdSeq" && MatchArguments(groupId, edgeNodeId, deviceId, metricName))
+            if (metricName != SparkplugUtilities.BirthDeathSequenceMetricName && MatchArguments(groupId, edgeNodeId, deviceId, metricName))
             {
                 SparkplugMetricData metricData = NetSparkplugUtilities.MetricDataFromMetricRecord(metricRecord);
                 metricCallbackAction(_edgeNodeCallbacks, metricName, metricData);

@@ -143,7 +143,7 @@ public static SparkplugPayload PayloadFromMetricRecords(DateTime timestamp,
 
         // bdSeq is never copied into the product payload. It is skipped before the name filter and
         // the allow list, so neither of them can let it through.
-        if (metricRecordName == "bdSeq") 
+        if (metricRecordName == SparkplugUtilities.BirthDeathSequenceMetricName) 
             continue;
             
         // The metric name is matched like an MQTT topic against the filter. With "#" every name
