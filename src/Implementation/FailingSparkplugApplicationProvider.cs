@@ -9,6 +9,7 @@ using BriviNex.BaseLib.Diagnostics;
 using BriviNex.BaseLib.Threading.Utilities;
 using BriviNex.EasySparkplug.Engine.Implementation;
 using BriviNex.EasySparkplug.OperationModel;
+using BriviNex.EasySparkplug.System;
 
 namespace BriviNex.EasySparkplug.Implementation
 {
@@ -46,7 +47,7 @@ namespace BriviNex.EasySparkplug.Implementation
         /// <summary>
         /// Milliseconds; 60000 is one minute.
         /// </summary>
-        private int _rebirthRequestTimeout = 60000;
+        private int _rebirthRequestTimeout = EasySparkplugHostApplication.DefaultRebirthRequestTimeout;
 
         /// <summary>
         /// Gets or sets the timeout for requesting BIRTHs from other EoNs.

@@ -13,6 +13,7 @@ using BriviNex.BaseLib.Timing;
 using BriviNex.BaseLib.Utilities.Internal;
 using BriviNex.EasySparkplug.Engine.Implementation;
 using BriviNex.EasySparkplug.OperationModel;
+using BriviNex.EasySparkplug.System;
 using SparkplugNet.VersionB.Data;
 using System;
 using System.Collections.Generic;
@@ -867,7 +868,7 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
         /// <summary>
         /// The default of 60000 ms allows one rebirth request per Edge Node per minute.
         /// </summary>
-        private int _rebirthRequestTimeout = 60000;
+        private int _rebirthRequestTimeout = EasySparkplugHostApplication.DefaultRebirthRequestTimeout;
         
         /// <remarks>Tuple component names: (Type, GroupId, EdgeNodeId, DeviceId).</remarks>
         [NotNull, ElementsNotNull]
