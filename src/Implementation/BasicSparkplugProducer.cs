@@ -940,13 +940,13 @@ namespace BriviNex.EasySparkplug.Implementation
             // raise no notification.
             if (connectedCondition.ConnectionState.IsSteady())
             {
-                var connectionState = (connectedCondition.ConnectionState == ConnectionState.Connected)
+                var notificationType = (connectedCondition.ConnectionState == ConnectionState.Connected)
                     ? SparkplugNotificationType.Connect
                     : SparkplugNotificationType.Disconnect;
 
                 var payloadNotificationEventArgs = new EasySparkplugPayloadNotificationEventArgs(
                     CommandPayloadSubscriptionArguments, CommandPayloadSubscriptionArguments.ComponentTypes,
-                    connectionState,
+                    notificationType,
                     CommandPayloadSubscriptionArguments.HostDescriptor,
                     CommandPayloadSubscriptionArguments.GroupId, CommandPayloadSubscriptionArguments.EdgeNodeId,
                     CommandPayloadSubscriptionArguments.DeviceId,
@@ -956,7 +956,7 @@ namespace BriviNex.EasySparkplug.Implementation
                 // Fake metric for the connect or disconnect
                 var metricNotificationEventArgs = new EasySparkplugMetricNotificationEventArgs(
                     CommandMetricSubscriptionArguments, CommandMetricSubscriptionArguments.ComponentTypes,
-                    connectionState,
+                    notificationType,
                     CommandPayloadSubscriptionArguments.HostDescriptor,
                     CommandPayloadSubscriptionArguments.GroupId, CommandPayloadSubscriptionArguments.EdgeNodeId,
                     CommandPayloadSubscriptionArguments.DeviceId,

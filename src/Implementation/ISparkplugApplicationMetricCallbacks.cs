@@ -28,6 +28,6 @@ namespace BriviNex.EasySparkplug.Implementation
         /// </summary>
         void OnDeath(SparkplugComponentTypes componentType, [NotNull] string groupId, [NotNull] string edgeNodeId,
             [NotNull] string deviceId,
-            [NotNull] string metricNam);
+            [NotNull] string metricName);
     }
 }

@@ -165,9 +165,9 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                 // return null.
                 task = InternalPublishCommand(metricRecords, payloadPublicationArguments);
             }
-            catch (Exception exception1)
+            catch (Exception sdkException)
             {
-                return SparkplugEngine.CreateUnexpectedSdkExceptionException(exception1);
+                return SparkplugEngine.CreateUnexpectedSdkExceptionException(sdkException);
             }
             if (task is null)
                 return new InvalidEnumArgumentException(nameof(payloadPublicationArguments.ComponentType),
@@ -201,10 +201,10 @@ namespace BriviNex.EasySparkplug.Implementation.NetSparkplug
                 foreach (var keyValuePair in FindUpdatedBirthPayloads(metricSubscriptionArguments))
                 {
                     var (componentType, groupId, edgeNodeId, deviceId) = keyValuePair.Key;
-                    foreach (var keyValuePair1 in keyValuePair.Value.PayloadElementCollection)
+                    foreach (var payloadElementPair in keyValuePair.Value.PayloadElementCollection)
                     {
-                        var metricPath = keyValuePair1.Key;
-                        var payloadElement = keyValuePair1.Value;
+                        var metricPath = payloadElementPair.Key;
+                        var payloadElement = payloadElementPair.Value;
                         var metricData = payloadElement.MetricData;
                         // Historical and transient filtering is applied per metric here because
                         // the replayed payload is not prefiltered by those flags.
