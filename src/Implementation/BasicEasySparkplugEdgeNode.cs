@@ -547,7 +547,7 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
         // Kept beyond ReleaseSystemAndEdgeNodeProvider so connection-state events after disconnect
         // can still name the broker.
         _lastSystem = _system;
-        var edgeNodeProvider =
+        EdgeNodeProvider =
             new Implementation.NetSparkplug.NetSparkplugEdgeNodeProvider(GroupId, ResolvedEdgeNodeId,
                 system.SparkplugVersion, _serviceProvider, this)
             {
@@ -555,7 +555,6 @@ internal class BasicEasySparkplugEdgeNode : BasicSparkplugProducer, IEasySparkpl
                 SystemDescriptor = system.ToSystemDescriptor(),
                 PrimaryHostId = PrimaryHostId
             };
-        EdgeNodeProvider = edgeNodeProvider;
     }
 
     #endregion

@@ -335,9 +335,7 @@ namespace BriviNex.EasySparkplug.Implementation
         private ITimerAbstraction CreatePublishingTimer(int publishingInterval)
         {
             // A due time of 0 makes the first tick run at once rather than after one interval.
-            var timerAbstraction = _timing.BuildPeriodicTimer(InnerPublishingAction, 0, publishingInterval, _statistics.PublishingStatistics);
-
-            return timerAbstraction;
+            return _timing.BuildPeriodicTimer(InnerPublishingAction, 0, publishingInterval, _statistics.PublishingStatistics);
         }
 
         private void InnerPublishingAction()

@@ -118,8 +118,7 @@ namespace BriviNex.EasySparkplug.Implementation
 				}
 				else
 				{
-					ulong newAlias = nullableAlias.Value;
-					_metricNameAliasBiDictionary[name] = newAlias;
+					_metricNameAliasBiDictionary[name] = nullableAlias.Value;
 				}
 
 				// Omit the alias when metrics are identified by name

@@ -109,8 +109,7 @@ internal class NetSparkplugBNodeRecord : NetSparkplugNodeRecord
             return Task.FromException(result);
         }
 
-        var task = this._sdkSparkplugNode.Start(sdkSparkplugNodeOptions);
-        return task;
+        return this._sdkSparkplugNode.Start(sdkSparkplugNodeOptions);
     }
 
     [NotNull]

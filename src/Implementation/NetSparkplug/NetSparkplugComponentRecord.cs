@@ -49,10 +49,9 @@ internal abstract class NetSparkplugComponentRecord
     protected static string GetDisconnectReasonDisplayName(MqttClientDisconnectReason mqttClientDisconnectReason)
     {
         // A reason value of -1 is shown as "None" rather than as its raw enum text.
-        var reason = (int)mqttClientDisconnectReason == -1
+        return (int)mqttClientDisconnectReason == -1
             ? "None"
             : mqttClientDisconnectReason.ToString();
-        return reason;
     }
 
     /// <summary>

@@ -57,8 +57,7 @@ internal abstract class NetSparkplugMetricRecord
             : "";
         // Doubled braces print literal braces; for example, "{Int32} 5".
         var valuePart = string.Format("{{{0}}} {1}", this.DataType, this.Value);
-        var result = nameOrAlias + " " + timestampPart + ": " + valuePart;
-        return result;
+        return nameOrAlias + " " + timestampPart + ": " + valuePart;
     }
 }
 }

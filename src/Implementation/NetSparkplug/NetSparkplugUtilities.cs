@@ -69,15 +69,13 @@ public static SparkplugMetadata MetadataFromSdkMetaDataAndMetricRecord([NotNull]
 [ThrowsNothing]
 public static SparkplugMetricData MetricDataFromMetricRecord([NotNull] NetSparkplugMetricRecord metricRecord)
 {
-    var result = new SparkplugMetricData(
+    return new SparkplugMetricData(
         value: ValueFromMetricRecord(metricRecord),
         timestamp: metricRecord.Timestamp?.UtcDateTime ?? DateTime.MinValue,
         isTransient: metricRecord.IsTransient ?? false,
         dataType: (SparkplugDataType)metricRecord.DataType,
         isHistorical: metricRecord.IsHistorical ?? false
         );
-
-    return result;
 }
 
 [NotNull]
@@ -322,7 +320,7 @@ private static DateTimeOffset? NullableDateTimeOffsetFromDateTime(DateTime dateT
 [NotNull]
 private static MetaData SdkMetaDataFromMetadata([NotNull] SparkplugMetadata metadata)
 {
-    var result = new MetaData
+    return new MetaData
     {
         ContentType = metadata.ContentType,
         Description = metadata.Description,
@@ -334,9 +332,6 @@ private static MetaData SdkMetaDataFromMetadata([NotNull] SparkplugMetadata meta
         Size = (ulong)metadata.Size
         
     };
-    
-    return result;
-    
 }
 
 [NotNull]
