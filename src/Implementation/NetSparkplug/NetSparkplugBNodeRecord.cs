@@ -58,9 +58,7 @@ internal class NetSparkplugBNodeRecord : NetSparkplugNodeRecord
     [NotNull]
     public override Task PublishDeviceBirth(IEnumerable<NetSparkplugMetricRecord> metricRecords, string deviceId)
     {
-        // The cast selects the base-class overload of PublishDeviceBirthMessage that takes a list
-        // of metrics.
-        return ((SparkplugNodeBase<Metric>)this._sdkSparkplugNode).PublishDeviceBirthMessage(
+        return this._sdkSparkplugNode.PublishDeviceBirthMessage(
             metricRecords.Select(NetSparkplugBUtilities.CreateMetricFromMetricRecord).ToList(), deviceId);
     }
 
