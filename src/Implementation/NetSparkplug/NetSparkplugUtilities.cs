@@ -96,7 +96,7 @@ public static IEnumerable<NetSparkplugMetricRecord> MetricRecordsFromPayload(
         // gives the default value.
         SparkplugTemplateDefinition? templateDefinition = String.IsNullOrEmpty(templateDefinitionName)
             ? default(SparkplugTemplateDefinition)
-            : ((IReadOnlyDictionary<string, SparkplugTemplateDefinition>)payload.TemplateDefinitionDictionary).FindOrDefault(templateDefinitionName);
+            : payload.TemplateDefinitionDictionary.FindOrDefault(templateDefinitionName);
 
         var metricRecord = MetricRecordFromMetricDataAndMetadata(createMetricRecordFunction,
             name, metricData, metadata, templateDefinition, includeMetadataAndDefineTemplates, includeProperties);
